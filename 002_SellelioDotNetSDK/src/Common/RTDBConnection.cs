@@ -173,7 +173,7 @@ namespace Sellelio.DotNetSDK.Common
                     throw new RTDBException(RTDBError.GetError(this.result));
                 }
                 this._state = ConnectionState.Open;
-                this._privGroup = privGroup;
+                this._privGroup = (Model.Server.PrivGroup)privGroup;
             }
         }
         /// <summary>

@@ -1,0 +1,28 @@
+using System;
+using System.Threading;
+using Sellelio.DotNetSDK.Common;
+
+namespace Backend.Tests
+{
+    /// <summary>
+    /// Opens connections to the stand-in (stubs/), which keeps one server per test process, and
+    /// hands out names that no other test uses.
+    /// </summary>
+    internal static class StandIn
+    {
+        public const string ConnStr = "server=localhost;port=6327;username=admin;password=admin";
+        private static int counter;
+
+        public static RTDBConnection Open(string connStr = ConnStr)
+        {
+            RTDBConnection conn = new RTDBConnection(connStr);
+            conn.Open();
+            return conn;
+        }
+
+        public static string Name(string prefix)
+        {
+            return prefix + Interlocked.Increment(ref counter);
+        }
+    }
+}
