@@ -1,6 +1,10 @@
 using System;
 using System.Threading;
 using Sellelio.DotNetSDK.Common;
+using Xunit;
+
+// The stand-in keeps one server per process, so tests that count what it holds run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Backend.Tests
 {
