@@ -21,7 +21,7 @@ API uint32_t gob_append_table(int handle, GoTable* field)
 
 // Stores a new point: checks its table and that its tag is unique there, hands out its id and
 // fills in the parts the server owns.
-static uint32_t add_point(int handle, Point& p)
+uint32_t add_point(int handle, Point& p)
 {
     Table* table = find_table(p.base.table);
     if (!table) return E_TABLE_NOT_FOUND;

@@ -310,6 +310,8 @@ uint32_t check_handle(int handle);
 Point* find_point(int id);
 Table* find_table(int id);
 Table* find_table(const std::string& name);
+// Stores a new point (base.cpp): checks its table and unique tag, hands out its id.
+uint32_t add_point(int handle, Point& p);
 
 inline int32_t now_sec() { return (int32_t)time(nullptr); }
 
