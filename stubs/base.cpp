@@ -2,6 +2,9 @@
 // (the gob_ calls of BaseImpl). See goldenapi.h.
 #include "goldenapi.h"
 
+// Changes reported to tag subscribers, as in 002's TagChangeReason.
+enum { TAG_CREATED = 1, TAG_UPDATED, TAG_REMOVED, TAG_RECOVERED, TAG_PURGED, TAB_UPDATED, TAB_REMOVED };
+
 API uint32_t gob_append_table(int handle, GoTable* field)
 {
     LOCK;
@@ -38,6 +41,7 @@ uint32_t add_point(int handle, Point& p)
     copy_str(p.base.changer, sizeof p.base.changer, server().connections[handle].user);
     p.snapshot.sec = 0;
     server().points[id] = p;
+    notify_tags({id}, TAG_CREATED);
     return GO_OK;
 }
 
@@ -54,5 +58,35 @@ API uint32_t gob_insert_point(int handle, GoPoint* base, GoScanPoint* scan, GoCa
     p.period = calc->period;
     if (uint32_t r = add_point(handle, p)) return r;
     base->id = scan->id = calc->id = p.base.id;
+    return GO_OK;
+}
+
+// Tag-change subscribers: the callback registered by each connection handle.
+typedef uint32_t (*TagsChange)(int32_t count, const int32_t* ids, int32_t what);
+static std::map<int, TagsChange> subscribers;
+
+// Reports a change (what: 002's TagChangeReason) of the given points or tables to every
+// subscriber, from inside the call that causes it.
+void notify_tags(const std::vector<int>& ids, int what)
+{
+    if (ids.empty()) return;
+    std::map<int, TagsChange> now = subscribers;
+    for (auto& s : now) s.second((int32_t)ids.size(), ids.data(), what);
+}
+
+API uint32_t gob_subscribe_tags(int handle, TagsChange callback)
+{
+    LOCK;
+    if (uint32_t r = check_handle(handle)) return r;
+    if (!callback) return E_INVALID_PARAM;
+    subscribers[handle] = callback;
+    return GO_OK;
+}
+
+API uint32_t gob_cancel_subscribe_tags(int handle)
+{
+    LOCK;
+    if (uint32_t r = check_handle(handle)) return r;
+    if (!subscribers.erase(handle)) return E_NOT_FOUND;
     return GO_OK;
 }

@@ -312,6 +312,8 @@ Table* find_table(int id);
 Table* find_table(const std::string& name);
 // Stores a new point (base.cpp): checks its table and unique tag, hands out its id.
 uint32_t add_point(int handle, Point& p);
+// Reports a tag change (what: 002's TagChangeReason) to every tag subscriber (base.cpp).
+void notify_tags(const std::vector<int>& ids, int what);
 
 inline int32_t now_sec() { return (int32_t)time(nullptr); }
 
