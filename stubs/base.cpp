@@ -91,13 +91,14 @@ typedef uint32_t (*TagsChange)(int32_t count, const int32_t* ids, int32_t what);
 static std::map<int, TagsChange> subscribers;
 
 // Reports a change (what: 002's TagChangeReason) of the given points or tables to every
-// subscriber whose connection is still open, from inside the call that causes it.
+// subscriber, from inside the call that causes it. Subscriptions of closed connections end.
 void notify_tags(const std::vector<int>& ids, int what)
 {
+    for (auto it = subscribers.begin(); it != subscribers.end();)
+        it = server().connections.count(it->first) ? std::next(it) : subscribers.erase(it);
     if (ids.empty()) return;
     std::map<int, TagsChange> now = subscribers;
-    for (auto& s : now)
-        if (server().connections.count(s.first)) s.second((int32_t)ids.size(), ids.data(), what);
+    for (auto& s : now) s.second((int32_t)ids.size(), ids.data(), what);
 }
 
 API uint32_t gob_subscribe_tags(int handle, TagsChange callback)
@@ -119,6 +120,41 @@ API uint32_t gob_cancel_subscribe_tags(int handle)
 
 // ---- Tables
 
+// The keys of a map of tables or points, in id order.
+template <class M> static std::vector<int> ids_of(const M& m)
+{
+    std::vector<int> ids;
+    for (auto& item : m) ids.push_back(item.first);
+    return ids;
+}
+
+// Hands out the ids from start on, at most *count of them; *count becomes the number given.
+static uint32_t give(uint32_t r, const std::vector<int>& found, int start, int32_t* ids, int32_t* count)
+{
+    if (r) return r;
+    if (start < 0) return E_INVALID_PARAM;
+    int n = 0;
+    for (size_t i = start; i < found.size() && n < *count; i++) ids[n++] = found[i];
+    *count = n;
+    return GO_OK;
+}
+
+// How many tables or points a map holds, and their ids (at most *count of them).
+template <class M> static uint32_t count_of(int handle, const M& m, int32_t* count)
+{
+    LOCK;
+    if (uint32_t r = check_handle(handle)) return r;
+    *count = (int32_t)m.size();
+    return GO_OK;
+}
+
+template <class M> static uint32_t list_of(int handle, const M& m, int32_t* ids, int32_t* count)
+{
+    LOCK;
+    if (uint32_t r = check_handle(handle)) return r;
+    return give(GO_OK, ids_of(m), 0, ids, count);
+}
+
 API uint32_t gob_append_table(int handle, GoTable* field)
 {
     LOCK;
@@ -138,20 +174,12 @@ API uint32_t gob_append_table(int handle, GoTable* field)
 
 API uint32_t gob_tables_count(int handle, int32_t* count)
 {
-    LOCK;
-    if (uint32_t r = check_handle(handle)) return r;
-    *count = (int32_t)server().tables.size();
-    return GO_OK;
+    return count_of(handle, server().tables, count);
 }
 
 API uint32_t gob_get_tables(int handle, int32_t* ids, int32_t* count)
 {
-    LOCK;
-    if (uint32_t r = check_handle(handle)) return r;
-    int n = 0;
-    for (auto it = server().tables.begin(); it != server().tables.end() && n < *count; ++it) ids[n++] = it->first;
-    *count = n;
-    return GO_OK;
+    return list_of(handle, server().tables, ids, count);
 }
 
 static uint32_t table_size(int handle, Table* t, int32_t* size)
@@ -563,17 +591,6 @@ static uint32_t search(bool recycled, const Filter& f, int order, std::vector<in
     return GO_OK;
 }
 
-// Hands out the found ids from start on, at most *count of them; *count becomes the number given.
-static uint32_t give(uint32_t r, const std::vector<int>& found, int start, int32_t* ids, int32_t* count)
-{
-    if (r) return r;
-    if (start < 0) return E_INVALID_PARAM;
-    int n = 0;
-    for (size_t i = start; i < found.size() && n < *count; i++) ids[n++] = found[i];
-    *count = n;
-    return GO_OK;
-}
-
 static uint32_t search_in_batches(int handle, bool recycled, int start, const char* tagmask, const char* tablemask,
                                   const char* source, const char* unit, const char* desc, const char* instrument,
                                   int mode, int32_t* ids, int32_t* count)
@@ -684,19 +701,12 @@ API uint32_t gob_sort_points(int handle, int count, int32_t* ids, int index, uin
 
 API uint32_t gob_get_recycled_points_count(int handle, int32_t* count)
 {
-    LOCK;
-    if (uint32_t r = check_handle(handle)) return r;
-    *count = (int32_t)server().recycled.size();
-    return GO_OK;
+    return count_of(handle, server().recycled, count);
 }
 
 API uint32_t gob_get_recycled_points(int handle, int32_t* ids, int32_t* count)
 {
-    LOCK;
-    if (uint32_t r = check_handle(handle)) return r;
-    std::vector<int> all;
-    for (auto& p : server().recycled) all.push_back(p.first);
-    return give(GO_OK, all, 0, ids, count);
+    return list_of(handle, server().recycled, ids, count);
 }
 
 template <class C> static uint32_t get_recycled(int handle, GoPoint* base, GoScanPoint* scan, C* calc)
@@ -761,8 +771,6 @@ API uint32_t gob_clear_recycler(int handle)
 {
     LOCK;
     if (uint32_t r = check_handle(handle)) return r;
-    std::vector<int> ids;
-    for (auto& p : server().recycled) ids.push_back(p.first);
-    purge(ids);
+    purge(ids_of(server().recycled));
     return GO_OK;
 }
