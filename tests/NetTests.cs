@@ -1,0 +1,164 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using Sellelio.DotNetSDK.Common;
+using Sellelio.DotNetSDK.Impl;
+using Sellelio.DotNetSDK.Model.Server;
+using Xunit;
+
+namespace Backend.Tests
+{
+    public class NetTests
+    {
+        private static string UserConnStr(string user, string password)
+        {
+            return "server=localhost;port=6327;username=" + user + ";password=" + password;
+        }
+
+        [Fact]
+        public void ConnectionOpensAndCloses()
+        {
+            var server = new ServerImpl(StandIn.Open());
+            var conn = StandIn.Open();
+            int count = server.GetConnectionCount();
+            Assert.Equal(ConnectionState.Open, conn.State);
+            Assert.Equal(PrivGroup.SA, conn.PrivGroup);
+            Assert.True(server.JudgeConnectStatus(conn.Handler));
+            conn.Close();
+            Assert.Equal(ConnectionState.Closed, conn.State);
+            Assert.Equal(count - 1, server.GetConnectionCount());
+            Assert.False(server.JudgeConnectStatus(conn.Handler));
+        }
+
+        [Fact]
+        public void PooledConnectionGoesBackToThePool()
+        {
+            var server = new ServerImpl(StandIn.Open());
+            var conn = StandIn.Open(StandIn.ConnStr + ";pooling=true");
+            int count = server.GetConnectionCount();
+            Assert.Equal(ConnectionState.Open, conn.State);
+            Assert.True(new ServerImpl(conn).JudgeConnectStatus(conn.Handler));
+            conn.Close();
+            Assert.Equal(count, server.GetConnectionCount());
+        }
+
+        [Fact]
+        public void BadLoginsAreRefused()
+        {
+            Assert.Throws<RTDBException>(() => new RTDBConnection("server=127.0.0.1;port=6327;username=admin;pooling=false"));
+            var e = Assert.Throws<RTDBException>(() => StandIn.Open(UserConnStr("admin", "wrong")));
+            Assert.Contains("用户名或密码错误", e.Message);
+            Assert.Throws<RTDBException>(() => StandIn.Open(UserConnStr(StandIn.Name("nobody"), "admin")));
+        }
+
+        [Fact]
+        public void UsersAndPrivileges()
+        {
+            var server = new ServerImpl(StandIn.Open());
+            string name = StandIn.Name("user");
+            server.AddUser(name, "pw", PrivGroup.DW);
+            Assert.Contains(server.GetUsers(100).Data, u => u.User == name && u.Priv == PrivGroup.DW);
+            var mine = new ServerImpl(StandIn.Open(UserConnStr(name, "pw")));
+            Assert.Equal(PrivGroup.DW, mine.GetPriv());
+            var e = Assert.Throws<RTDBException>(() => mine.AddUser(StandIn.Name("user"), "pw", PrivGroup.RO));
+            Assert.Contains("权限不足", e.Message);
+            Assert.Throws<RTDBException>(() => mine.ChangeMyPassword("bad", "pw2"));
+            mine.ChangeMyPassword("pw", "pw2");
+            Assert.True(server.Login("localhost", 6327, name, "pw2"));
+
+            server.ChangePriv(name, PrivGroup.TA);
+            server.ChangePassword(name, "pw3");
+            Assert.Throws<RTDBException>(() => server.Login("localhost", 6327, name, "pw2"));
+            Assert.Equal(PrivGroup.TA, new ServerImpl(StandIn.Open(UserConnStr(name, "pw3"))).GetPriv());
+            server.RemoveUser(name);
+            Assert.DoesNotContain(server.GetUsers(100).Data, u => u.User == name);
+            e = Assert.Throws<RTDBException>(() => server.RemoveUser(name));
+            Assert.Contains("用户不存在", e.Message);
+        }
+
+        [Fact]
+        public void AuthorizationsAndBlacklists()
+        {
+            var server = new ServerImpl(StandIn.Open());
+            server.AddAuthorization("10.0.0.0", "255.0.0.0", PrivGroup.DW, "plant");
+            server.UpdateAuthorization("10.0.0.0", "255.0.0.0",
+                new AuthorizationInfo { IpAddr = "10.1.0.0", Mask = "255.255.0.0", Priv = PrivGroup.TA, Desc = "unit" });
+            var auth = server.GetAuthorizations(100).Data.Single(a => a.IpAddr == "10.1.0.0");
+            Assert.Equal(("255.255.0.0", PrivGroup.TA, "unit"), (auth.Mask, auth.Priv, auth.Desc));
+            Assert.Throws<RTDBException>(() => server.AddAuthorization("10.1.0.0", "255.255.0.0", PrivGroup.RO, ""));
+            server.RemoveAuthorization("10.1.0.0", "255.255.0.0");
+            Assert.DoesNotContain(server.GetAuthorizations(100).Data, a => a.IpAddr.StartsWith("10."));
+            Assert.Throws<RTDBException>(() => server.RemoveAuthorization("10.1.0.0", "255.255.0.0"));
+
+            server.AddBlacklist(new BlackListInfo { Addr = "192.168.5.7", Mask = "255.255.255.255", Desc = "old" });
+            server.UpdateBlacklist("192.168.5.7", "255.255.255.255",
+                new BlackListInfo { Addr = "192.168.5.8", Mask = "255.255.255.255", Desc = "new" });
+            var black = server.GetBlacklists(100).Data.Single(b => b.Addr.StartsWith("192.168.5."));
+            Assert.Equal(("192.168.5.8", "new"), (black.Addr, black.Desc));
+            server.RemoveBlacklist("192.168.5.8", "255.255.255.255");
+            Assert.DoesNotContain(server.GetBlacklists(100).Data, b => b.Addr.StartsWith("192.168.5."));
+        }
+
+        [Fact]
+        public void ConnectionsAndHostInformation()
+        {
+            var server = new ServerImpl(StandIn.Open());
+            var other = StandIn.Open();
+            int count = server.GetConnectionCount();
+            Assert.Contains(other.Handler, server.GetConnections(count));
+            Assert.NotEmpty(server.GetConnectInfos());
+            var info = server.GetConnectionInfo(other.Handler);
+            Assert.Equal(("localhost", 6327, "admin"), (info.Ipaddr, info.Port, info.User));
+            Assert.InRange((server.GetHostTime() - info.ConnectTime).TotalSeconds, 0, 60);
+            server.KillConnection(other.Handler);
+            Assert.Equal(count - 1, server.GetConnectionCount());
+            Assert.False(server.JudgeConnectStatus(other.Handler));
+            var e = Assert.Throws<RTDBException>(() => new ServerImpl(other).GetHostTime());
+            Assert.Contains("无效的连接句柄", e.Message);
+
+            Assert.EndsWith("用户名或密码错误", server.FormatMessage(0xFFFF0003));
+            Assert.EndsWith("错误信息为：", server.FormatMessage(0x12345));
+            Assert.Equal("MERGE", server.GetJobMessage(1).JobName);
+            server.SetDbInfo1(DBParamIndex.LOG_DIR, "/var/log/rtdb");
+            Assert.Equal("/var/log/rtdb", server.GetDbInfo1(DBParamIndex.LOG_DIR, 16));
+            server.SetDbInfo2(DBParamIndex.PARAM_ARCHIVE_BATCH_SIZE, 42);
+            Assert.Equal(42, server.GetDbInfo2(DBParamIndex.PARAM_ARCHIVE_BATCH_SIZE));
+            Assert.True(server.GetMaxBlobLen() > 0);
+            server.ReConnection(IsReConnection.RECONNECTION);
+            var texts = server.FormatQuality(new ushort[] { 0, 5, 0x101 }).Select(q => q.FormatMsg);
+            Assert.Equal(new[] { "GOOD", "BAD", "OPC+1" }, texts);
+        }
+
+        [Fact]
+        public void ServerFileBrowsing()
+        {
+            var server = new ServerImpl(StandIn.Open());
+            string dir = Path.Combine(Path.GetTempPath(), StandIn.Name("rtdb"));
+            server.MkDir(dir);
+            server.MkDir(Path.Combine(dir, "sub"));
+            Assert.Throws<RTDBException>(() => server.MkDir(dir));
+            string file = Path.Combine(dir, "a.txt");
+            File.WriteAllText(file, "hello world");
+            try
+            {
+                Assert.Equal("/", server.GetLogicalDrivers());
+                var e = Assert.Throws<RTDBException>(() => server.ReadPath());
+                Assert.Contains("尚未打开路径", e.Message);
+                server.OpenPath(dir);
+                var a = server.ReadPath();
+                Assert.Equal(("a.txt", (short)0, 11L), (a.Path, a.IsDir, a.Size));
+                var sub = server.ReadPath();
+                Assert.Equal(("sub", (short)1), (sub.Path, sub.IsDir));
+                Assert.Throws<RTDBException>(() => server.ReadPath());
+                server.ClosePath();
+                Assert.Equal(11, server.GetFileSize(file));
+                Assert.Equal("world", server.ReadFile(file, 6, 5));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+    }
+}
