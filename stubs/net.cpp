@@ -261,7 +261,7 @@ static uint32_t get_rules(int handle, std::vector<AddrRule>& list, char** addrs,
                           char** descs, int32_t* count)
 {
     if (uint32_t r = check_handle(handle)) return r;
-    int n = std::min<int>(*count, (int)list.size());
+    int n = std::max(0, std::min<int>(*count, (int)list.size()));
     for (int i = 0; i < n; i++)
     {
         copy_str(addrs[i], TAG_SIZE, list[i].addr);
@@ -501,8 +501,8 @@ API uint32_t go_get_file_size(int handle, const char* file, int64_t* size)
     return GO_OK;
 }
 
-// size: on entry the room in data (the caller's requested byte count), on return the bytes read
-// from pos. data is terminated after them.
+// size: on entry the byte count wanted (data holds that many and a terminator), on return the
+// bytes read from pos.
 API uint32_t go_read_file(int handle, const char* file, char* data, int64_t pos, int64_t* size)
 {
     LOCK;

@@ -122,6 +122,7 @@ namespace Backend.Tests
             Assert.Equal("MERGE", server.GetJobMessage(1).JobName);
             server.SetDbInfo1(DBParamIndex.LOG_DIR, "/var/log/rtdb");
             Assert.Equal("/var/log/rtdb", server.GetDbInfo1(DBParamIndex.LOG_DIR, 16));
+            Assert.Throws<RTDBException>(() => server.GetDbInfo1(DBParamIndex.LOG_DIR, 5));
             server.SetDbInfo2(DBParamIndex.PARAM_ARCHIVE_BATCH_SIZE, 42);
             Assert.Equal(42, server.GetDbInfo2(DBParamIndex.PARAM_ARCHIVE_BATCH_SIZE));
             Assert.True(server.GetMaxBlobLen() > 0);
