@@ -347,8 +347,9 @@ API uint32_t goh_get_next_archived_values(int handle, int id, int* count, int* s
     return result;
 }
 
-// Copies the bytes of a range's values into the caller's buffers, each of capacity *lens[i]
-// (or len for all), oldest first. Texts keep room for a terminating 0.
+// Copies the bytes of a range's values into the caller's buffers, each of capacity lens[i]
+// (or, without lens, exactly len bytes, zero-filled past the value), oldest first. Texts keep
+// room for a terminating 0.
 static uint32_t read_bytes(int handle, int id, Kind kind, int* count, int sec1, int16_t ms1, int sec2, int16_t ms2,
     int* secs, int16_t* ms, int16_t* lens, int16_t len, void** buffers, int16_t* qualities, bool text)
 {
@@ -358,6 +359,7 @@ static uint32_t read_bytes(int handle, int id, Kind kind, int* count, int sec1, 
         int room = lens ? lens[i] : len;
         int n = std::max(0, std::min<int>((int)v.bytes.size(), text ? room - 1 : room));
         memcpy(buffers[i], v.bytes.data(), n);
+        if (!lens && room > n) memset((char*)buffers[i] + n, 0, room - n);
         if (text && room > 0) ((char*)buffers[i])[n] = 0;
         secs[i] = v.sec;
         ms[i] = v.ms;

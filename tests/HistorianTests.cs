@@ -126,7 +126,7 @@ namespace Backend.Tests
                     new BlobData { Id = b, Time = T0.AddSeconds(2), Value = new byte[] { 0, 4, 5 } },
                     new BlobData { Id = d, Time = T0.AddSeconds(2), Value = new byte[] { 9 } } });
                 Assert.Equal(1, br.SuccessCount);
-                Assert.NotEqual(0u, br.ErrorList.Single().Error);
+                Assert.Equal(0xFFFF1005u, br.ErrorList.Single().Error);
                 var blobs = h.GetBlobArchiveValues(b, 5, T0, T0.AddSeconds(2));
                 Assert.Equal(new[] { "1,2", "3", "0,4,5" }, blobs.Data.Select(x => string.Join(",", x.Value)));
 
@@ -138,6 +138,43 @@ namespace Backend.Tests
                 var dts = h.GetArchivedDateTimeValues(d, 5, T0, T0.AddSeconds(2));
                 Assert.Equal(new[] { v, v.AddDays(1), v.AddDays(2) }, dts.Data.Select(x => x.Value));
                 Assert.Equal(T0.AddSeconds(1), dts.Data[1].Time);
+            }
+        }
+
+        [Fact]
+        public void NamedTypeHistory()
+        {
+            using (var conn = StandIn.Open())
+            {
+                var b = new BaseImpl(conn);
+                var h = new HistorianImpl(conn);
+                string type = StandIn.Name("hnt");
+                b.CreateNamedType(type, new[] {
+                    new NameDataTypeField { FieldName = "a", Type = DataType.INT32, Length = 4 },
+                    new NameDataTypeField { FieldName = "b", Type = DataType.REAL64, Length = 8 } }, "");
+                var p = new NamedTypePoint { NamedTypeName = type };
+                p.BasePoint.Tag = "n";
+                p.BasePoint.TableId = b.AppendTable(StandIn.Name("hn"), "");
+                int id = b.InsertNamedTypePoint(p);
+                Func<int, double, List<NamedTypeFieldValue>> fields = (a, x) => new List<NamedTypeFieldValue> {
+                    new NamedTypeFieldValue { FieldName = "a", Value = a }, new NamedTypeFieldValue { FieldName = "b", Value = x } };
+                Func<int, double, byte[]> raw = (a, x) => BitConverter.GetBytes(a).Concat(BitConverter.GetBytes(x)).ToArray();
+
+                Assert.True(h.PutSingleNamedTypeValue(new NamedTypeDataModel { Id = id, Time = T0, Value = fields(1, 1.5) }));
+                Assert.True(h.PutSingleNamedTypeByteValue(new NamedTypeDataByte { Id = id, Time = T0.AddSeconds(1), Value = raw(2, 2.5) }));
+                Assert.Equal(1, h.PutArchivedNamedTypeValue(new List<NamedTypeDataModel> {
+                    new NamedTypeDataModel { Id = id, Time = T0.AddSeconds(2), Value = fields(3, 3.5) },
+                    new NamedTypeDataModel { Id = id, Time = T0, Value = fields(9, 9) } }, out var errors));
+                Assert.Equal(0xFFFF2004u, errors.Single().Error);
+                Assert.Equal(1, h.PutArchivedNamedTypeValueByte(new List<NamedTypeDataByte> {
+                    new NamedTypeDataByte { Id = id, Time = T0.AddSeconds(3), Value = raw(4, 4.5), Qualitie = Quality.BAD } }, out var byteErrors));
+                Assert.Empty(byteErrors);
+
+                var got = h.GetArchivedNamedTypeValue(id, T0, T0.AddSeconds(3), 10).Data;
+                Assert.Equal(new object[] { 1, 2, 3, 4 }, got.Select(m => m.Value[0].Value));
+                Assert.Equal(new object[] { 1.5, 2.5, 3.5, 4.5 }, got.Select(m => m.Value[1].Value));
+                Assert.Equal(Quality.BAD, got[3].Qualitie);
+                Assert.Null(h.GetArchivedNamedTypeValue(id, T0.AddHours(1), T0.AddHours(2), 10));
             }
         }
 
