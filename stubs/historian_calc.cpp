@@ -50,10 +50,20 @@ bool any_kind(const Point&) { return true; }
 bool is_coor(const Point& p) { return p.base.type == DT_COOR; }
 bool has_bytes(const Point& p) { return is_bytes_type(p.base.type); }
 
-// The value of a point at time t (ms) by mode: NEXT is the first stored value after t, PREVIOUS
-// the last before t, EXACT the one at t, INTER the one at t or else interpolated between the
-// neighbours (taking t as its time and the earlier neighbour's quality).
-bool value_at(const Point& p, int64_t t, int mode, Value& out)
+// A value of a numeric point with its number in both value and state, whichever the type keeps.
+Value numbered(const Point& p, Value v)
+{
+    if (is_number(p))
+    {
+        double x = num(p, v);
+        v.value = x;
+        v.state = std::llround(x);
+    }
+    return v;
+}
+
+// The stored or interpolated value for value_at.
+bool stored_or_inter(const Point& p, int64_t t, int mode, Value& out)
 {
     const Values& vals = archive_of(p.base.id);
     auto at = std::lower_bound(vals.begin(), vals.end(), t, [](const Value& v, int64_t x) { return ms_of(v) < x; });
@@ -83,10 +93,20 @@ bool value_at(const Point& p, int64_t t, int mode, Value& out)
     out = a;
     out.sec = (int32_t)(t / 1000);
     out.ms = (int16_t)(t % 1000);
-    out.value = a.value + f * (b.value - a.value);
-    out.state = std::llround(a.state + f * (b.state - a.state));
+    out.value = num(p, a) + f * (num(p, b) - num(p, a));
+    out.state = std::llround(out.value);
     out.x = (float)(a.x + f * (b.x - a.x));
     out.y = (float)(a.y + f * (b.y - a.y));
+    return true;
+}
+
+// The value of a point at time t (ms) by mode: NEXT is the first stored value after t, PREVIOUS
+// the last before t, EXACT the one at t, INTER the one at t or else interpolated between the
+// neighbours (taking t as its time and the earlier neighbour's quality).
+bool value_at(const Point& p, int64_t t, int mode, Value& out)
+{
+    if (!stored_or_inter(p, t, mode, out)) return false;
+    out = numbered(p, out);
     return true;
 }
 
@@ -504,7 +524,7 @@ API uint32_t goh_get_archived_values_filt(int handle, int id, const char* filter
     Out o{datetimes, ms, values, states, qualities};
     Values vals = kept_values(*p, o.time(0), o.time(*count - 1), keep);
     int n = std::min(*count, (int)vals.size());
-    for (int i = 0; i < n; i++) o.put(i, vals[i]);
+    for (int i = 0; i < n; i++) o.put(i, numbered(*p, vals[i]));
     *count = n;
     return n ? GO_OK : E_HIS_NO_DATA;
 }
@@ -580,7 +600,7 @@ API uint32_t goh_get_plot_values(int handle, int id, int interval, int32_t* coun
             if (num(*p, vals[i]) > num(*p, vals[hi])) hi = i;
         }
         for (size_t i = 0; i < vals.size() && n < *count; i++)
-            if (i == 0 || i == lo || i == hi || i == vals.size() - 1) o.put(n++, vals[i]);
+            if (i == 0 || i == lo || i == hi || i == vals.size() - 1) o.put(n++, numbered(*p, vals[i]));
     }
     *count = n;
     return n ? GO_OK : E_HIS_NO_DATA;
