@@ -178,6 +178,7 @@ struct Parser
     typedef std::function<bool(int64_t, double&)> Operand;
     const char* s;
     uint32_t error = GO_OK;
+    uint32_t unknown = GO_OK;   // a name that is no point; reported only when the filter parses
 
     void blank() { while (isspace((unsigned char)*s)) s++; }
     bool eat(const char* tok)
@@ -267,7 +268,7 @@ struct Parser
                     };
                 }
             }
-            fail(E_HIS_POINT_NOT_FOUND);
+            unknown = E_HIS_POINT_NOT_FOUND;
             return nullptr;
         }
         char* end;
@@ -293,7 +294,7 @@ uint32_t parse_filter(const char* text, Cond& cond, const Cond*& keep)
     parser.blank();
     if (*parser.s) parser.fail(E_FILTER_SYNTAX);
     keep = &cond;
-    return parser.error;
+    return parser.error ? parser.error : parser.unknown;
 }
 
 // The stored values of a point in [t1, t2] that the filter keeps.
@@ -679,7 +680,8 @@ typedef uint32_t (*Playback)(int count, int* ids, int32_t* datetimes, int16_t* m
                              int16_t* qualities, uint32_t* errors);
 
 // Calls back once per step of interval seconds from datetime1 to datetime2 with each point's value
-// at that time (the last stored at or before it), until the range ends or goh_stop_playback.
+// at that time (the last stored at or before it, with its own time), until the range ends or
+// goh_stop_playback.
 API uint32_t goh_subscribe_playback(int handle, int32_t* count, int* ids, int32_t datetime1, int32_t datetime2,
                                     int interval, Playback callback, uint32_t* errors)
 {
