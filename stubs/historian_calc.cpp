@@ -297,6 +297,34 @@ uint32_t parse_filter(const char* text, Cond& cond, const Cond*& keep)
     return parser.error ? parser.error : parser.unknown;
 }
 
+// The point of a call, which must be of a kind `fits` accepts, and its parsed filter; error is
+// the first thing that fails.
+struct Query
+{
+    Point* p = nullptr;
+    Cond cond;
+    const Cond* keep = nullptr;
+    uint32_t error;
+
+    Query(int handle, int id, const char* filter = nullptr, bool (*fits)(const Point&) = is_number)
+    {
+        error = open(handle, id, fits, p);
+        if (!error) error = parse_filter(filter, cond, keep);
+    }
+    Query(const Query&) = delete;
+};
+
+// A single value by mode at the time in *datetime and *ms, which then take the value's time.
+uint32_t single(int handle, int id, int mode, bool (*fits)(const Point&), int32_t* datetime, int16_t* ms, Value& v)
+{
+    Query q(handle, id, nullptr, fits);
+    if (q.error) return q.error;
+    if (!value_at(*q.p, ms_of(*datetime, *ms), mode, v)) return E_HIS_NO_DATA;
+    *datetime = v.sec;
+    *ms = v.ms;
+    return GO_OK;
+}
+
 // The stored values of a point in [t1, t2] that the filter keeps.
 Values kept_values(const Point& p, int64_t t1, int64_t t2, const Cond* keep)
 {
@@ -341,12 +369,9 @@ uint32_t summary(int handle, int id, const char* filter, int32_t* datetime1, int
                  double* power_avg, int32_t* count)
 {
     LOCK;
-    Point* p;
-    if (uint32_t r = open(handle, id, is_number, p)) return r;
-    Cond cond;
-    const Cond* keep;
-    if (uint32_t r = parse_filter(filter, cond, keep)) return r;
-    Summary s = summarize(*p, kept_values(*p, ms_of(*datetime1, *ms1), ms_of(*datetime2, *ms2), keep));
+    Query q(handle, id, filter);
+    if (q.error) return q.error;
+    Summary s = summarize(*q.p, kept_values(*q.p, ms_of(*datetime1, *ms1), ms_of(*datetime2, *ms2), q.keep));
     *datetime1 = (int32_t)(s.first / 1000);
     *ms1 = (int16_t)(s.first % 1000);
     *datetime2 = (int32_t)(s.last / 1000);
@@ -369,18 +394,15 @@ uint32_t summary_in_batches(int handle, int id, const char* filter, int32_t* cou
                             double* power_avgs, uint32_t* errors)
 {
     LOCK;
-    Point* p;
-    if (uint32_t r = open(handle, id, is_number, p)) return r;
-    Cond cond;
-    const Cond* keep;
-    if (uint32_t r = parse_filter(filter, cond, keep)) return r;
+    Query q(handle, id, filter);
+    if (q.error) return q.error;
     int64_t t1 = ms_of(datetimes1[0], ms1[0]), t2 = ms_of(datetimes2[0], ms2[0]);
     if (*count <= 0 || interval <= 0 || t2 < t1) return E_INVALID_PARAM;
     int n = (int)std::min<int64_t>(*count, std::max<int64_t>(1, (t2 - t1 + interval - 1) / interval));
     for (int i = 0; i < n; i++)
     {
         int64_t a = t1 + i * interval, b = i == n - 1 ? t2 : a + interval - 1;
-        Summary s = summarize(*p, kept_values(*p, a, b, keep));
+        Summary s = summarize(*q.p, kept_values(*q.p, a, b, q.keep));
         datetimes1[i] = (int32_t)(s.first / 1000);
         ms1[i] = (int16_t)(s.first % 1000);
         datetimes2[i] = (int32_t)(s.last / 1000);
@@ -400,17 +422,14 @@ uint32_t summary_in_batches(int handle, int id, const char* filter, int32_t* cou
 uint32_t interpo(int handle, int id, const char* filter, int32_t* count, const Out& o)
 {
     LOCK;
-    Point* p;
-    if (uint32_t r = open(handle, id, is_number, p)) return r;
-    Cond cond;
-    const Cond* keep;
-    if (uint32_t r = parse_filter(filter, cond, keep)) return r;
+    Query q(handle, id, filter);
+    if (q.error) return q.error;
     int n = *count;
     if (n <= 0) return E_INVALID_PARAM;
     int64_t t1 = o.time(0), t2 = o.time(n - 1);
     std::vector<int64_t> times;
     for (int i = 0; i < n; i++) times.push_back(n == 1 ? t1 : t1 + (t2 - t1) * i / (n - 1));
-    *count = fill_at(*p, times, keep, o, n);
+    *count = fill_at(*q.p, times, q.keep, o, n);
     return GO_OK;
 }
 
@@ -418,16 +437,13 @@ uint32_t interpo(int handle, int id, const char* filter, int32_t* count, const O
 uint32_t interval_values(int handle, int id, const char* filter, int64_t interval, int count, const Out& o)
 {
     LOCK;
-    Point* p;
-    if (uint32_t r = open(handle, id, is_number, p)) return r;
-    Cond cond;
-    const Cond* keep;
-    if (uint32_t r = parse_filter(filter, cond, keep)) return r;
+    Query q(handle, id, filter);
+    if (q.error) return q.error;
     if (count <= 0 || interval <= 0) return E_INVALID_PARAM;
     int64_t t1 = o.time(0), t2 = o.time(count - 1);
     std::vector<int64_t> times;
     for (int64_t t = t1; t <= t2 && (int)times.size() < count; t += interval) times.push_back(t);
-    fill_at(*p, times, keep, o, count);
+    fill_at(*q.p, times, q.keep, o, count);
     return GO_OK;
 }
 
@@ -436,15 +452,11 @@ uint32_t single_bytes(int handle, int id, int mode, int32_t* datetime, int16_t* 
                       int16_t* quality)
 {
     LOCK;
-    Point* p;
-    if (uint32_t r = open(handle, id, has_bytes, p)) return r;
     Value v;
-    if (!value_at(*p, ms_of(*datetime, *ms), mode, v)) return E_HIS_NO_DATA;
+    if (uint32_t r = single(handle, id, mode, has_bytes, datetime, ms, v)) return r;
     if ((int)v.bytes.size() > *len) return E_BUFFER_TOO_SMALL;
     memcpy(buffer, v.bytes.data(), v.bytes.size());
     if ((int)v.bytes.size() < *len) ((char*)buffer)[v.bytes.size()] = 0;   // readers take it as text
-    *datetime = v.sec;
-    *ms = v.ms;
     *len = (int16_t)v.bytes.size();
     *quality = v.quality;
     return GO_OK;
@@ -459,12 +471,12 @@ API uint32_t goh_get_timed_values(int handle, int id, int count, int32_t* dateti
                                   int64_t* states, int16_t* qualities)
 {
     LOCK;
-    Point* p;
-    if (uint32_t r = open(handle, id, is_number, p)) return r;
+    Query q(handle, id);
+    if (q.error) return q.error;
     Out o{datetimes, ms, values, states, qualities};
     std::vector<int64_t> times;
     for (int i = 0; i < count; i++) times.push_back(o.time(i));
-    fill_at(*p, times, nullptr, o, count);
+    fill_at(*q.p, times, nullptr, o, count);
     return GO_OK;
 }
 
@@ -472,13 +484,13 @@ API uint32_t goh_get_timed_coor_values(int handle, int id, int count, int32_t* d
                                        float* y, int16_t* qualities)
 {
     LOCK;
-    Point* p;
-    if (uint32_t r = open(handle, id, is_coor, p)) return r;
+    Query q(handle, id, nullptr, is_coor);
+    if (q.error) return q.error;
     for (int i = 0; i < count; i++)
     {
         Value v;
         v.quality = Q_NODATA;
-        value_at(*p, ms_of(datetimes[i], ms[i]), INTER, v);
+        value_at(*q.p, ms_of(datetimes[i], ms[i]), INTER, v);
         x[i] = v.x;
         y[i] = v.y;
         qualities[i] = v.quality;
@@ -516,16 +528,13 @@ API uint32_t goh_get_archived_values_filt(int handle, int id, const char* filter
                                           int16_t* ms, double* values, int64_t* states, int16_t* qualities)
 {
     LOCK;
-    Point* p;
-    if (uint32_t r = open(handle, id, is_number, p)) return r;
-    Cond cond;
-    const Cond* keep;
-    if (uint32_t r = parse_filter(filter, cond, keep)) return r;
+    Query q(handle, id, filter);
+    if (q.error) return q.error;
     if (*count <= 0) return E_INVALID_PARAM;
     Out o{datetimes, ms, values, states, qualities};
-    Values vals = kept_values(*p, o.time(0), o.time(*count - 1), keep);
+    Values vals = kept_values(*q.p, o.time(0), o.time(*count - 1), q.keep);
     int n = std::min(*count, (int)vals.size());
-    for (int i = 0; i < n; i++) o.put(i, numbered(*p, vals[i]));
+    for (int i = 0; i < n; i++) o.put(i, numbered(*q.p, vals[i]));
     *count = n;
     return n ? GO_OK : E_HIS_NO_DATA;
 }
@@ -534,10 +543,8 @@ API uint32_t goh_get_single_value(int handle, int id, int mode, int32_t* datetim
                                   int64_t* state, int16_t* quality)
 {
     LOCK;
-    Point* p;
-    if (uint32_t r = open(handle, id, is_number, p)) return r;
     Value v;
-    if (!value_at(*p, ms_of(*datetime, *ms), mode, v)) return E_HIS_NO_DATA;
+    if (uint32_t r = single(handle, id, mode, is_number, datetime, ms, v)) return r;
     Out{datetime, ms, value, state, quality}.put(0, v);
     return GO_OK;
 }
@@ -546,12 +553,8 @@ API uint32_t goh_get_single_coor_value(int handle, int id, int mode, int32_t* da
                                        float* y, int16_t* quality)
 {
     LOCK;
-    Point* p;
-    if (uint32_t r = open(handle, id, is_coor, p)) return r;
     Value v;
-    if (!value_at(*p, ms_of(*datetime, *ms), mode, v)) return E_HIS_NO_DATA;
-    *datetime = v.sec;
-    *ms = v.ms;
+    if (uint32_t r = single(handle, id, mode, is_coor, datetime, ms, v)) return r;
     *x = v.x;
     *y = v.y;
     *quality = v.quality;
@@ -584,24 +587,25 @@ API uint32_t goh_get_plot_values(int handle, int id, int interval, int32_t* coun
                                  double* values, int64_t* states, int16_t* qualities)
 {
     LOCK;
-    Point* p;
-    if (uint32_t r = open(handle, id, is_number, p)) return r;
+    Query q(handle, id);
+    if (q.error) return q.error;
+    const Point& p = *q.p;
     if (*count <= 0 || interval <= 0) return E_INVALID_PARAM;
     Out o{datetimes, ms, values, states, qualities};
     int64_t t1 = o.time(0), t2 = o.time(*count - 1), step = (int64_t)interval * 1000;
     int n = 0;
     for (int64_t a = t1; a <= t2 && n < *count; a += step)
     {
-        Values vals = kept_values(*p, a, std::min(t2, a + step - 1), nullptr);
+        Values vals = kept_values(p, a, std::min(t2, a + step - 1), nullptr);
         if (vals.empty()) continue;
         size_t lo = 0, hi = 0;
         for (size_t i = 0; i < vals.size(); i++)
         {
-            if (num(*p, vals[i]) < num(*p, vals[lo])) lo = i;
-            if (num(*p, vals[i]) > num(*p, vals[hi])) hi = i;
+            if (num(p, vals[i]) < num(p, vals[lo])) lo = i;
+            if (num(p, vals[i]) > num(p, vals[hi])) hi = i;
         }
         for (size_t i = 0; i < vals.size() && n < *count; i++)
-            if (i == 0 || i == lo || i == hi || i == vals.size() - 1) o.put(n++, numbered(*p, vals[i]));
+            if (i == 0 || i == lo || i == hi || i == vals.size() - 1) o.put(n++, numbered(p, vals[i]));
     }
     *count = n;
     return n ? GO_OK : E_HIS_NO_DATA;
