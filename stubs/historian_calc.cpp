@@ -13,6 +13,7 @@
 #include "goldenapi.h"
 #include <cmath>
 #include <functional>
+#include <strings.h>
 
 namespace
 {
@@ -46,7 +47,6 @@ uint32_t open(int handle, int id, bool (*fits)(const Point&), Point*& p)
     return fits(*p) ? GO_OK : E_TYPE_MISMATCH;
 }
 
-bool any_kind(const Point&) { return true; }
 bool is_coor(const Point& p) { return p.base.type == DT_COOR; }
 bool has_bytes(const Point& p) { return is_bytes_type(p.base.type); }
 
@@ -190,10 +190,7 @@ struct Parser
         s += n;
         return true;
     }
-    void fail(uint32_t code)
-    {
-        if (!error) error = code;
-    }
+    void fail() { error = E_FILTER_SYNTAX; }
     Cond expr()
     {
         Cond a = term();
@@ -219,7 +216,7 @@ struct Parser
         if (eat("("))
         {
             Cond e = expr();
-            if (!eat(")")) fail(E_FILTER_SYNTAX);
+            if (!eat(")")) fail();
             return e;
         }
         Operand l = operand();
@@ -227,7 +224,7 @@ struct Parser
         int op = -1;
         for (int i = 0; i < 8 && op < 0; i++)
             if (eat(ops[i])) op = i;
-        if (op < 0) fail(E_FILTER_SYNTAX);
+        if (op < 0) fail();
         Operand r = operand();
         return [l, op, r](int64_t t) {
             double a, b;
@@ -251,7 +248,7 @@ struct Parser
             const char* end = strchr(s + 1, *s);
             if (!end)
             {
-                fail(E_FILTER_SYNTAX);
+                fail();
                 return nullptr;
             }
             std::string name = lower(std::string(s + 1, end));
@@ -273,7 +270,7 @@ struct Parser
         }
         char* end;
         double x = strtod(s, &end);
-        if (end == s) fail(E_FILTER_SYNTAX);
+        if (end == s) fail();
         s = end;
         return [x](int64_t, double& out) {
             out = x;
@@ -292,7 +289,7 @@ uint32_t parse_filter(const char* text, Cond& cond, const Cond*& keep)
     if (!*parser.s) return GO_OK;
     cond = parser.expr();
     parser.blank();
-    if (*parser.s) parser.fail(E_FILTER_SYNTAX);
+    if (*parser.s) parser.fail();
     keep = &cond;
     return parser.error ? parser.error : parser.unknown;
 }
