@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
+using RTDB.Data.Client;
 using RTDB.Data.Client.Delegate;
 using Sellelio.DotNetSDK.Common;
 using Sellelio.DotNetSDK.Impl;
@@ -225,7 +226,7 @@ namespace Backend.Tests
         }
 
         [Fact]
-        public void FilterThatDoesNotParseIsRefused()
+        public void FilterThatDoesNotParseOrNamesNoPointIsRefused()
         {
             using (var conn = StandIn.Open())
             {
@@ -236,6 +237,8 @@ namespace Backend.Tests
                     var e = Assert.Throws<RTDBException>(() => h.GetNumberSummaryFilt(a, bad, T(0), T(30)));
                     Assert.Equal(RTDBError.GetError(0xFFFF2003), e.Message);
                 }
+                var unknown = Assert.Throws<RTDBException>(() => h.GetNumberSummaryFilt(a, "'" + StandIn.Name("none") + "' > 1", T(0), T(30)));
+                Assert.Equal(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND), unknown.Message);
             }
         }
 
