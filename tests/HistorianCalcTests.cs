@@ -199,6 +199,8 @@ namespace Backend.Tests
                 Assert.Equal(2, batches.Count);
                 Assert.Equal(new[] { (20.0, 15.0, T(0)), (40.0, 25.0, T(20)) }, batches.Data.Take(2).Select(x => (x.Max, x.PowerAvg, x.StartTime)));
                 Assert.Equal(DateTime.MinValue, batches.Data[2].StartTime);
+                var none = h.GetNumberSummary(id, T(100), T(200));
+                Assert.Equal((DateTime.MinValue, 0.0), (none.StartTime, none.Max));
             }
         }
 
