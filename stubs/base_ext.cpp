@@ -380,3 +380,80 @@ API uint32_t go_read_named_type_field_by_name(int handle, const char* type_name,
     if (n) memcpy(field, obj + offset, n);
     return GO_OK;
 }
+
+// ---- Memory residency: which point fields the server keeps in memory (TagLoadMemoryFlag bits).
+
+enum { LOAD_ALL_POINT = 0xFFF1FFF };
+static int32_t load_flags = 0;
+
+// The bytes one point's field takes, for each flag bit.
+static const std::pair<int32_t, int> field_sizes[] = {
+    {0x1, sizeof(GoPoint::table_dot_tag)}, {0x2, sizeof(GoPoint::desc)}, {0x4, sizeof(GoPoint::unit)},
+    {0x8, sizeof(GoPoint::changer)}, {0x10, sizeof(GoPoint::creator)}, {0x20, sizeof(float)},
+    {0x40, sizeof(float)}, {0x80, sizeof(float)}, {0x100, sizeof(int32_t)}, {0x200, sizeof(int32_t)},
+    {0x400, sizeof(int16_t)}, {0x800, sizeof(float)}, {0x1000, sizeof(float)},
+    {0x10000, sizeof(GoScanPoint::source)}, {0x20000, sizeof(uint8_t)}, {0x40000, sizeof(GoScanPoint::instrument)},
+    {0x80000, sizeof(int32_t)}, {0x100000, sizeof(int32_t)}, {0x200000, sizeof(int32_t)}, {0x400000, sizeof(int32_t)},
+    {0x800000, sizeof(int32_t)}, {0x1000000, sizeof(int32_t)}, {0x2000000, sizeof(int32_t)},
+    {0x4000000, sizeof(float)}, {0x8000000, sizeof(float)},
+};
+
+API uint32_t gob_query_load_memory(int handle, int32_t* flag)
+{
+    LOCK;
+    if (uint32_t r = check_handle(handle)) return r;
+    *flag = load_flags;
+    return GO_OK;
+}
+
+// Keeps the flags asked for (bits that name no field are dropped) and gives back what is kept.
+API uint32_t gob_set_load_memory(int handle, int32_t* flag)
+{
+    LOCK;
+    if (uint32_t r = check_handle(handle)) return r;
+    *flag = load_flags = *flag & LOAD_ALL_POINT;
+    return GO_OK;
+}
+
+// The memory the flag's fields take for every point the server holds.
+API uint32_t gob_query_need_memory_size(int handle, int32_t* flag, int64_t* size)
+{
+    LOCK;
+    if (uint32_t r = check_handle(handle)) return r;
+    int64_t per_point = 0;
+    for (auto& f : field_sizes)
+        if (*flag & f.first) per_point += f.second;
+    *size = per_point * (int64_t)server().points.size();
+    return GO_OK;
+}
+
+// ---- Equations ----
+
+// The equation of a point's calc part.
+API uint32_t gob_get_equation_by_id(int handle, int32_t id, char* equation)
+{
+    LOCK;
+    if (uint32_t r = check_handle(handle)) return r;
+    Point* p = find_point(id);
+    if (!p) return E_POINT_NOT_FOUND;
+    if (p->equation.empty()) return E_NOT_CALC_POINT;
+    copy_str(equation, MAX_EQUATION_SIZE, p->equation);
+    return GO_OK;
+}
+
+// The real server reads equation files (.cmp) kept where it runs. The stand-in's server runs on
+// this machine, so the file name is a path here and the file's text is the equation. The buffer
+// is always left holding a string, since BaseImpl reads it whatever the call returns.
+API uint32_t gob_get_equation_by_file_name(int handle, const char* file_name, char* equation)
+{
+    LOCK;
+    if (equation) *equation = 0;
+    if (uint32_t r = check_handle(handle)) return r;
+    if (!file_name || !equation) return E_INVALID_PARAM;
+    std::ifstream in(file_name, std::ios::binary);
+    if (!in) return E_FILE_ERROR;
+    std::ostringstream text;
+    text << in.rdbuf();
+    copy_str(equation, MAX_EQUATION_SIZE, text.str());
+    return GO_OK;
+}

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Sellelio.DotNetSDK.Common;
 using Sellelio.DotNetSDK.Impl;
@@ -11,17 +13,18 @@ namespace Backend.Tests
     public class BaseExtTests
     {
         /// <summary>
-        /// Inserts one point of each given type into a new table and returns their ids.
+        /// Inserts n points p0, p1, ... into a new table, each set up by set(point, index), and
+        /// returns their ids.
         /// </summary>
-        private static int[] InsertPoints(BaseImpl b, params DataType[] types)
+        private static int[] InsertPoints(BaseImpl b, int n, Action<FullPoint, int> set)
         {
             int tableId = b.AppendTable(StandIn.Name("tx"), "ext");
-            return types.Select((t, i) =>
+            return Enumerable.Range(0, n).Select(i =>
             {
                 var p = new FullPoint();
                 p.BasePoint.Tag = "p" + i;
                 p.BasePoint.TableId = tableId;
-                p.BasePoint.DataType = t;
+                set(p, i);
                 return b.InsertPoint(p);
             }).ToArray();
         }
@@ -32,9 +35,10 @@ namespace Backend.Tests
             using (RTDBConnection conn = StandIn.Open())
             {
                 var b = new BaseImpl(conn);
-                int[] ids = InsertPoints(b, DataType.REAL32, DataType.INT32, DataType.STRING);
+                var types = new[] { DataType.REAL32, DataType.INT32, DataType.STRING };
+                int[] ids = InsertPoints(b, 3, (p, i) => p.BasePoint.DataType = types[i]);
                 var props = b.GetTypesProperties(new[] { ids[0], ids[1], ids[2], -5 });
-                Assert.Equal(new[] { DataType.REAL32, DataType.INT32, DataType.STRING }, props.Take(3).Select(p => p.Type));
+                Assert.Equal(types, props.Take(3).Select(p => p.Type));
                 Assert.Equal(0u, props[0].Error);
                 Assert.NotEqual(0u, props[3].Error);
                 Assert.Equal(DataType.INT32, b.GetPointValueTypes(new[] { ids[1] })[0]);
@@ -83,7 +87,7 @@ namespace Backend.Tests
                 int tableId = b.AppendTable(StandIn.Name("tn"), "named");
                 int p1 = InsertNamedPoint(b, tableId, name, "n1");
                 int p2 = InsertNamedPoint(b, tableId, name, "n2");
-                int real = InsertPoints(b, DataType.REAL32)[0];
+                int real = InsertPoints(b, 1, (p, i) => p.BasePoint.DataType = DataType.REAL32)[0];
                 Assert.Equal(2, b.GetNamedTypePointsCount(name));
                 Assert.Equal(reals + 1, b.GetBaseTypePointsCount(DataType.REAL32));
                 // The plain point and the unknown id are left out.
@@ -132,6 +136,87 @@ namespace Backend.Tests
                 Assert.False(s.NamedTypeNameFieldCheck("a-b"));
                 // A field the type does not have is refused before it reaches the server.
                 Assert.Throws<KeyNotFoundException>(() => s.WriteNamedTypeFieldByName(new NamedTypeDataModel { Id = id, Value = new List<NamedTypeFieldValue> { new NamedTypeFieldValue { FieldName = "zz", Value = 1 } } }));
+            }
+        }
+
+        [Fact]
+        public void PerFieldListsOfSeveralPoints()
+        {
+            using (RTDBConnection conn = StandIn.Open())
+            {
+                var b = new BaseImpl(conn);
+                int[] ids = InsertPoints(b, 3, (p, i) =>
+                {
+                    p.BasePoint.Desc = "d" + i;
+                    p.BasePoint.LowLimit = i;
+                    p.BasePoint.Digits = (short)i;
+                    p.ScanPoint.Source = "s" + i;
+                    p.ScanPoint.Locations = new[] { 0, 0, 10 + i, 0, 0 };
+                    p.ScanPoint.UserInts = new[] { 0, 20 + i };
+                    p.ScanPoint.UserReals = new[] { i + 0.5f, 0 };
+                    p.ClacPoint.Equation = "x+" + i;
+                    p.ClacPoint.Period = 30 + i;
+                });
+                Assert.Equal(new[] { "d0", "d1", "d2" }, b.GetDescs(ids));
+                Assert.Equal(new[] { 0f, 1f, 2f }, b.GetLowLimits(ids));
+                Assert.Equal(new short[] { 0, 1, 2 }, b.GetDigits(ids));
+                Assert.Equal(new[] { "s0", "s1", "s2" }, b.GetSources(ids));
+                Assert.Equal(new[] { 20, 21, 22 }, b.GetUserInts(ids, UserIntValue.UserIntSecond));
+                Assert.Equal(new[] { 0.5f, 1.5f, 2.5f }, b.GetUserReals(ids, UserRealValue.UserRealFirst));
+                Assert.Equal(new[] { "x+0", "x+1", "x+2" }, b.GetEquations(ids));
+                Assert.Equal(new[] { 30, 31, 32 }, b.GetPeriods(ids));
+                Assert.Equal(new[] { "p0", "p1", "p2" }, b.GetTagNames(ids));
+                Assert.EndsWith(".p2", b.GetTableTagNames(ids)[2]);
+                // Calls that return one entry per id keep a per-id error for an unknown id.
+                var locations = b.GetLocationsProperties(new[] { ids[0], -1, ids[2] }, LocationValue.LocationThird);
+                Assert.Equal(new[] { 10, 0, 12 }, locations.Select(l => l.Location));
+                Assert.Equal(new[] { false, true, false }, locations.Select(l => l.Error != 0));
+                var tags = b.GetTableTagNamesProperties(new[] { -1, ids[1] });
+                Assert.NotEqual(0u, tags[0].Error);
+                Assert.EndsWith(".p1", tags[1].TableTagName);
+                // Calls that return bare values fail as a whole.
+                Assert.Throws<RTDBException>(() => b.GetDescs(new[] { ids[0], -1 }));
+                Assert.Throws<RTDBException>(() => b.GetPeriods(new[] { -1 }));
+            }
+        }
+
+        [Fact]
+        public void MemoryResidencyFlags()
+        {
+            using (RTDBConnection conn = StandIn.Open())
+            {
+                var b = new BaseImpl(conn);
+                Assert.Equal(2, b.SetLoadMemory(new[] { TagLoadMemoryFlag.LOAD_DESC, TagLoadMemoryFlag.LOAD_LOCATION1 }));
+                var kept = b.QueryLoadMemory();
+                Assert.Contains(TagLoadMemoryFlag.LOAD_DESC, kept);
+                Assert.Contains(TagLoadMemoryFlag.LOAD_LOCATION1, kept);
+                Assert.DoesNotContain(TagLoadMemoryFlag.LOAD_UNIT, kept);
+                // A description takes 100 bytes and a location 4 for every point.
+                long desc = b.QueryNeedMemorySize(TagLoadMemoryFlag.LOAD_DESC);
+                long location = b.QueryNeedMemorySize(TagLoadMemoryFlag.LOAD_LOCATION1);
+                InsertPoints(b, 3, (p, i) => { });
+                Assert.Equal(desc + 300, b.QueryNeedMemorySize(TagLoadMemoryFlag.LOAD_DESC));
+                Assert.Equal(location + 12, b.QueryNeedMemorySize(TagLoadMemoryFlag.LOAD_LOCATION1));
+                Assert.Equal(0, b.QueryNeedMemorySize(TagLoadMemoryFlag.LOAD_EMPTY_POINT));
+            }
+        }
+
+        [Fact]
+        public void EquationsByIdAndFile()
+        {
+            using (RTDBConnection conn = StandIn.Open())
+            {
+                var b = new BaseImpl(conn);
+                int[] ids = InsertPoints(b, 2, (p, i) => p.ClacPoint.Equation = i == 0 ? "'a' + 1" : "");
+                Assert.Equal("'a' + 1", b.GetEquationById(ids[0]));
+                // A point without an equation is not a calculation point.
+                Assert.Throws<RTDBException>(() => b.GetEquationById(ids[1]));
+                Assert.Throws<RTDBException>(() => b.GetEquationById(int.MaxValue));
+                string file = Path.GetTempFileName();
+                File.WriteAllText(file, "'b' * 2");
+                Assert.Equal("'b' * 2", b.GetEquationByFileName(file));
+                File.Delete(file);
+                Assert.Equal("", b.GetEquationByFileName(file));
             }
         }
     }
