@@ -113,12 +113,12 @@ namespace Backend.Tests
             {
                 var h = new HistorianImpl(conn);
                 int s = NewPoint(conn, DataType.STRING), b = NewPoint(conn, DataType.BLOB), d = NewPoint(conn, DataType.DateTime);
-                Assert.False(h.PutStringSingleValue(new StringData { Id = s, Time = T0, Value = "never" }));
-                Assert.Equal(1, h.PutStringArchivedValues(new List<StringData> { new StringData { Id = s, Time = T0, Value = "alpha" } }));
+                Assert.True(h.PutStringSingleValue(new StringData { Id = s, Time = T0, Value = "alpha" }));
+                Assert.Equal(1, h.PutStringArchivedValues(new List<StringData> { new StringData { Id = s, Time = T0.AddSeconds(3), Value = "delta" } }));
                 Assert.Equal(2, h.PutStringArchivedCollection(new List<StringData> {
                     new StringData { Id = s, Time = T0.AddSeconds(1), Value = "beta" },
                     new StringData { Id = s, Time = T0.AddSeconds(2), Value = "gamma" } }).SuccessCount);
-                Assert.Equal(new[] { "alpha", "beta", "gamma" }, h.GetStringArchiveValues(s, 5, T0, T0.AddSeconds(9)).Data.Select(x => x.Value));
+                Assert.Equal(new[] { "alpha", "beta", "gamma", "delta" }, h.GetStringArchiveValues(s, 5, T0, T0.AddSeconds(9)).Data.Select(x => x.Value));
 
                 Assert.True(h.PutBlobSingleValue(new BlobData { Id = b, Time = T0, Value = new byte[] { 1, 2 } }));
                 Assert.Equal(1, h.PutBlobArchivedValues(new List<BlobData> { new BlobData { Id = b, Time = T0.AddSeconds(1), Value = new byte[] { 3 } } }));

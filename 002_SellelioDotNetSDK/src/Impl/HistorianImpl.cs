@@ -1725,11 +1725,18 @@ Entity<IntData> entity = new Entity<IntData>();
 
         }
         /// <summary>
-        /// Always returns false and writes nothing.
+        /// Writes one string through the blob call, encoded as the string archive reads decode it.
         /// </summary>
         public bool PutStringSingleValue(StringData entity)
         {
-            return false;
+            if (entity == null) return false;
+            byte[] byteValues = Encoding.Default.GetBytes(entity.Value);
+            uint result = HistorianFunctions.PutSingleBlobValue(_connection.Handler, entity.Id, RTDBConvert.ConvertToSeconds(entity.Time), entity.Ms, byteValues, (short)byteValues.Length, (short)entity.Qualitie);
+            if (result != 0 && result != (uint)4294909959)
+            {
+                throw new RTDBException(RTDBError.GetError(result));
+            }
+            return true;
         }
         /// <summary>
         /// Writes one blob. The length is cast to short, so it must not exceed 32767 bytes. A null
