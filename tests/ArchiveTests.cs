@@ -1,0 +1,305 @@
+using System;
+using System.Collections.Generic;
+using Sellelio.DotNetSDK.Common;
+using Sellelio.DotNetSDK.Impl;
+using Sellelio.DotNetSDK.Model.Archive;
+using Sellelio.DotNetSDK.Model.Base;
+using Sellelio.DotNetSDK.Model.Computer;
+using Xunit;
+
+namespace Backend.Tests
+{
+    public class ArchiveTests
+    {
+        // The SDK reads names back into 16-character buffers, so paths and files stay short.
+        private const string Dir = "/d";
+
+        private static string Create(ArchiveImpl a)
+        {
+            string file = StandIn.Name("f");
+            a.CreateArchive(Dir, file, 8);
+            return file;
+        }
+
+        // Walks the list as a caller would: the first file, then the next one up to the count.
+        private static ArchiveEntity Find(ArchiveImpl a, string path, string file)
+        {
+            var list = new List<ArchiveEntity> { a.GetFirstArchive() };
+            for (int n = a.GetArchivesCount(); list.Count < n;)
+            {
+                list.Add(a.GetNextArchive(list[list.Count - 1].Path, list[list.Count - 1].File));
+            }
+            return list.Find(e => e.Path == path && e.File == file);
+        }
+
+        private static void Recent(DateTime time)
+        {
+            Assert.InRange(time, DateTime.Now.AddMinutes(-1), DateTime.Now.AddMinutes(1));
+        }
+
+        private static int AddPoint(RTDBConnection conn, string equation, int period)
+        {
+            var b = new BaseImpl(conn);
+            var p = new FullPoint();
+            p.BasePoint.Tag = StandIn.Name("p");
+            p.BasePoint.TableId = b.AppendTable(StandIn.Name("t"), "");
+            p.BasePoint.DataType = DataType.REAL32;
+            p.ClacPoint.Equation = equation;
+            p.ClacPoint.Period = period;
+            return b.InsertPoint(p);
+        }
+
+        [Fact]
+        public void CreateArchiveListsTheFileOnce()
+        {
+            using (var conn = StandIn.Open())
+            {
+                var a = new ArchiveImpl(conn);
+                string f = Create(a);
+                Assert.NotNull(Find(a, Dir, f));
+                Assert.Throws<RTDBException>(() => a.CreateArchive(Dir, f, 8));
+            }
+        }
+
+        [Fact]
+        public void CreateRangedArchiveKeepsItsRange()
+        {
+            using (var conn = StandIn.Open())
+            {
+                var a = new ArchiveImpl(conn);
+                string f = StandIn.Name("f");
+                DateTime begin = new DateTime(1987, 3, 1), end = new DateTime(1987, 3, 2);
+                a.CreateRangedArchive(begin, end, Dir, f, 4);
+                HeaderPage info = a.GetArchiveInfo(Dir, f, 0);
+                Assert.Equal(begin, info.Begin);
+                Assert.Equal(end, info.End);
+                Assert.Throws<RTDBException>(() => a.CreateRangedArchive(end, begin, Dir, StandIn.Name("f"), 4));
+            }
+        }
+
+        [Fact]
+        public void AppendArchiveAddsTheFileInItsState()
+        {
+            using (var conn = StandIn.Open())
+            {
+                var a = new ArchiveImpl(conn);
+                string f = StandIn.Name("f");
+                a.AppendArchive(Dir, f, ArchiveState.READONLY);
+                Assert.Equal(ArchiveState.READONLY, Find(a, Dir, f).State);
+                Assert.Throws<RTDBException>(() => a.AppendArchive(Dir, StandIn.Name("f"), ArchiveState.INVALID));
+            }
+        }
+
+        [Fact]
+        public void GetArchivesCountCountsEveryFile()
+        {
+            using (var conn = StandIn.Open())
+            {
+                var a = new ArchiveImpl(conn);
+                int before = a.GetArchivesCount();
+                Create(a);
+                Create(a);
+                Assert.Equal(before + 2, a.GetArchivesCount());
+            }
+        }
+
+        [Fact]
+        public void GetFirstArchiveNamesAListedFile()
+        {
+            using (var conn = StandIn.Open())
+            {
+                var a = new ArchiveImpl(conn);
+                Create(a);
+                ArchiveEntity first = a.GetFirstArchive();
+                Assert.Equal(first.File, a.GetArchiveInfo(first.Path, first.File, 0).FileName);
+                Assert.NotEqual(ArchiveState.INVALID, first.State);
+            }
+        }
+
+        [Fact]
+        public void GetNextArchiveFollowsTheListToItsEnd()
+        {
+            using (var conn = StandIn.Open())
+            {
+                var a = new ArchiveImpl(conn);
+                string f1 = Create(a), f2 = Create(a);
+                ArchiveEntity next = a.GetNextArchive(Dir, f1);
+                Assert.Equal(Dir, next.Path);
+                Assert.Equal(f2, next.File);
+                Assert.Throws<RTDBException>(() => a.GetNextArchive(Dir, f2));
+            }
+        }
+
+        [Fact]
+        public void GetArchiveInfoTakesItsTimesFromTheValuesInItsRange()
+        {
+            using (var conn = StandIn.Open())
+            {
+                var a = new ArchiveImpl(conn);
+                string f = StandIn.Name("f");
+                DateTime t = new DateTime(1988, 5, 1);
+                a.CreateRangedArchive(t, t.AddHours(1), Dir, f, 8);
+                int id = AddPoint(conn, "5", 600);
+                new ComputerImpl(conn).ComputeHistory(new[] { id }, ComputerFlag.Supplement, t.AddMinutes(10), t.AddMinutes(30));
+                HeaderPage info = a.GetArchiveInfo(Dir, f, 0);
+                Assert.Equal(t.AddMinutes(10), info.Begin);
+                Assert.Equal(t.AddMinutes(30), info.End);
+                Assert.Equal(1, info.IdOrCount);
+                Assert.Equal(8, info.Size);
+                Assert.Equal(f, info.FileName);
+                Recent(info.CreateTime);
+            }
+        }
+
+        [Fact]
+        public void ShiftActivedActivatesTheNextFile()
+        {
+            using (var conn = StandIn.Open())
+            {
+                var a = new ArchiveImpl(conn);
+                string f1 = Create(a), f2 = Create(a);
+                a.ReactiveArchive(Dir, f1);
+                a.ShiftActived();
+                Assert.Equal(ArchiveState.NORMAL, Find(a, Dir, f1).State);
+                Assert.Equal(ArchiveState.ACTIVED, Find(a, Dir, f2).State);
+            }
+        }
+
+        [Fact]
+        public void ReactiveArchiveMovesTheActiveFile()
+        {
+            using (var conn = StandIn.Open())
+            {
+                var a = new ArchiveImpl(conn);
+                string f1 = Create(a), f2 = Create(a);
+                a.ReactiveArchive(Dir, f2);
+                a.ReactiveArchive(Dir, f1);
+                Assert.Equal(ArchiveState.ACTIVED, Find(a, Dir, f1).State);
+                Assert.Equal(ArchiveState.NORMAL, Find(a, Dir, f2).State);
+                Assert.Equal(BigJobName.REACTIVE, a.QueryBigJob(ProcessName.HISTORIAN).Job);
+            }
+        }
+
+        [Fact]
+        public void UpdateArchiveChangesCapacitiesAndFlags()
+        {
+            using (var conn = StandIn.Open())
+            {
+                var a = new ArchiveImpl(conn);
+                string f = Create(a);
+                a.UpdateArchive(Dir, f, 10, 20, true, false);
+                a.UpdateArchive(Dir, f, -1, -1, false, true);
+                HeaderPage info = a.GetArchiveInfo(Dir, f, 0);
+                Assert.Equal(new long[] { 10, 20, 0, 1 }, new long[] { info.RatedCapacity, info.ExCapacity, info.AutoMerge, info.AutoArrange });
+                Assert.Throws<RTDBException>(() => a.UpdateArchive(Dir, f, 193, 0, false, false));
+            }
+        }
+
+        [Fact]
+        public void RemoveArchiveDropsAFileButNotTheActiveOne()
+        {
+            using (var conn = StandIn.Open())
+            {
+                var a = new ArchiveImpl(conn);
+                string f1 = Create(a), f2 = Create(a);
+                a.ReactiveArchive(Dir, f2);
+                int before = a.GetArchivesCount();
+                a.RemoveArchive(Dir, f1);
+                Assert.Equal(before - 1, a.GetArchivesCount());
+                Assert.Null(Find(a, Dir, f1));
+                Assert.Throws<RTDBException>(() => a.RemoveArchive(Dir, f1));
+                Assert.Throws<RTDBException>(() => a.RemoveArchive(Dir, f2));
+            }
+        }
+
+        [Fact]
+        public void MergeArchiveMarksTheFileMerged()
+        {
+            using (var conn = StandIn.Open())
+            {
+                var a = new ArchiveImpl(conn);
+                string f = Create(a);
+                a.MergeArchive(Dir, f);
+                HeaderPage info = a.GetArchiveInfo(Dir, f, 0);
+                Assert.Equal(1, info.Merged);
+                Recent(info.MergeTime);
+                Assert.Equal(BigJobName.MERGE, a.QueryBigJob(ProcessName.HISTORIAN).Job);
+            }
+        }
+
+        [Fact]
+        public void ArrangeArchiveMarksTheFileArranged()
+        {
+            using (var conn = StandIn.Open())
+            {
+                var a = new ArchiveImpl(conn);
+                string f = Create(a);
+                a.ArrangeArchive(Dir, f);
+                HeaderPage info = a.GetArchiveInfo(Dir, f, 0);
+                Assert.Equal(1, info.Arranged);
+                Recent(info.ArrangeTime);
+                Assert.Equal(BigJobName.ARRANGE, a.QueryBigJob(ProcessName.HISTORIAN).Job);
+            }
+        }
+
+        [Fact]
+        public void ReindexArchiveRecordsItsTime()
+        {
+            using (var conn = StandIn.Open())
+            {
+                var a = new ArchiveImpl(conn);
+                string f = Create(a);
+                a.ReindexArchive(Dir, f);
+                Recent(a.GetArchiveInfo(Dir, f, 0).ReindexTime);
+                Assert.Equal(BigJobName.REINDEX, a.QueryBigJob(ProcessName.HISTORIAN).Job);
+            }
+        }
+
+        [Fact]
+        public void BackupArchiveAddsAReadOnlyCopyUnderDest()
+        {
+            using (var conn = StandIn.Open())
+            {
+                var a = new ArchiveImpl(conn);
+                string f = Create(a);
+                a.BackupArchive(Dir, f, "/b");
+                Assert.Equal(ArchiveState.READONLY, Find(a, "/b", f).State);
+                Recent(a.GetArchiveInfo(Dir, f, 0).BackupTime);
+                Assert.Equal(BigJobName.BACKUP, a.QueryBigJob(ProcessName.HISTORIAN).Job);
+                Assert.Throws<RTDBException>(() => a.BackupArchive(Dir, f, "/b"));
+            }
+        }
+
+        [Fact]
+        public void QueryBigJobReportsTheLastJobOfEachProcess()
+        {
+            using (var conn = StandIn.Open())
+            {
+                var a = new ArchiveImpl(conn);
+                string f = Create(a);
+                a.MergeArchive(Dir, f);
+                BigJob job = a.QueryBigJob(ProcessName.HISTORIAN);
+                Assert.Equal(new[] { Dir, f }, new[] { job.Path, job.File });
+                Assert.Equal(BigJobState.BIGJOBDONE, job.State);
+                Assert.Equal(100f, job.Progress);
+                Recent(job.End_time);
+                new ComputerImpl(conn).ComputeHistory(new int[0], ComputerFlag.Recalculation, DateTime.Now, DateTime.Now);
+                Assert.Equal(BigJobName.COMPUTE, a.QueryBigJob(ProcessName.EQUATION).Job);
+                Assert.Throws<RTDBException>(() => a.QueryBigJob(ProcessName.LAST));
+            }
+        }
+
+        [Fact]
+        public void ComputeHistoryGivesAnErrorPerId()
+        {
+            using (var conn = StandIn.Open())
+            {
+                int calc = AddPoint(conn, "1.5", 0), plain = AddPoint(conn, "", 0), odd = AddPoint(conn, "a+b", 0);
+                DateTime t = new DateTime(1989, 1, 1);
+                var result = new ComputerImpl(conn).ComputeHistory(new[] { calc, plain, -1, odd }, ComputerFlag.Supplement, t, t.AddHours(1));
+                Assert.Equal(1, result.Count);
+                Assert.Equal(new uint[] { 0, 0xFFFF100A, 0xFFFF1003, 0xFFFF3102 }, result.Data.ConvertAll(e => e.Error));
+            }
+        }
+    }
+}
