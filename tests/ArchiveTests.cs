@@ -37,6 +37,18 @@ namespace Backend.Tests
             Assert.InRange(time, DateTime.Now.AddMinutes(-1), DateTime.Now.AddMinutes(1));
         }
 
+        // Runs a job on a new file; checks that QueryBigJob names it and that the header holds
+        // its time, and returns the header.
+        private static HeaderPage RunJob(ArchiveImpl a, Func<string, string, bool> job, BigJobName name, Func<HeaderPage, DateTime> time)
+        {
+            string f = Create(a);
+            job(Dir, f);
+            Assert.Equal(name, a.QueryBigJob(ProcessName.HISTORIAN).Job);
+            HeaderPage info = a.GetArchiveInfo(Dir, f, 0);
+            Recent(time(info));
+            return info;
+        }
+
         private static int AddPoint(RTDBConnection conn, string equation, int period)
         {
             var b = new BaseImpl(conn);
@@ -218,12 +230,7 @@ namespace Backend.Tests
             using (var conn = StandIn.Open())
             {
                 var a = new ArchiveImpl(conn);
-                string f = Create(a);
-                a.MergeArchive(Dir, f);
-                HeaderPage info = a.GetArchiveInfo(Dir, f, 0);
-                Assert.Equal(1, info.Merged);
-                Recent(info.MergeTime);
-                Assert.Equal(BigJobName.MERGE, a.QueryBigJob(ProcessName.HISTORIAN).Job);
+                Assert.Equal(1, RunJob(a, a.MergeArchive, BigJobName.MERGE, i => i.MergeTime).Merged);
             }
         }
 
@@ -233,12 +240,7 @@ namespace Backend.Tests
             using (var conn = StandIn.Open())
             {
                 var a = new ArchiveImpl(conn);
-                string f = Create(a);
-                a.ArrangeArchive(Dir, f);
-                HeaderPage info = a.GetArchiveInfo(Dir, f, 0);
-                Assert.Equal(1, info.Arranged);
-                Recent(info.ArrangeTime);
-                Assert.Equal(BigJobName.ARRANGE, a.QueryBigJob(ProcessName.HISTORIAN).Job);
+                Assert.Equal(1, RunJob(a, a.ArrangeArchive, BigJobName.ARRANGE, i => i.ArrangeTime).Arranged);
             }
         }
 
@@ -248,10 +250,7 @@ namespace Backend.Tests
             using (var conn = StandIn.Open())
             {
                 var a = new ArchiveImpl(conn);
-                string f = Create(a);
-                a.ReindexArchive(Dir, f);
-                Recent(a.GetArchiveInfo(Dir, f, 0).ReindexTime);
-                Assert.Equal(BigJobName.REINDEX, a.QueryBigJob(ProcessName.HISTORIAN).Job);
+                RunJob(a, a.ReindexArchive, BigJobName.REINDEX, i => i.ReindexTime);
             }
         }
 
@@ -261,11 +260,8 @@ namespace Backend.Tests
             using (var conn = StandIn.Open())
             {
                 var a = new ArchiveImpl(conn);
-                string f = Create(a);
-                a.BackupArchive(Dir, f, "/b");
+                string f = RunJob(a, (p, n) => a.BackupArchive(p, n, "/b"), BigJobName.BACKUP, i => i.BackupTime).FileName;
                 Assert.Equal(ArchiveState.READONLY, Find(a, "/b", f).State);
-                Recent(a.GetArchiveInfo(Dir, f, 0).BackupTime);
-                Assert.Equal(BigJobName.BACKUP, a.QueryBigJob(ProcessName.HISTORIAN).Job);
                 Assert.Throws<RTDBException>(() => a.BackupArchive(Dir, f, "/b"));
             }
         }
