@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Sellelio.DotNetSDK.Common;
 using Sellelio.DotNetSDK.Impl;
 using Sellelio.DotNetSDK.Model.Archive;
 using Sellelio.DotNetSDK.Model.Base;
 using Sellelio.DotNetSDK.Model.Computer;
+using Sellelio.DotNetSDK.Model.Data;
 using Xunit;
 
 namespace Backend.Tests
@@ -49,11 +51,11 @@ namespace Backend.Tests
             return info;
         }
 
-        private static int AddPoint(RTDBConnection conn, string equation, int period)
+        private static int AddPoint(RTDBConnection conn, string equation, int period, string tag = null)
         {
             var b = new BaseImpl(conn);
             var p = new FullPoint();
-            p.BasePoint.Tag = StandIn.Name("p");
+            p.BasePoint.Tag = tag ?? StandIn.Name("p");
             p.BasePoint.TableId = b.AppendTable(StandIn.Name("t"), "");
             p.BasePoint.DataType = DataType.REAL32;
             p.ClacPoint.Equation = equation;
@@ -282,6 +284,28 @@ namespace Backend.Tests
                 new ComputerImpl(conn).ComputeHistory(new int[0], ComputerFlag.Recalculation, DateTime.Now, DateTime.Now);
                 Assert.Equal(BigJobName.COMPUTE, a.QueryBigJob(ProcessName.EQUATION).Job);
                 Assert.Throws<RTDBException>(() => a.QueryBigJob(ProcessName.LAST));
+            }
+        }
+
+        [Fact]
+        public void ComputeHistoryRewritesTheRangeFromTheEquation()
+        {
+            using (var conn = StandIn.Open())
+            {
+                var h = new HistorianImpl(conn);
+                DateTime t = new DateTime(1990, 6, 1);
+                string tag = StandIn.Name("s");
+                int src = AddPoint(conn, "", 0, tag), copy = AddPoint(conn, "'" + tag + "'", 0), num = AddPoint(conn, "2.5", 60);
+                foreach (var v in new[] { (src, 0, 1.5), (src, 10, 3.5), (src, 7200, 9.0), (copy, 5, 99.0) })
+                {
+                    h.PutFloatSingleValue(new FloatData { Id = v.Item1, Time = t.AddSeconds(v.Item2), Value = v.Item3 });
+                }
+                var result = new ComputerImpl(conn).ComputeHistory(new[] { copy, num }, ComputerFlag.Supplement, t, t.AddMinutes(2));
+                Assert.Equal(2, result.Count);
+                var copied = h.GetFloatArchivedValues(copy, 10, t, t.AddHours(3)).Data;
+                Assert.Equal(new[] { 1.5, 3.5 }, copied.Select(d => d.Value));
+                Assert.Equal(t.AddSeconds(10), copied[1].Time);
+                Assert.Equal(new[] { 2.5, 2.5, 2.5 }, h.GetFloatArchivedValues(num, 10, t, t.AddHours(3)).Data.Select(d => d.Value));
             }
         }
 
