@@ -153,10 +153,14 @@ namespace Backend.Tests
                 string f = StandIn.Name("f");
                 DateTime t = new DateTime(1988, 5, 1);
                 a.CreateRangedArchive(t, t.AddHours(1), Dir, f, 8);
-                int id = AddPoint(conn, "5", 600);
-                new ComputerImpl(conn).ComputeHistory(new[] { id }, ComputerFlag.Supplement, t.AddMinutes(10), t.AddMinutes(30));
+                var h = new HistorianImpl(conn);
+                int id = AddPoint(conn, "", 0);
+                h.PutFloatSingleValue(new FloatData { Id = id, Time = t.AddMinutes(10), Ms = 250, Value = 1 });
+                h.PutFloatSingleValue(new FloatData { Id = id, Time = t.AddMinutes(30), Value = 2 });
+                h.PutFloatSingleValue(new FloatData { Id = id, Time = t.AddHours(2), Value = 3 });
                 HeaderPage info = a.GetArchiveInfo(Dir, f, 0);
                 Assert.Equal(t.AddMinutes(10), info.Begin);
+                Assert.Equal(250, info.BeginMs);
                 Assert.Equal(t.AddMinutes(30), info.End);
                 Assert.Equal(1, info.IdOrCount);
                 Assert.Equal(8, info.Size);
