@@ -219,6 +219,8 @@ namespace Backend.Tests
                 Assert.Equal(new[] { 20.0, 40.0 }, h.GetFloatArchivedValuesFilt(a, filter, 10, T(0), T(30)).Data.Select(d => d.Value));
                 Assert.Equal(new long[] { 20, 30, 40 }, h.GetIntInterpoValuesFilt(a, filter, 7, T(0), T(30)).Data.Select(d => d.Value));
                 Assert.Equal(new long[] { 20, 30, 40, 0 }, h.GetIntIntervalValuesFilt(a, filter, 5000, 7, T(0), T(30)).Data.Take(4).Select(d => d.Value));
+                Assert.Equal(new[] { 20.0, 30.0, 40.0 }, h.GetFloatInterpoValuesFilt(a, filter, 7, T(0), T(30)).Data.Select(d => d.Value));
+                Assert.Equal(new[] { 20.0, 30.0, 40.0, 0 }, h.GetFloatIntervalValuesFilt(a, filter, 5000, 7, T(0), T(30)).Data.Take(4).Select(d => d.Value));
                 var s = h.GetNumberSummaryFilt(a, filter, T(0), T(30));
                 Assert.Equal((40.0, 20.0, 60.0, 30.0), (s.Max, s.Min, s.Total, s.CalcAvg));
                 Assert.Equal(2, h.GetNumberSummaryFiltEx(a, filter, T(0), T(30)).Count);

@@ -1463,7 +1463,27 @@ Entity<IntData> entity = new Entity<IntData>();
         /// <returns></returns>
         public Entity<FloatData> GetFloatIntervalValuesFilt(int id, string filter, long interval, int count, DateTime startTime, DateTime endTime)
         {
-            return null;
+            if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND));
+
+            int[] datetimes = new int[count];
+            short[] milliseconds = new short[count];
+            double[] doubleValues = new double[count];
+            long[] integerValues = new long[count];
+            short[] qualities = new short[count];
+
+            datetimes[0] = RTDBConvert.ConvertToSeconds(startTime);
+            datetimes[count - 1] = RTDBConvert.ConvertToSeconds(endTime);
+            uint result = HistorianFunctions.GetIntervalValuesFilt(_connection.Handler, id, filter, interval, count, datetimes, milliseconds, doubleValues, integerValues, qualities);
+            GetErrorMessage(result);
+
+            Entity<FloatData> entity = new Entity<FloatData>();
+            for (int i = 0; i < count; i++)
+            {
+                entity.Data.Add(new FloatData { Id = id, Time = RTDBConvert.ConvertToDateTime(datetimes[i]), Value = doubleValues[i],
+                    Qualitie = (Quality)qualities[i], Ms = milliseconds[i] });
+            }
+            entity.Count = entity.Data.Count;
+            return entity;
         }
         /// <summary>
         /// Reads historical int32 values filtering for specific filter conditions
@@ -1511,7 +1531,27 @@ Entity<IntData> entity = new Entity<IntData>();
         /// <returns></returns>
         public Entity<FloatData> GetFloatInterpoValuesFilt(int id, string filter, int count, DateTime startTime, DateTime endTime)
         {
-            return null;
+            if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND));
+
+            int[] datetimes = new int[count];
+            short[] milliseconds = new short[count];
+            double[] doubleValues = new double[count];
+            long[] integerValues = new long[count];
+            short[] qualities = new short[count];
+
+            datetimes[0] = RTDBConvert.ConvertToSeconds(startTime);
+            datetimes[count - 1] = RTDBConvert.ConvertToSeconds(endTime);
+            uint result = HistorianFunctions.GetInterpoValuesFilt(_connection.Handler, id, filter, out count, datetimes, milliseconds, doubleValues, integerValues, qualities);
+            GetErrorMessage(result);
+
+            Entity<FloatData> entity = new Entity<FloatData>();
+            for (int i = 0; i < count; i++)
+            {
+                entity.Data.Add(new FloatData { Id = id, Time = RTDBConvert.ConvertToDateTime(datetimes[i]), Value = doubleValues[i],
+                    Qualitie = (Quality)qualities[i], Ms = milliseconds[i] });
+            }
+            entity.Count = entity.Data.Count;
+            return entity;
         }
         #region 动态查询数据库
         /// <summary>
