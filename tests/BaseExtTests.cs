@@ -219,5 +219,24 @@ namespace Backend.Tests
                 Assert.Equal("", b.GetEquationByFileName(file));
             }
         }
+
+        [Fact]
+        public void RemovedTypeOfRecycledPoint()
+        {
+            using (RTDBConnection conn = StandIn.Open())
+            {
+                var b = new BaseImpl(conn);
+                string name = CreateType(b);
+                int id = InsertNamedPoint(b, b.AppendTable(StandIn.Name("tr"), "recycled"), name, "r1");
+                Assert.True(b.RemovePointById(id));
+                Assert.Empty(b.GetNamedTypeNamesProperty(new[] { id }));
+                // Only a recycled point uses the type now, so it can be removed.
+                Assert.True(b.RemoveNamedType(name));
+                Assert.Null(b.GetNamedType(name));
+                var recycled = b.GetRecycledNamedTypeNamesProperty(new[] { id, -1 });
+                Assert.Equal(name, recycled.Single().Name);
+                Assert.Equal(2, recycled[0].Count);
+            }
+        }
     }
 }
