@@ -29,22 +29,6 @@ namespace Backend.Tests
             }).ToArray();
         }
 
-        [Fact]
-        public void TypesOfSeveralPointsWithUnknownId()
-        {
-            using (RTDBConnection conn = StandIn.Open())
-            {
-                var b = new BaseImpl(conn);
-                var types = new[] { DataType.REAL32, DataType.INT32, DataType.STRING };
-                int[] ids = InsertPoints(b, 3, (p, i) => p.BasePoint.DataType = types[i]);
-                var props = b.GetTypesProperties(new[] { ids[0], ids[1], ids[2], -5 });
-                Assert.Equal(types, props.Take(3).Select(p => p.Type));
-                Assert.Equal(0u, props[0].Error);
-                Assert.NotEqual(0u, props[3].Error);
-                Assert.Equal(DataType.INT32, b.GetPointValueTypes(new[] { ids[1] })[0]);
-            }
-        }
-
         /// <summary>
         /// Creates a named type with an INT32 field "a" (4 bytes) and a REAL64 field "b" (8 bytes).
         /// </summary>
@@ -145,8 +129,10 @@ namespace Backend.Tests
             using (RTDBConnection conn = StandIn.Open())
             {
                 var b = new BaseImpl(conn);
+                var types = new[] { DataType.REAL32, DataType.INT32, DataType.STRING };
                 int[] ids = InsertPoints(b, 3, (p, i) =>
                 {
+                    p.BasePoint.DataType = types[i];
                     p.BasePoint.Desc = "d" + i;
                     p.BasePoint.LowLimit = i;
                     p.BasePoint.Digits = (short)i;
@@ -167,7 +153,11 @@ namespace Backend.Tests
                 Assert.Equal(new[] { 30, 31, 32 }, b.GetPeriods(ids));
                 Assert.Equal(new[] { "p0", "p1", "p2" }, b.GetTagNames(ids));
                 Assert.EndsWith(".p2", b.GetTableTagNames(ids)[2]);
+                Assert.Equal(types, b.GetPointValueTypes(ids));
                 // Calls that return one entry per id keep a per-id error for an unknown id.
+                var props = b.GetTypesProperties(new[] { ids[1], -5 });
+                Assert.Equal(DataType.INT32, props[0].Type);
+                Assert.Equal(new[] { false, true }, props.Select(p => p.Error != 0));
                 var locations = b.GetLocationsProperties(new[] { ids[0], -1, ids[2] }, LocationValue.LocationThird);
                 Assert.Equal(new[] { 10, 0, 12 }, locations.Select(l => l.Location));
                 Assert.Equal(new[] { false, true, false }, locations.Select(l => l.Error != 0));
