@@ -91,15 +91,22 @@ static void notify(int count, const int32_t* ids, const uint32_t* errors)
     }
 }
 
-// Runs one item of a batch call: sets errors[i] from item(i) (GO_OK or an item's code) and sets
-// count to the number of items without error.
-template <class F> static uint32_t each(int handle, int* count, uint32_t* errors, F item)
+// Runs a batch call over the points of ids that take this kind of value: item(point, i) gives
+// errors[i] (GO_OK or an item's code), unknown ids and points of another kind get theirs here.
+// count becomes the number of items without error.
+template <class F> static uint32_t each_point(Kind kind, int handle, int* count, const int32_t* ids,
+                                              uint32_t* errors, F item)
 {
+    LOCK;
     if (uint32_t r = check_handle(handle)) return r;
     if (*count < 0) return E_INVALID_PARAM;
     int done = 0;
     for (int i = 0; i < *count; i++)
-        if (!(errors[i] = item(i))) done++;
+    {
+        Point* p = point_of(ids[i], kind, errors[i]);
+        if (p) errors[i] = item(*p, i);
+        if (!errors[i]) done++;
+    }
     *count = done;
     return GO_OK;
 }
@@ -107,15 +114,10 @@ template <class F> static uint32_t each(int handle, int* count, uint32_t* errors
 API uint32_t gos_get_snapshots(int handle, int* count, int32_t* ids, int32_t* datetimes, int16_t* ms,
                                double* values, int64_t* states, int16_t* qualities, uint32_t* errors)
 {
-    LOCK;
-    return each(handle, count, errors, [&](int i) {
-        uint32_t e;
-        if (Point* p = point_of(ids[i], K_NUMBER, e))
-        {
-            const Value& v = p->snapshot;
-            datetimes[i] = v.sec, ms[i] = v.ms, values[i] = v.value, states[i] = v.state, qualities[i] = v.quality;
-        }
-        return e;
+    return each_point(K_NUMBER, handle, count, ids, errors, [&](Point& p, int i) {
+        const Value& v = p.snapshot;
+        datetimes[i] = v.sec, ms[i] = v.ms, values[i] = v.value, states[i] = v.state, qualities[i] = v.quality;
+        return GO_OK;
     });
 }
 
@@ -127,18 +129,14 @@ static uint32_t write_numbers(int handle, int* count, int32_t* ids, int32_t* dat
 {
     LOCK;
     int n = *count;
-    uint32_t r = each(handle, count, errors, [&](int i) {
-        uint32_t e;
-        if (Point* p = point_of(ids[i], K_NUMBER, e))
-        {
-            Value v;
-            v.sec = datetimes[i], v.ms = ms[i], v.quality = qualities[i];
-            bool is_int = is_int_type(p->base.type);
-            v.state = is_int ? states[i] : (int64_t)values[i];
-            v.value = is_int ? (double)states[i] : values[i];
-            p->snapshot = v;
-        }
-        return e;
+    uint32_t r = each_point(K_NUMBER, handle, count, ids, errors, [&](Point& p, int i) {
+        Value v;
+        v.sec = datetimes[i], v.ms = ms[i], v.quality = qualities[i];
+        bool is_int = is_int_type(p.base.type);
+        v.state = is_int ? states[i] : (int64_t)values[i];
+        v.value = is_int ? (double)states[i] : values[i];
+        p.snapshot = v;
+        return GO_OK;
     });
     if (r == GO_OK) notify(n, ids, errors);
     return r;
@@ -159,15 +157,10 @@ API uint32_t gos_fix_snapshots(int handle, int* count, int32_t* ids, int32_t* da
 API uint32_t gos_get_coor_snapshots(int handle, int* count, int32_t* ids, int32_t* datetimes, int16_t* ms,
                                     float* x, float* y, int16_t* qualities, uint32_t* errors)
 {
-    LOCK;
-    return each(handle, count, errors, [&](int i) {
-        uint32_t e;
-        if (Point* p = point_of(ids[i], K_COOR, e))
-        {
-            const Value& v = p->snapshot;
-            datetimes[i] = v.sec, ms[i] = v.ms, x[i] = v.x, y[i] = v.y, qualities[i] = v.quality;
-        }
-        return e;
+    return each_point(K_COOR, handle, count, ids, errors, [&](Point& p, int i) {
+        const Value& v = p.snapshot;
+        datetimes[i] = v.sec, ms[i] = v.ms, x[i] = v.x, y[i] = v.y, qualities[i] = v.quality;
+        return GO_OK;
     });
 }
 
@@ -175,16 +168,11 @@ API uint32_t gos_get_coor_snapshots(int handle, int* count, int32_t* ids, int32_
 static uint32_t write_coors(int handle, int* count, int32_t* ids, int32_t* datetimes, int16_t* ms,
                             float* x, float* y, int16_t* qualities, uint32_t* errors)
 {
-    LOCK;
-    return each(handle, count, errors, [&](int i) {
-        uint32_t e;
-        if (Point* p = point_of(ids[i], K_COOR, e))
-        {
-            Value v;
-            v.sec = datetimes[i], v.ms = ms[i], v.x = x[i], v.y = y[i], v.quality = qualities[i];
-            p->snapshot = v;
-        }
-        return e;
+    return each_point(K_COOR, handle, count, ids, errors, [&](Point& p, int i) {
+        Value v;
+        v.sec = datetimes[i], v.ms = ms[i], v.x = x[i], v.y = y[i], v.quality = qualities[i];
+        p.snapshot = v;
+        return GO_OK;
     });
 }
 
@@ -228,22 +216,16 @@ static uint32_t write_bytes(Point& p, int32_t datetime, int16_t ms, const void* 
 static uint32_t get_bytes(Kind kind, int handle, int* count, int32_t* ids, int32_t* datetimes, int16_t* ms,
                           void** buffers, int16_t* lens, int16_t* qualities, uint32_t* errors)
 {
-    LOCK;
-    return each(handle, count, errors, [&](int i) {
-        uint32_t e;
-        Point* p = point_of(ids[i], kind, e);
-        return p ? read_bytes(p->snapshot, &datetimes[i], &ms[i], buffers[i], &lens[i], &qualities[i]) : e;
+    return each_point(kind, handle, count, ids, errors, [&](Point& p, int i) {
+        return read_bytes(p.snapshot, &datetimes[i], &ms[i], buffers[i], &lens[i], &qualities[i]);
     });
 }
 
 static uint32_t put_bytes(Kind kind, int handle, int* count, int32_t* ids, int32_t* datetimes, int16_t* ms,
                           void** buffers, int16_t* lens, int16_t* qualities, uint32_t* errors)
 {
-    LOCK;
-    return each(handle, count, errors, [&](int i) {
-        uint32_t e;
-        Point* p = point_of(ids[i], kind, e);
-        return p ? write_bytes(*p, datetimes[i], ms[i], buffers[i], lens[i], qualities[i]) : e;
+    return each_point(kind, handle, count, ids, errors, [&](Point& p, int i) {
+        return write_bytes(p, datetimes[i], ms[i], buffers[i], lens[i], qualities[i]);
     });
 }
 
@@ -319,10 +301,9 @@ API uint32_t gos_subscribe_snapshots(int handle, int* count, int32_t* ids, DataC
     if (*count > MAX_SUBSCRIBE_SNAPSHOTS) return E_TOO_MANY_SUBSCRIBED;
     Subscription s;
     s.callback = callback;
-    uint32_t r = each(handle, count, errors, [&](int i) {
-        uint32_t e;
-        if (point_of(ids[i], K_NUMBER, e)) s.ids.insert(ids[i]);
-        return e;
+    uint32_t r = each_point(K_NUMBER, handle, count, ids, errors, [&](Point&, int i) {
+        s.ids.insert(ids[i]);
+        return GO_OK;
     });
     if (r == GO_OK) subscriptions[handle] = s;
     return r;
