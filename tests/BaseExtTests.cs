@@ -1,0 +1,223 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Sellelio.DotNetSDK.Common;
+using Sellelio.DotNetSDK.Impl;
+using Sellelio.DotNetSDK.Model.Base;
+using Sellelio.DotNetSDK.Model.Data;
+using Xunit;
+
+namespace Backend.Tests
+{
+    public class BaseExtTests
+    {
+        /// <summary>
+        /// Inserts n points p0, p1, ... into a new table, each set up by set(point, index), and
+        /// returns their ids.
+        /// </summary>
+        private static int[] InsertPoints(BaseImpl b, int n, Action<FullPoint, int> set)
+        {
+            int tableId = b.AppendTable(StandIn.Name("tx"), "ext");
+            return Enumerable.Range(0, n).Select(i =>
+            {
+                var p = new FullPoint();
+                p.BasePoint.Tag = "p" + i;
+                p.BasePoint.TableId = tableId;
+                set(p, i);
+                return b.InsertPoint(p);
+            }).ToArray();
+        }
+
+        [Fact]
+        public void TypesOfSeveralPointsWithUnknownId()
+        {
+            using (RTDBConnection conn = StandIn.Open())
+            {
+                var b = new BaseImpl(conn);
+                var types = new[] { DataType.REAL32, DataType.INT32, DataType.STRING };
+                int[] ids = InsertPoints(b, 3, (p, i) => p.BasePoint.DataType = types[i]);
+                var props = b.GetTypesProperties(new[] { ids[0], ids[1], ids[2], -5 });
+                Assert.Equal(types, props.Take(3).Select(p => p.Type));
+                Assert.Equal(0u, props[0].Error);
+                Assert.NotEqual(0u, props[3].Error);
+                Assert.Equal(DataType.INT32, b.GetPointValueTypes(new[] { ids[1] })[0]);
+            }
+        }
+
+        /// <summary>
+        /// Creates a named type with an INT32 field "a" (4 bytes) and a REAL64 field "b" (8 bytes).
+        /// </summary>
+        private static string CreateType(BaseImpl b)
+        {
+            string name = StandIn.Name("nt");
+            Assert.True(b.CreateNamedType(name, new[]
+            {
+                new NameDataTypeField { FieldName = "a", Type = DataType.INT32, Length = 4, Desc = "da" },
+                new NameDataTypeField { FieldName = "b", Type = DataType.REAL64, Length = 8, Desc = "db" }
+            }, "type"));
+            return name;
+        }
+
+        private static int InsertNamedPoint(BaseImpl b, int tableId, string type, string tag)
+        {
+            var p = new NamedTypePoint { NamedTypeName = type };
+            p.BasePoint.Tag = tag;
+            p.BasePoint.TableId = tableId;
+            return b.InsertNamedTypePoint(p);
+        }
+
+        [Fact]
+        public void NamedTypesCreateListModifyAndRemove()
+        {
+            using (RTDBConnection conn = StandIn.Open())
+            {
+                var b = new BaseImpl(conn);
+                int types = b.GetNamedTypesCount();
+                int reals = b.GetBaseTypePointsCount(DataType.REAL32);
+                string name = CreateType(b);
+                Assert.Equal(types + 1, b.GetNamedTypesCount());
+                Assert.Contains(name, b.GetAllNamedTypes());
+                Assert.Equal(2, b.GetAllNamedTypesAndFieldsCount().Single(t => t.Name == name).Count);
+                NamedType type = b.GetNamedType(name);
+                Assert.Equal(new[] { "a", "b" }, type.TypeFields.Select(f => f.FieldName));
+                Assert.Equal(new[] { 4, 8 }, type.TypeFields.Select(f => f.Length));
+                Assert.Equal(DataType.REAL64, type.TypeFields[1].Type);
+
+                int tableId = b.AppendTable(StandIn.Name("tn"), "named");
+                int p1 = InsertNamedPoint(b, tableId, name, "n1");
+                int p2 = InsertNamedPoint(b, tableId, name, "n2");
+                int real = InsertPoints(b, 1, (p, i) => p.BasePoint.DataType = DataType.REAL32)[0];
+                Assert.Equal(2, b.GetNamedTypePointsCount(name));
+                Assert.Equal(reals + 1, b.GetBaseTypePointsCount(DataType.REAL32));
+                // The plain point and the unknown id are left out.
+                var names = b.GetNamedTypeNamesProperty(new[] { p1, real, -3, p2 });
+                Assert.Equal(new[] { p1, p2 }, names.Select(n => n.ID));
+                Assert.All(names, n => Assert.Equal(name, n.Name));
+
+                string renamed = StandIn.Name("nr");
+                Assert.True(b.ModifyNamedType(name, renamed, "new", new[] { "x", "y" }, null));
+                Assert.Null(b.GetNamedType(name));
+                Assert.Equal(new[] { "x", "y" }, b.GetNamedType(renamed).TypeFields.Select(f => f.FieldName));
+                Assert.Equal(new[] { "da", "db" }, b.GetNamedType(renamed).TypeFields.Select(f => f.Desc));
+                Assert.Equal(renamed, b.GetNamedTypeNamesProperty(new[] { p1 })[0].Name);
+                // A type that points use cannot be removed; an unused one can.
+                Assert.Throws<RTDBException>(() => b.RemoveNamedType(renamed));
+                string unused = CreateType(b);
+                Assert.True(b.RemoveNamedType(unused));
+                Assert.DoesNotContain(unused, b.GetAllNamedTypes());
+                Assert.Throws<RTDBException>(() => b.CreateNamedType(renamed, new[] { new NameDataTypeField { FieldName = "q", Type = DataType.INT8, Length = 1 } }, ""));
+            }
+        }
+
+        [Fact]
+        public void NamedTypeFieldsRoundTrip()
+        {
+            using (RTDBConnection conn = StandIn.Open())
+            {
+                var b = new BaseImpl(conn);
+                var s = new ServerImpl(conn);
+                string name = CreateType(b);
+                int id = InsertNamedPoint(b, b.AppendTable(StandIn.Name("tf"), "fields"), name, "f1");
+                byte[] bytes = s.WriteNamedTypeFieldByName(new NamedTypeDataModel
+                {
+                    Id = id,
+                    Value = new List<NamedTypeFieldValue> { new NamedTypeFieldValue { FieldName = "b", Value = 2.5 }, new NamedTypeFieldValue { FieldName = "a", Value = 7 } }
+                });
+                Assert.Equal(12, bytes.Length);
+                Assert.Equal(7, System.BitConverter.ToInt32(bytes, 0));
+                Assert.Equal(2.5, System.BitConverter.ToDouble(bytes, 4));
+                var fields = s.ReadNamedTypeFieldByName(id, bytes);
+                Assert.Equal(new object[] { 7, 2.5 }, fields.Select(f => f.Value));
+                var again = s.WriteNamedTypeFieldByName(new NamedTypeDataModel { Id = id, Value = new List<NamedTypeFieldValue> { new NamedTypeFieldValue { FieldName = "a", Value = -1 } } }, b);
+                Assert.Equal(-1, s.ReadNamedTypeFieldByName(id, again, b)[0].Value);
+                Assert.True(s.NamedTypeNameFieldCheck("field_1"));
+                Assert.False(s.NamedTypeNameFieldCheck("1field"));
+                Assert.False(s.NamedTypeNameFieldCheck("a-b"));
+                // A field the type does not have is refused before it reaches the server.
+                Assert.Throws<KeyNotFoundException>(() => s.WriteNamedTypeFieldByName(new NamedTypeDataModel { Id = id, Value = new List<NamedTypeFieldValue> { new NamedTypeFieldValue { FieldName = "zz", Value = 1 } } }));
+            }
+        }
+
+        [Fact]
+        public void PerFieldListsOfSeveralPoints()
+        {
+            using (RTDBConnection conn = StandIn.Open())
+            {
+                var b = new BaseImpl(conn);
+                int[] ids = InsertPoints(b, 3, (p, i) =>
+                {
+                    p.BasePoint.Desc = "d" + i;
+                    p.BasePoint.LowLimit = i;
+                    p.BasePoint.Digits = (short)i;
+                    p.ScanPoint.Source = "s" + i;
+                    p.ScanPoint.Locations = new[] { 0, 0, 10 + i, 0, 0 };
+                    p.ScanPoint.UserInts = new[] { 0, 20 + i };
+                    p.ScanPoint.UserReals = new[] { i + 0.5f, 0 };
+                    p.ClacPoint.Equation = "x+" + i;
+                    p.ClacPoint.Period = 30 + i;
+                });
+                Assert.Equal(new[] { "d0", "d1", "d2" }, b.GetDescs(ids));
+                Assert.Equal(new[] { 0f, 1f, 2f }, b.GetLowLimits(ids));
+                Assert.Equal(new short[] { 0, 1, 2 }, b.GetDigits(ids));
+                Assert.Equal(new[] { "s0", "s1", "s2" }, b.GetSources(ids));
+                Assert.Equal(new[] { 20, 21, 22 }, b.GetUserInts(ids, UserIntValue.UserIntSecond));
+                Assert.Equal(new[] { 0.5f, 1.5f, 2.5f }, b.GetUserReals(ids, UserRealValue.UserRealFirst));
+                Assert.Equal(new[] { "x+0", "x+1", "x+2" }, b.GetEquations(ids));
+                Assert.Equal(new[] { 30, 31, 32 }, b.GetPeriods(ids));
+                Assert.Equal(new[] { "p0", "p1", "p2" }, b.GetTagNames(ids));
+                Assert.EndsWith(".p2", b.GetTableTagNames(ids)[2]);
+                // Calls that return one entry per id keep a per-id error for an unknown id.
+                var locations = b.GetLocationsProperties(new[] { ids[0], -1, ids[2] }, LocationValue.LocationThird);
+                Assert.Equal(new[] { 10, 0, 12 }, locations.Select(l => l.Location));
+                Assert.Equal(new[] { false, true, false }, locations.Select(l => l.Error != 0));
+                var tags = b.GetTableTagNamesProperties(new[] { -1, ids[1] });
+                Assert.NotEqual(0u, tags[0].Error);
+                Assert.EndsWith(".p1", tags[1].TableTagName);
+                // Calls that return bare values fail as a whole.
+                Assert.Throws<RTDBException>(() => b.GetDescs(new[] { ids[0], -1 }));
+                Assert.Throws<RTDBException>(() => b.GetPeriods(new[] { -1 }));
+            }
+        }
+
+        [Fact]
+        public void MemoryResidencyFlags()
+        {
+            using (RTDBConnection conn = StandIn.Open())
+            {
+                var b = new BaseImpl(conn);
+                Assert.Equal(2, b.SetLoadMemory(new[] { TagLoadMemoryFlag.LOAD_DESC, TagLoadMemoryFlag.LOAD_LOCATION1 }));
+                var kept = b.QueryLoadMemory();
+                Assert.Contains(TagLoadMemoryFlag.LOAD_DESC, kept);
+                Assert.Contains(TagLoadMemoryFlag.LOAD_LOCATION1, kept);
+                Assert.DoesNotContain(TagLoadMemoryFlag.LOAD_UNIT, kept);
+                // A description takes 100 bytes and a location 4 for every point.
+                long desc = b.QueryNeedMemorySize(TagLoadMemoryFlag.LOAD_DESC);
+                long location = b.QueryNeedMemorySize(TagLoadMemoryFlag.LOAD_LOCATION1);
+                InsertPoints(b, 3, (p, i) => { });
+                Assert.Equal(desc + 300, b.QueryNeedMemorySize(TagLoadMemoryFlag.LOAD_DESC));
+                Assert.Equal(location + 12, b.QueryNeedMemorySize(TagLoadMemoryFlag.LOAD_LOCATION1));
+                Assert.Equal(0, b.QueryNeedMemorySize(TagLoadMemoryFlag.LOAD_EMPTY_POINT));
+            }
+        }
+
+        [Fact]
+        public void EquationsByIdAndFile()
+        {
+            using (RTDBConnection conn = StandIn.Open())
+            {
+                var b = new BaseImpl(conn);
+                int[] ids = InsertPoints(b, 2, (p, i) => p.ClacPoint.Equation = i == 0 ? "'a' + 1" : "");
+                Assert.Equal("'a' + 1", b.GetEquationById(ids[0]));
+                // A point without an equation is not a calculation point.
+                Assert.Throws<RTDBException>(() => b.GetEquationById(ids[1]));
+                Assert.Throws<RTDBException>(() => b.GetEquationById(int.MaxValue));
+                string file = Path.GetTempFileName();
+                File.WriteAllText(file, "'b' * 2");
+                Assert.Equal("'b' * 2", b.GetEquationByFileName(file));
+                File.Delete(file);
+                Assert.Equal("", b.GetEquationByFileName(file));
+            }
+        }
+    }
+}
