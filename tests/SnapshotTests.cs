@@ -130,6 +130,53 @@ namespace Backend.Tests
         }
 
         [Fact]
+        public void NamedTypeSnapshots()
+        {
+            using (var conn = StandIn.Open())
+            {
+                var b = new BaseImpl(conn);
+                var s = new SnapshotImpl(conn);
+                string type = StandIn.Name("nt");
+                b.CreateNamedType(type, new[] {
+                    new NameDataTypeField { FieldName = "a", Type = DataType.INT32, Length = 4 },
+                    new NameDataTypeField { FieldName = "b", Type = DataType.REAL64, Length = 8 } }, "");
+                int table = b.AppendTable(StandIn.Name("snap"), "");
+                int[] ids = Enumerable.Range(0, 2).Select(i =>
+                {
+                    var p = new NamedTypePoint { NamedTypeName = type };
+                    p.BasePoint.Tag = StandIn.Name("n");
+                    p.BasePoint.TableId = table;
+                    return b.InsertNamedTypePoint(p);
+                }).ToArray();
+                Func<int, int, double, NamedTypeDataModel> model = (id, a, v) => new NamedTypeDataModel { Id = id, Time = T, Ms = 3, Value = new List<NamedTypeFieldValue> {
+                    new NamedTypeFieldValue { FieldName = "a", Value = a }, new NamedTypeFieldValue { FieldName = "b", Value = v } } };
+                byte[] raw = BitConverter.GetBytes(9).Concat(BitConverter.GetBytes(1.25)).ToArray();
+
+                Assert.True(s.PutNamedTypeSnapshot(model(ids[0], 7, 2.5)));
+                var one = s.GetNamedTypeSnapshotModel(ids[0]);
+                Assert.Equal(new object[] { 7, 2.5 }, one.Value.Select(f => f.Value));
+                Assert.Equal(new[] { 12, 3 }, new int[] { one.Len, one.Ms });
+                Assert.True(s.PutNamedTypeSnapshot(new NamedTypeDataByte { Id = ids[1], Time = T, Value = raw }));
+                Assert.Equal(raw, s.GetNamedTypeSnapshotByte(ids[1], 12).Value);
+
+                List<NamedTypeDataModel> modelErrors;
+                Assert.Equal(2, s.PutNamedTypeSnapshots(new List<NamedTypeDataModel> { model(ids[0], 1, 1.5), model(ids[1], 2, 2.5) }, out modelErrors));
+                Assert.Empty(modelErrors);
+                Assert.Equal(new object[] { 1, 1.5, 2, 2.5 }, s.GetNamedTypeSnapshotsModel(ids).SelectMany(m => m.Value.Select(f => f.Value)));
+                Assert.Equal(1, s.PutNamedTypeSnapshots(new List<NamedTypeDataModel> { model(ids[1], 4, 4.5) }));
+                Assert.Equal(1, s.PutNamedTypeSnapshots(new List<NamedTypeDataByte> { new NamedTypeDataByte { Id = ids[0], Time = T, Value = raw } }));
+                List<NamedTypeDataByte> byteErrors;
+                Assert.Equal(1, s.PutNamedTypeSnapshots(new List<NamedTypeDataByte> {
+                    new NamedTypeDataByte { Id = ids[1], Time = T, Value = raw }, new NamedTypeDataByte { Id = -5, Time = T, Value = raw } }, out byteErrors));
+                Assert.Equal(PointNotFound, Assert.Single(byteErrors).Error);
+                var bytes = s.GetNamedTypeSnapshotsByte(new Dictionary<int, int> { { ids[0], 12 }, { ids[1], 12 } });
+                Assert.All(bytes, x => Assert.Equal(raw, x.Value));
+                // More bytes than the type holds would not fit the single read's buffer.
+                Assert.Throws<RTDBException>(() => s.PutNamedTypeSnapshot(new NamedTypeDataByte { Id = ids[0], Time = T, Value = new byte[13] }));
+            }
+        }
+
+        [Fact]
         public void SubscribeSnapshotsSeesPutsUntilCancelled()
         {
             using (var conn = StandIn.Open())
