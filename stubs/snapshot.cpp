@@ -63,10 +63,12 @@ static size_t named_size(const Point& p)
     return size;
 }
 
-// Calls each live connection's callback with the values of the points it watches among ids.
+// Calls each live connection's callback with the values of the points it watches among ids. It
+// goes through a copy, since a callback may subscribe or cancel.
 static void notify(int count, const int32_t* ids, const uint32_t* errors)
 {
-    for (auto& s : subscriptions)
+    std::map<int, Subscription> now = subscriptions;
+    for (auto& s : now)
     {
         if (check_handle(s.first) != GO_OK) continue;    // closed connection: its callback is gone
         std::vector<int32_t> sids, secs;
