@@ -17,6 +17,8 @@ static Messages messages({
 
 static const int MAX_SUBSCRIBE_SNAPSHOTS = 1000;   // 001's SELLELIO_MAX_SUBSCRIBE_SNAPSHOTS
 
+namespace {    // this file's own types
+
 typedef uint32_t (*DataChange)(int count, const int32_t* ids, const int32_t* datetimes, const int16_t* ms,
                                const double* values, const int64_t* states, const int16_t* qualities,
                                const uint32_t* errors);
@@ -31,6 +33,8 @@ static std::map<int, Subscription> subscriptions;
 
 // Which calls a point's value type takes.
 enum Kind { K_NUMBER, K_COOR, K_BYTES, K_DATETIME, K_NAMED };
+
+}
 
 static bool takes(const Point& p, Kind kind)
 {
