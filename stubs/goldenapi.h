@@ -173,6 +173,22 @@ inline bool is_int_type(int t) { return t >= DT_BOOL && t <= DT_INT64; }
 inline bool is_float_type(int t) { return t >= DT_REAL16 && t <= DT_REAL64; }
 inline bool is_bytes_type(int t) { return t == DT_STRING || t == DT_BLOB || t == DT_NAMED_T || t == DT_DATETIME; }
 
+// What a call reads or writes, and the point types it fits.
+enum Kind { K_NUMBER, K_COOR, K_BYTES, K_DATETIME, K_NAMED, K_ANY };
+
+inline bool fits(int type, Kind kind)
+{
+    switch (kind)
+    {
+    case K_NUMBER: return is_int_type(type) || is_float_type(type);
+    case K_COOR: return type == DT_COOR;
+    case K_BYTES: return type == DT_STRING || type == DT_BLOB;
+    case K_DATETIME: return type == DT_DATETIME;
+    case K_NAMED: return type == DT_NAMED_T;
+    default: return true;
+    }
+}
+
 // Privileges, as in 001's Enum/Sellelio_UserPermission.cs.
 enum Priv { PRIV_NO = -1, PRIV_RO = 0, PRIV_DW = 1, PRIV_TA = 2, PRIV_SA = 3 };
 

@@ -13,22 +13,6 @@ static Messages messages({
     {E_HIS_NO_BATCH, "没有进行中的分批查询"},
 });
 
-// What a call reads or writes, and the point types it fits.
-enum Kind { K_NUMBER, K_COOR, K_BYTES, K_DATETIME, K_NAMED, K_ANY };
-
-static bool fits(int type, Kind kind)
-{
-    switch (kind)
-    {
-    case K_NUMBER: return is_int_type(type) || is_float_type(type);
-    case K_COOR: return type == DT_COOR;
-    case K_BYTES: return type == DT_STRING || type == DT_BLOB;
-    case K_DATETIME: return type == DT_DATETIME;
-    case K_NAMED: return type == DT_NAMED_T;
-    default: return true;
-    }
-}
-
 // GO_OK when the point exists and its type fits the call.
 static uint32_t his_point(int id, Kind kind)
 {

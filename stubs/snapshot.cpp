@@ -17,8 +17,6 @@ static Messages messages({
 
 static const int MAX_SUBSCRIBE_SNAPSHOTS = 1000;   // 001's SELLELIO_MAX_SUBSCRIBE_SNAPSHOTS
 
-namespace {    // this file's own types
-
 typedef uint32_t (*DataChange)(int count, const int32_t* ids, const int32_t* datetimes, const int16_t* ms,
                                const double* values, const int64_t* states, const int16_t* qualities,
                                const uint32_t* errors);
@@ -31,29 +29,11 @@ struct Subscription
 };
 static std::map<int, Subscription> subscriptions;
 
-// Which calls a point's value type takes.
-enum Kind { K_NUMBER, K_COOR, K_BYTES, K_DATETIME, K_NAMED };
-
-}
-
-static bool takes(const Point& p, Kind kind)
-{
-    int t = p.base.type;
-    switch (kind)
-    {
-    case K_NUMBER: return is_int_type(t) || is_float_type(t);
-    case K_COOR: return t == DT_COOR;
-    case K_BYTES: return t == DT_STRING || t == DT_BLOB;
-    case K_DATETIME: return t == DT_DATETIME;
-    default: return t == DT_NAMED_T;
-    }
-}
-
 // The point with this id if it takes this kind of value; otherwise null and the item's error.
 static Point* point_of(int id, Kind kind, uint32_t& error)
 {
     Point* p = find_point(id);
-    error = !p ? E_POINT_NOT_FOUND : !takes(*p, kind) ? E_TYPE_MISMATCH : GO_OK;
+    error = !p ? E_POINT_NOT_FOUND : !fits(p->base.type, kind) ? E_TYPE_MISMATCH : GO_OK;
     return error ? nullptr : p;
 }
 
@@ -209,7 +189,7 @@ static uint32_t write_bytes(Point& p, int32_t datetime, int16_t ms, const void* 
                             int16_t quality)
 {
     if (len < 0 || (len > 0 && !buffer)) return E_INVALID_PARAM;
-    if (takes(p, K_NAMED) && (size_t)len > named_size(p)) return E_NAMED_TYPE_LENGTH;
+    if (fits(p.base.type, K_NAMED) && (size_t)len > named_size(p)) return E_NAMED_TYPE_LENGTH;
     Value v;
     v.sec = datetime, v.ms = ms, v.quality = quality;
     v.bytes.assign((const uint8_t*)buffer, (const uint8_t*)buffer + len);
