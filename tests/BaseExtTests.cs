@@ -115,6 +115,11 @@ namespace Backend.Tests
                 Assert.Equal(new object[] { 7, 2.5 }, fields.Select(f => f.Value));
                 var again = s.WriteNamedTypeFieldByName(new NamedTypeDataModel { Id = id, Value = new List<NamedTypeFieldValue> { new NamedTypeFieldValue { FieldName = "a", Value = -1 } } }, b);
                 Assert.Equal(-1, s.ReadNamedTypeFieldByName(id, again, b)[0].Value);
+                string text = StandIn.Name("ts");
+                Assert.True(b.CreateNamedType(text, new[] { new NameDataTypeField { FieldName = "s", Type = DataType.STRING, Length = 8, Desc = "" } }, "text"));
+                int textId = InsertNamedPoint(b, b.AppendTable(StandIn.Name("tf"), "text"), text, "f2");
+                byte[] textBytes = s.WriteNamedTypeFieldByName(new NamedTypeDataModel { Id = textId, Value = new List<NamedTypeFieldValue> { new NamedTypeFieldValue { FieldName = "s", Value = "abc" } } });
+                Assert.Equal("abc", s.ReadNamedTypeFieldByName(textId, textBytes)[0].Value);
                 Assert.True(s.NamedTypeNameFieldCheck("field_1"));
                 Assert.False(s.NamedTypeNameFieldCheck("1field"));
                 Assert.False(s.NamedTypeNameFieldCheck("a-b"));

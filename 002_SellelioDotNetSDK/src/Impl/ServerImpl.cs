@@ -28,6 +28,15 @@ namespace Sellelio.DotNetSDK.Impl
     {
         private RTDBConnection _connection;
 
+        /// <summary>
+        /// String fields of named types are GB2312, which .NET Core and later only know once its
+        /// code-page provider is registered.
+        /// </summary>
+        static ServerImpl()
+        {
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+        }
+
         public ServerImpl(RTDBConnection connection)
         {
             _connection = connection;
