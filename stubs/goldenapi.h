@@ -248,6 +248,14 @@ struct Value
     std::vector<uint8_t> bytes;
 };
 
+// Stores a number as a point of this type keeps it: integer types in state, real types in value;
+// each also fills the other.
+inline void put_number(Value& v, int type, double value, int64_t state)
+{
+    if (is_int_type(type)) v.value = (double)(v.state = state);
+    else v.state = (int64_t)(v.value = value);
+}
+
 inline bool value_before(const Value& a, const Value& b)
 {
     return a.sec != b.sec ? a.sec < b.sec : a.ms < b.ms;

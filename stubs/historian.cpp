@@ -37,8 +37,7 @@ static Value at(int sec, int16_t ms, int16_t quality)
 static Value number(int id, int sec, int16_t ms, double value, int64_t state, int16_t quality)
 {
     Value v = at(sec, ms, quality);
-    if (is_int_type(find_point(id)->base.type)) v.value = (double)(v.state = state);
-    else v.state = (int64_t)(v.value = value);
+    put_number(v, find_point(id)->base.type, value, state);
     return v;
 }
 

@@ -118,9 +118,7 @@ static uint32_t write_numbers(int handle, int* count, int32_t* ids, int32_t* dat
     uint32_t r = each_point(K_NUMBER, handle, count, ids, errors, [&](Point& p, int i) {
         Value v;
         v.sec = datetimes[i], v.ms = ms[i], v.quality = qualities[i];
-        bool is_int = is_int_type(p.base.type);
-        v.state = is_int ? states[i] : (int64_t)values[i];
-        v.value = is_int ? (double)states[i] : values[i];
+        put_number(v, p.base.type, values[i], states[i]);
         p.snapshot = v;
         return GO_OK;
     });
