@@ -148,14 +148,7 @@ namespace Backend.Tests
             {
                 var b = new BaseImpl(conn);
                 var h = new HistorianImpl(conn);
-                string type = StandIn.Name("hnt");
-                b.CreateNamedType(type, new[] {
-                    new NameDataTypeField { FieldName = "a", Type = DataType.INT32, Length = 4 },
-                    new NameDataTypeField { FieldName = "b", Type = DataType.REAL64, Length = 8 } }, "");
-                var p = new NamedTypePoint { NamedTypeName = type };
-                p.BasePoint.Tag = "n";
-                p.BasePoint.TableId = b.AppendTable(StandIn.Name("hn"), "");
-                int id = b.InsertNamedTypePoint(p);
+                int id = StandIn.NamedTypePoints(b, 1)[0];
                 Func<int, double, List<NamedTypeFieldValue>> fields = (a, x) => new List<NamedTypeFieldValue> {
                     new NamedTypeFieldValue { FieldName = "a", Value = a }, new NamedTypeFieldValue { FieldName = "b", Value = x } };
                 Func<int, double, byte[]> raw = (a, x) => BitConverter.GetBytes(a).Concat(BitConverter.GetBytes(x)).ToArray();

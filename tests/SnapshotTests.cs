@@ -136,18 +136,7 @@ namespace Backend.Tests
             {
                 var b = new BaseImpl(conn);
                 var s = new SnapshotImpl(conn);
-                string type = StandIn.Name("nt");
-                b.CreateNamedType(type, new[] {
-                    new NameDataTypeField { FieldName = "a", Type = DataType.INT32, Length = 4 },
-                    new NameDataTypeField { FieldName = "b", Type = DataType.REAL64, Length = 8 } }, "");
-                int table = b.AppendTable(StandIn.Name("snap"), "");
-                int[] ids = Enumerable.Range(0, 2).Select(i =>
-                {
-                    var p = new NamedTypePoint { NamedTypeName = type };
-                    p.BasePoint.Tag = StandIn.Name("n");
-                    p.BasePoint.TableId = table;
-                    return b.InsertNamedTypePoint(p);
-                }).ToArray();
+                int[] ids = StandIn.NamedTypePoints(b, 2);
                 Func<int, int, double, NamedTypeDataModel> model = (id, a, v) => new NamedTypeDataModel { Id = id, Time = T, Ms = 3, Value = new List<NamedTypeFieldValue> {
                     new NamedTypeFieldValue { FieldName = "a", Value = a }, new NamedTypeFieldValue { FieldName = "b", Value = v } } };
                 byte[] raw = BitConverter.GetBytes(9).Concat(BitConverter.GetBytes(1.25)).ToArray();

@@ -1,6 +1,9 @@
 using System;
+using System.Linq;
 using System.Threading;
 using Sellelio.DotNetSDK.Common;
+using Sellelio.DotNetSDK.Impl;
+using Sellelio.DotNetSDK.Model.Base;
 using Xunit;
 
 // The stand-in keeps one server per process, so tests that count what it holds run one at a time.
@@ -27,6 +30,26 @@ namespace Backend.Tests
         public static string Name(string prefix)
         {
             return prefix + Interlocked.Increment(ref counter);
+        }
+
+        /// <summary>
+        /// Creates a named type with the fields a (INT32) and b (REAL64), and count points of it
+        /// in a new table; returns their ids.
+        /// </summary>
+        public static int[] NamedTypePoints(BaseImpl b, int count)
+        {
+            string type = Name("nt");
+            b.CreateNamedType(type, new[] {
+                new NameDataTypeField { FieldName = "a", Type = DataType.INT32, Length = 4 },
+                new NameDataTypeField { FieldName = "b", Type = DataType.REAL64, Length = 8 } }, "");
+            int table = b.AppendTable(Name("ntt"), "");
+            return Enumerable.Range(0, count).Select(i =>
+            {
+                var p = new NamedTypePoint { NamedTypeName = type };
+                p.BasePoint.Tag = Name("n");
+                p.BasePoint.TableId = table;
+                return b.InsertNamedTypePoint(p);
+            }).ToArray();
         }
     }
 }
