@@ -114,6 +114,8 @@ namespace Backend.Tests
                 h.PutCoorArchivedCollection(new List<CoorData> { new CoorData { Id = coor, Time = T(0), X = 1, Y = 2 }, new CoorData { Id = coor, Time = T(10), X = 3, Y = 6 } });
                 Assert.Equal((3f, 6f), h.GetCoorSingleValue(coor, T(5), HistorianMode.NEXT) is CoorData c ? (c.X, c.Y) : default);
                 Assert.Equal((2f, 4f), h.GetCoorSingleValue(coor, T(5), HistorianMode.INTER) is CoorData d ? (d.X, d.Y) : default);
+                h.PutCoorSingleValue(new CoorData { Id = coor, Time = T(30), Ms = 500, X = 5, Y = 5 });
+                Assert.Equal(500, h.GetCoorSingleValue(coor, T(20), HistorianMode.NEXT).Ms);
 
                 int s = NewPoint(conn, DataType.STRING, StandIn.Name("s"));
                 h.PutStringArchivedCollection(new List<StringData> { new StringData { Id = s, Time = T(0), Value = "ab" }, new StringData { Id = s, Time = T(10), Value = "cd" } });
@@ -125,7 +127,7 @@ namespace Backend.Tests
 
                 int b = NewPoint(conn, DataType.BLOB, StandIn.Name("b"));
                 h.PutBlobSingleValue(new BlobData { Id = b, Time = T(10), Value = new byte[] { 7, 8 } });
-                Assert.Equal(new byte[] { 7, 8, 0 }, h.GetBlobSingleValue(b, T(0), HistorianMode.NEXT).Value.Take(3));
+                Assert.Equal(new byte[] { 7, 8 }, h.GetBlobSingleValue(b, T(0), HistorianMode.NEXT).Value);
 
                 int t = NewPoint(conn, DataType.DateTime, StandIn.Name("t"));
                 var when = new DateTime(2023, 5, 6, 7, 8, 9);
@@ -197,8 +199,7 @@ namespace Backend.Tests
                 Assert.Equal((40.0, 20.0, 60.0, 30.0, 30.0, 2, T(10), T(20)), (ex.Max, ex.Min, ex.Total, ex.CalcAvg, ex.PowerAvg, ex.Count, ex.StartTime, ex.EndTime));
                 var batches = h.GetNumberSummaryInBatches(id, 5, 20000, T(0), T(30));
                 Assert.Equal(2, batches.Count);
-                Assert.Equal(new[] { (20.0, 15.0, T(0)), (40.0, 25.0, T(20)) }, batches.Data.Take(2).Select(x => (x.Max, x.PowerAvg, x.StartTime)));
-                Assert.Equal(DateTime.MinValue, batches.Data[2].StartTime);
+                Assert.Equal(new[] { (20.0, 15.0, T(0)), (40.0, 25.0, T(20)) }, batches.Data.Select(x => (x.Max, x.PowerAvg, x.StartTime)));
                 var none = h.GetNumberSummary(id, T(100), T(200));
                 Assert.Equal((DateTime.MinValue, 0.0), (none.StartTime, none.Max));
             }
@@ -222,7 +223,7 @@ namespace Backend.Tests
                 Assert.Equal(new[] { 20.0, 30.0, 40.0 }, h.GetFloatInterpoValuesFilt(a, filter, 7, T(0), T(30)).Data.Select(d => d.Value));
                 Assert.Equal(new[] { 20.0, 30.0, 40.0, 0 }, h.GetFloatIntervalValuesFilt(a, filter, 5000, 7, T(0), T(30)).Data.Take(4).Select(d => d.Value));
                 var s = h.GetNumberSummaryFilt(a, filter, T(0), T(30));
-                Assert.Equal((40.0, 20.0, 60.0, 30.0), (s.Max, s.Min, s.Total, s.CalcAvg));
+                Assert.Equal((40.0, 20.0, 60.0, 30.0, T(10), T(20)), (s.Max, s.Min, s.Total, s.CalcAvg, s.StartTime, s.EndTime));
                 Assert.Equal(2, h.GetNumberSummaryFiltEx(a, filter, T(0), T(30)).Count);
                 var batches = h.GetNumberSummaryFiltInBatches(a, filter, 5, 20000, T(0), T(30));
                 Assert.Equal(new[] { 20.0, 40.0 }, batches.Data.Take(batches.Count).Select(x => x.Total));

@@ -48,7 +48,7 @@ namespace Backend.Tests
                 ints.Data.Add(new IntData { Id = i, Time = T0.AddSeconds(2), Value = 12 });
                 Assert.Equal(2, h.PutIntArchivedValues(ints));
                 var floats = new Entity<FloatData> { Count = 1 };
-                floats.Data.Add(new FloatData { Id = f, Time = T0.AddSeconds(1), Value = 2.5 });
+                floats.Data.Add(new FloatData { Id = f, Time = T0.AddSeconds(1.5), Value = 2.5 });
                 Assert.Equal(1, h.PutFloatArchivedValues(floats));
                 var r = h.PutIntArchivedCollection(new List<IntData> {
                     new IntData { Id = i, Time = T0.AddSeconds(3), Value = 13 },
@@ -58,25 +58,29 @@ namespace Backend.Tests
                 Assert.Equal(2, h.PutFloatArchivedCollection(new List<FloatData> {
                     new FloatData { Id = f, Time = T0.AddSeconds(2), Value = 3.5 },
                     new FloatData { Id = f, Time = T0.AddSeconds(3), Value = 4.5 } }).SuccessCount);
+                Assert.Equal(2, h.PutFloatArchivedCollection(new List<FloatData> {
+                    new FloatData { Id = f, Time = T0.AddSeconds(4.25), Value = 5 },
+                    new FloatData { Id = f, Time = T0.AddSeconds(4.75), Value = 6 } }).SuccessCount);
 
                 var got = h.GetIntArchivedValues(i, 10, T0, T0.AddSeconds(3));
                 Assert.Equal(new long[] { 10, 11, 12, 13 }, got.Data.Select(d => d.Value));
                 Assert.Equal(Quality.BAD, got.Data[0].Qualitie);
                 Assert.Equal(T0.AddSeconds(2), got.Data[2].Time);
-                Assert.Equal(new[] { 1.5, 2.5, 3.5, 4.5 }, h.GetFloatArchivedValues(f, 10, T0, T0.AddSeconds(3)).Data.Select(d => d.Value));
+                Assert.Equal(new[] { (1.5, 0), (2.5, 500), (3.5, 0), (4.5, 0), (5.0, 250), (6.0, 750) },
+                    h.GetFloatArchivedValues(f, 10, T0, T0.AddSeconds(5)).Data.Select(d => (d.Value, (int)d.Ms)));
                 Assert.Equal(new long[] { 13, 12 }, h.GetIntArchivedValuesBackward(i, 2, T0, T0.AddSeconds(3)).Data.Select(d => d.Value));
-                Assert.Equal(new[] { 4.5, 3.5, 2.5 }, h.GetFloatArchivedValuesBackward(f, 3, T0.AddSeconds(1), T0.AddSeconds(3)).Data.Select(d => d.Value));
+                Assert.Equal(new[] { (i, 13L), (i, 12L), (i, 11L), (i, 10L) }, h.GetIntArchivedValuesBackward(i, 10, T0, T0.AddSeconds(3)).Data.Select(d => (d.Id, d.Value)));
+                Assert.Equal(new[] { (f, 4.5), (f, 3.5), (f, 2.5) }, h.GetFloatArchivedValuesBackward(f, 10, T0.AddSeconds(1), T0.AddSeconds(3)).Data.Select(d => (d.Id, d.Value)));
                 Assert.Equal(3, h.GetNumberArchivedValuesCount(i, T0.AddSeconds(1), T0.AddSeconds(3)));
 
                 Assert.Equal(1, h.GetNumberArchivedValuesInBatches(i, T0, T0.AddSeconds(3)));
                 var first = h.GetIntNextArchivedValues(i, 3);
                 var rest = h.GetIntNextArchivedValues(i, 3);
                 Assert.Equal(new long[] { 10, 11, 12 }, first.Data.Select(d => d.Value));
-                Assert.Equal(1, rest.Count);
-                Assert.Equal(13, rest.Data[0].Value);
-                Assert.Equal(0, h.GetIntNextArchivedValues(i, 3).Count);
+                Assert.Equal(new long[] { 13 }, rest.Data.Select(d => d.Value));
+                Assert.Empty(h.GetIntNextArchivedValues(i, 3).Data);
                 h.GetNumberArchivedValuesInBatches(f, T0.AddSeconds(2), T0.AddSeconds(3));
-                Assert.Equal(new[] { 3.5, 4.5 }, h.GetFloatNextArchivedValues(f, 2).Data.Select(d => d.Value));
+                Assert.Equal(new[] { 3.5, 4.5 }, h.GetFloatNextArchivedValues(f, 3).Data.Select(d => d.Value));
             }
         }
 
@@ -89,20 +93,21 @@ namespace Backend.Tests
                 int c = NewPoint(conn, DataType.COOR);
                 Assert.True(h.PutCoorSingleValue(new CoorData { Id = c, Time = T0, X = 1, Y = 2 }));
                 var batch = new Entity<CoorData> { Count = 1 };
-                batch.Data.Add(new CoorData { Id = c, Time = T0.AddSeconds(1), X = 3, Y = 4 });
+                batch.Data.Add(new CoorData { Id = c, Time = T0.AddSeconds(1.5), X = 3, Y = 4 });
                 Assert.True(h.PutCoorArchivedValues(batch));
                 var r = h.PutCoorArchivedCollection(new List<CoorData> {
-                    new CoorData { Id = c, Time = T0.AddSeconds(2), X = 5, Y = 6, Qualitie = Quality.CREATED },
+                    new CoorData { Id = c, Time = T0.AddSeconds(2.25), X = 5, Y = 6, Qualitie = Quality.CREATED },
                     new CoorData { Id = -1, Time = T0.AddSeconds(2) } });
                 Assert.Equal(1, r.SuccessCount);
                 Assert.Equal((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND, r.ErrorList.Single().Error);
 
-                var got = h.GetCoorArchivedValues(c, 5, T0, T0.AddSeconds(2));
+                var got = h.GetCoorArchivedValues(c, 5, T0, T0.AddSeconds(3));
                 Assert.Equal(new float[] { 1, 3, 5 }, got.Data.Select(d => d.X));
+                Assert.Equal(new short[] { 0, 500, 250 }, got.Data.Select(d => d.Ms));
                 Assert.Equal(new float[] { 2, 4, 6 }, got.Data.Select(d => d.Y));
                 Assert.Equal(Quality.CREATED, got.Data[2].Qualitie);
-                var back = h.GetCoorArchivedValuesBackward(c, 2, T0, T0.AddSeconds(2));
-                Assert.Equal(new float[] { 5, 3 }, back.Data.Select(d => d.X));
+                var back = h.GetCoorArchivedValuesBackward(c, 5, T0, T0.AddSeconds(3));
+                Assert.Equal(new float[] { 5, 3, 1 }, back.Data.Select(d => d.X));
             }
         }
 
@@ -132,11 +137,12 @@ namespace Backend.Tests
 
                 var v = new DateTime(2020, 5, 6, 7, 8, 9);
                 Assert.True(h.PutDatetimeSingleValues(new DateTimeData { Id = d, Time = T0, Value = v }));
-                Assert.Equal(1, h.PutDateTimeArchivedCollection(new List<DateTimeData> { new DateTimeData { Id = d, Time = T0.AddSeconds(1), Value = v.AddDays(1) } }).SuccessCount);
-                Assert.Equal(1, h.PutDateTimeArchivedValues(new List<DateTimeData> { new DateTimeData { Id = d, Time = T0.AddSeconds(2), Value = v.AddDays(2) } }, out var errors));
+                Assert.Equal(1, h.PutDateTimeArchivedCollection(new List<DateTimeData> { new DateTimeData { Id = d, Time = T0.AddSeconds(1), Value = v.AddDays(1), Qualitie = Quality.BAD } }).SuccessCount);
+                Assert.Equal(1, h.PutDateTimeArchivedValues(new List<DateTimeData> { new DateTimeData { Id = d, Time = T0.AddSeconds(2), Value = v.AddDays(2), Qualitie = Quality.USER } }, out var errors));
                 Assert.Empty(errors);
                 var dts = h.GetArchivedDateTimeValues(d, 5, T0, T0.AddSeconds(2));
                 Assert.Equal(new[] { v, v.AddDays(1), v.AddDays(2) }, dts.Data.Select(x => x.Value));
+                Assert.Equal(new[] { Quality.GOOD, Quality.BAD, Quality.USER }, dts.Data.Select(x => x.Qualitie));
                 Assert.Equal(T0.AddSeconds(1), dts.Data[1].Time);
             }
         }
@@ -163,11 +169,17 @@ namespace Backend.Tests
                     new NamedTypeDataByte { Id = id, Time = T0.AddSeconds(3), Value = raw(4, 4.5), Qualitie = Quality.BAD } }, out var byteErrors));
                 Assert.Empty(byteErrors);
 
+                Assert.Equal(4, h.GetArchivedNamedTypeValue(id, T0, T0.AddSeconds(3), 10).Count);
+                // The helpers follow SetConnection: the first connection may close.
+                var other = StandIn.Open();
+                h.SetConnection(other);
+                conn.Close();
                 var got = h.GetArchivedNamedTypeValue(id, T0, T0.AddSeconds(3), 10).Data;
                 Assert.Equal(new object[] { 1, 2, 3, 4 }, got.Select(m => m.Value[0].Value));
                 Assert.Equal(new object[] { 1.5, 2.5, 3.5, 4.5 }, got.Select(m => m.Value[1].Value));
                 Assert.Equal(Quality.BAD, got[3].Qualitie);
                 Assert.Null(h.GetArchivedNamedTypeValue(id, T0.AddHours(1), T0.AddHours(2), 10));
+                other.Close();
             }
         }
 

@@ -38,13 +38,13 @@ namespace Sellelio.DotNetSDK.Impl
             iserver = new ServerImpl(connection);
         }
         /// <summary>
-        /// Replaces only _connection. ibase and iserver keep the connection given to the
-        /// constructor, so type lookups and named-type encoding still go through the old
-        /// connection.
+        /// Replaces _connection and the ibase and iserver helpers built on it.
         /// </summary>
         public void SetConnection(RTDBConnection conn)
         {
             _connection = conn;
+            ibase = new BaseImpl(conn);
+            iserver = new ServerImpl(conn);
         }
 
         /// <summary>
@@ -238,9 +238,7 @@ namespace Sellelio.DotNetSDK.Impl
             if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND));
 
             int c = count;
-            // ids and errors are never passed to the native call, so every row gets Id 0 and Error
-            // 0 from these freshly allocated arrays.
-            int[] ids = new int[count];
+            // errors is never passed to the native call, so every row gets Error 0.
             int[] datetimes = new int[count];
             short[] milliseconds = new short[count];
             double[] doubleValues = new double[count];
@@ -256,15 +254,10 @@ namespace Sellelio.DotNetSDK.Impl
                 throw new RTDBException(RTDBError.GetError(result));
             }
             Entity<IntData> entity = new Entity<IntData>();
-            // The loop runs to c, the requested size, not to the returned count. Rows past the
-            // returned count are built from zero-initialised slots, while entity.Count still
-            // reports the returned count.
-            for (int i = 0; i < c; i++)
+            for (int i = 0; i < count; i++)
             {
-                entity.Data.Add(new IntData { Id = ids[i], Time = RTDBConvert.ConvertToDateTime(datetimes[i]), Value = integerValues[i], Ms = milliseconds[i], Qualitie = (Quality)qualities[i], Error = errors[i] });
+                entity.Data.Add(new IntData { Id = id, Time = RTDBConvert.ConvertToDateTime(datetimes[i]), Value = integerValues[i], Ms = milliseconds[i], Qualitie = (Quality)qualities[i], Error = errors[i] });
             }
-            // entity.Count can therefore be smaller than entity.Data.Count. Callers should rely on
-            // Count to know how many rows hold real data.
             entity.Count = count;
             return entity;
         }
@@ -281,7 +274,6 @@ namespace Sellelio.DotNetSDK.Impl
             if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND));
 
             int c = count;
-            int[] ids = new int[count];
             int[] datetimes = new int[count];
             short[] milliseconds = new short[count];
             double[] doubleValues = new double[count];
@@ -297,9 +289,9 @@ namespace Sellelio.DotNetSDK.Impl
                 throw new RTDBException(RTDBError.GetError(result));
             }
             Entity<FloatData> entity = new Entity<FloatData>();
-            for (int i = 0; i < c; i++)
+            for (int i = 0; i < count; i++)
             {
-                entity.Data.Add(new FloatData { Id = ids[i], Time = RTDBConvert.ConvertToDateTime(datetimes[i]), Value = doubleValues[i], Ms = milliseconds[i], Qualitie = (Quality)qualities[i], Error = errors[i] });
+                entity.Data.Add(new FloatData { Id = id, Time = RTDBConvert.ConvertToDateTime(datetimes[i]), Value = doubleValues[i], Ms = milliseconds[i], Qualitie = (Quality)qualities[i], Error = errors[i] });
             }
 
             entity.Count = count;
@@ -334,9 +326,7 @@ namespace Sellelio.DotNetSDK.Impl
             }
 
             Entity<CoorData> entity = new Entity<CoorData>();
-            // As in the other backward readers, the rows between the returned count and c hold
-            // zero times and zero coordinates.
-            for (int i = 0; i < c; i++)
+            for (int i = 0; i < count; i++)
             {
                 entity.Data.Add(new CoorData { Id = id, Time = RTDBConvert.ConvertToDateTime(datetimes[i]), X = xCoors[i], Y = yCoors[i], Ms = milliseconds[i], Qualitie = (Quality)qualities[i] });
             }
@@ -397,9 +387,7 @@ namespace Sellelio.DotNetSDK.Impl
                 throw new RTDBException(RTDBError.GetError(result));
             }
             Entity<IntData> entity = new Entity<IntData>();
-            // Adds j rows, which is the full batch size. A short final batch therefore also yields
-            // zero-filled rows, and entity.Count holds the real number i.
-            for (int j1 = 0;j1 <  j; j1++)
+            for (int j1 = 0;j1 <  i; j1++)
             {
                 entity.Data.Add(new IntData { Id = id, Time = RTDBConvert.ConvertToDateTime(datetimes[j1]), Value = integerValues[j1], Ms = milliseconds[j1], Qualitie = (Quality)qualities[j1] });
             }
@@ -431,7 +419,7 @@ namespace Sellelio.DotNetSDK.Impl
                 throw new RTDBException(RTDBError.GetError(result));
             }
             Entity<FloatData> entity = new Entity<FloatData>();
-            for (int j1 = 0; j1 < j; j1++)
+            for (int j1 = 0; j1 < i; j1++)
             {
                 entity.Data.Add(new FloatData { Id = id, Time = RTDBConvert.ConvertToDateTime(datetimes[j1]), Value = doubleValues[j1], Ms = milliseconds[j1], Qualitie = (Quality)qualities[j1] });
             }
@@ -890,7 +878,6 @@ namespace Sellelio.DotNetSDK.Impl
             int datetime = RTDBConvert.ConvertToSeconds(dateTime);
             short millisecond = 0;
 
-            byte[] bytes = new byte[4094];
             IntPtr pValue = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(byte)) * 4094);
             short blobLength = 4094;
             short quality;
@@ -903,8 +890,7 @@ namespace Sellelio.DotNetSDK.Impl
                 }
                 throw new RTDBException(RTDBError.GetError(result));
             }
-            // Value is always the full 4094-byte array. blobLength, which the server sets to the
-            // written length, is not used to trim it.
+            byte[] bytes = new byte[blobLength];
             Marshal.Copy(pValue, bytes, 0, bytes.Length);
             Marshal.FreeCoTaskMem(pValue);
             BlobData data = new BlobData() { Id = id, Time = RTDBConvert.ConvertToDateTime(datetime), Value = bytes, Ms = millisecond, Qualitie = (Quality)quality };
@@ -935,7 +921,7 @@ namespace Sellelio.DotNetSDK.Impl
                 }
                 throw new RTDBException(RTDBError.GetError(result));
             }
-            CoorData data = new CoorData() { Id = id, Time = RTDBConvert.ConvertToDateTime(datetime), X = xCoor, Y = yCoor,  Qualitie = (Quality)quality };
+            CoorData data = new CoorData() { Id = id, Time = RTDBConvert.ConvertToDateTime(datetime), X = xCoor, Y = yCoor, Ms = millisecond, Qualitie = (Quality)quality };
             return data;
         }
         #endregion
@@ -1090,9 +1076,7 @@ namespace Sellelio.DotNetSDK.Impl
                 throw new RTDBException(RTDBError.GetError(result));
             }
             Entity<SummaryEntity> entity = new Entity<SummaryEntity>();
-            // Adds c rows, the requested size, even when the server returns fewer. entity.Count
-            // holds the returned count.
-            for (int i = 0; i < c; i++)
+            for (int i = 0; i < count; i++)
             {
                 DateTime startime, endtime;
 
@@ -1577,8 +1561,18 @@ Entity<IntData> entity = new Entity<IntData>();
             double powerAvg = 0;
             uint result = HistorianFunctions.SummaryFilt(_connection.Handler, id, filter, out start, out startMillisecond, out end, out endMillisecond, out max, out min, out total, out calcAvg, out powerAvg);
             GetErrorMessage(result);
-
-            SummaryEntity entity = new SummaryEntity { StartTime = startTime.AddMilliseconds(startMillisecond), EndTime = endTime.AddMilliseconds(endMillisecond), Max = max, Min = min, Total = total, CalcAvg = calcAvg, PowerAvg = powerAvg };
+            DateTime startime, endtime;
+            if (start == 0 || end == 0)
+            {
+                startime = DateTime.MinValue;
+                endtime = DateTime.MinValue;
+            }
+            else
+            {
+                startime = RTDBConvert.ConvertToDateTime(start).AddMilliseconds(startMillisecond);
+                endtime = RTDBConvert.ConvertToDateTime(end).AddMilliseconds(endMillisecond);
+            }
+            SummaryEntity entity = new SummaryEntity { StartTime = startime, EndTime = endtime, Max = max, Min = min, Total = total, CalcAvg = calcAvg, PowerAvg = powerAvg };
             return entity;
         }
         /// <summary>
@@ -1890,6 +1884,7 @@ Entity<IntData> entity = new Entity<IntData>();
                 datetimes[i] = RTDBConvert.ConvertToSeconds(floatData.Time);
                 doubleValues[i] = floatData.Value;
                 qualities[i] = (short)floatData.Qualitie;
+                milliseconds[i] = (short)floatData.Time.Millisecond;
             }
 
             uint result = HistorianFunctions.PutArchivedValues(_connection.Handler, out count, ids, datetimes, milliseconds, doubleValues, integerValues, qualities, errors);
@@ -1941,6 +1936,7 @@ Entity<IntData> entity = new Entity<IntData>();
                 xCoors[i] = floatData.X;
                 yCoors[i] = floatData.Y;
                 qualities[i] = (short)floatData.Qualitie;
+                milliseconds[i] = (short)floatData.Time.Millisecond;
                 errors[i] = floatData.Error;
             }
 
@@ -2111,6 +2107,7 @@ Entity<IntData> entity = new Entity<IntData>();
                 ids[i] = dateTimeData.Id;
                 datetimes[i] = RTDBConvert.ConvertToSeconds(dateTimeData.Time);
                 milliseconds[i] = (short)dateTimeData.Time.Millisecond;
+                qualities[i] = (short)dateTimeData.Qualitie;
                 string dtstr = dateTimeData.Value.ToString();
                 // The character count is used as the length. This matches the byte count only when
                 // every character converts to a single ANSI byte.
@@ -2570,6 +2567,7 @@ Entity<IntData> entity = new Entity<IntData>();
                 Marshal.FreeCoTaskMem(pValues[i]);
                 entity.Data.Add(model);
             }
+            entity.Count = count;
             return entity;
         }
 
@@ -2790,6 +2788,7 @@ Entity<IntData> entity = new Entity<IntData>();
                 datetimes[i] = RTDBConvert.ConvertToSeconds(entity.Data[i].Time);
                 doubleValues[i] = entity.Data[i].Value;
                 qualities[i] = (short)entity.Data[i].Qualitie;
+                milliseconds[i] = (short)entity.Data[i].Time.Millisecond;
             }
             uint result = HistorianFunctions.PutArchivedValues(_connection.Handler, out count, ids, datetimes, milliseconds, doubleValues, integerValues, qualities, errors);
             if (result != 0)
@@ -2822,6 +2821,7 @@ Entity<IntData> entity = new Entity<IntData>();
                 xCoors[i] = entity.Data[i].X;
                 yCoors[i] = entity.Data[i].Y;
                 qualities[i] = (short)entity.Data[i].Qualitie;
+                milliseconds[i] = (short)entity.Data[i].Time.Millisecond;
                 errors[i] = entity.Data[i].Error;
             }
 
@@ -2935,6 +2935,7 @@ Entity<IntData> entity = new Entity<IntData>();
                 ids[i] = dateTimeData.Id;
                 datetimes[i] = RTDBConvert.ConvertToSeconds(dateTimeData.Time);
                 milliseconds[i] = (short)dateTimeData.Time.Millisecond;
+                qualities[i] = (short)dateTimeData.Qualitie;
                 string dtstr = dateTimeData.Value.ToString();
                 dateTimeValueLens[i] = (short)dtstr.Length;
                 dateTimeValues[i] = Marshal.StringToHGlobalAnsi(dtstr);
