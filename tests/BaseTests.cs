@@ -211,9 +211,9 @@ namespace Backend.Tests
                 Assert.Contains(id2, b.GetRecycledPoints(before + 3).Data);
 
                 var found = b.SearchRecycledPoints(new SearchCondition { Table = table }, DataSort.TAG, 5);
-                Assert.Equal(new[] { id1, id2, max, 0, 0 }, found.Data);
+                Assert.Equal(new[] { id1, id2, max }, found.Data);
                 Assert.Equal(3, found.Count);
-                Assert.Equal(new[] { max, 0 }, b.SearchRecycledPointsInBatches(2, new SearchCondition { Table = table }, DataSort.TAG, 2).Data);
+                Assert.Equal(new[] { max }, b.SearchRecycledPointsInBatches(2, new SearchCondition { Table = table }, DataSort.TAG, 2).Data);
                 Assert.Equal("x2", b.GetRecycledPointProperty(id2).BasePoint.Tag);
                 var maxPoint = new FullPoint();
                 maxPoint.BasePoint.Id = max;

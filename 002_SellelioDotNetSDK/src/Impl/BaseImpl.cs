@@ -956,20 +956,18 @@ namespace Sellelio.DotNetSDK.Impl
             return points;
         }
         /// <summary>
-        /// Data receives all requested slots, while Count holds the number the server reported.
-        /// Slots past Count keep the zero the array was created with.
+        /// Only the count entries returned are copied, and Count reflects that number.
         /// </summary>
         public Entity<int> SearchRecycledPoints(SearchCondition condition, DataSort sort, int count)
         {
             if (count <= 0) return null;
-            int leng = count;
             Util.SearchConditionConvert<SearchCondition>.InitPros(condition);
             int[] ids = new int[count];
             uint _result = RTDB.Data.Client.BaseFunctions.SearchRecycledPoints(this._connection.Handler, condition.Tag, condition.Table,
                 condition.Source, condition.Unit, condition.Desc, condition.Instrument, (int)sort, ids, ref count);
             GetErrorMessage(_result);
             Entity<int> points = new Entity<int>();
-            for (int j = 0; j < leng; j++)
+            for (int j = 0; j < count; j++)
             {
                 points.Data.Add(ids[j]);
             }
@@ -983,7 +981,6 @@ namespace Sellelio.DotNetSDK.Impl
         public Entity<int> SearchRecycledPointsInBatches(int start, SearchCondition condition, DataSort sort, int count)
         {
             if (count <= 0) return null;
-            int leng = count;
             Util.SearchConditionConvert<SearchCondition>.InitPros(condition);
             int[] ids = new int[count];
             uint _result = RTDB.Data.Client.BaseFunctions.SearchRecycledPointsInBatches(this._connection.Handler, start,
@@ -991,7 +988,7 @@ namespace Sellelio.DotNetSDK.Impl
                 condition.Source, condition.Unit, condition.Desc, condition.Instrument, (int)sort, ids, ref count);
             GetErrorMessage(_result);
             Entity<int> points = new Entity<int>();
-            for (int j = 0; j < leng; j++)
+            for (int j = 0; j < count; j++)
             {
                 points.Data.Add(ids[j]);
             }
