@@ -24,6 +24,8 @@ enum { AR_ACTIVED = 1, AR_NORMAL = 2, AR_READONLY = 3 };
 // Processes and big jobs, numbered as 002's ProcessName and BigJobName.
 enum { PROC_HISTORIAN = 1, PROC_EQUATION = 2, PROC_BASE = 3 };
 enum { JOB_MERGE = 1, JOB_ARRANGE = 2, JOB_REINDEX = 3, JOB_BACKUP = 4, JOB_REACTIVE = 5, JOB_COMPUTE = 11 };
+// Compute history flags, numbered as 002's Model/Computer/ComputerFlag.
+enum { COMPUTE_SUPPLEMENT = 0, COMPUTE_RECALCULATION = 1 };
 
 // One archive file. A ranged file holds the values between begin and end; a plain one (begin and
 // end 0) holds values of any time. header keeps the settings and job times that info reports.
@@ -352,8 +354,9 @@ static bool set_number(Value& v, int type, double number)
 //     (once when the point has no period);
 //   - the name of another point in quotes, e.g. "'table.tag'" or "\"tag\"": a copy of that point's
 //     archived values in the range (time, value and quality).
-// Anything else gives E_EQUATION_UNSUPPORTED. The new values replace those in the range.
-static uint32_t recompute(const Point& p, const Value& lo, const Value& hi)
+// Anything else gives E_EQUATION_UNSUPPORTED. The new values replace those in the range, or with
+// supplement go only to times where the point has no value.
+static uint32_t recompute(const Point& p, const Value& lo, const Value& hi, bool supplement)
 {
     std::string eq = p.equation;
     eq.erase(0, eq.find_first_not_of(" \t"));
@@ -396,21 +399,25 @@ static uint32_t recompute(const Point& p, const Value& lo, const Value& hi)
     else
         return E_EQUATION_UNSUPPORTED;
     auto& values = server().archive[p.base.id];
-    values.erase(std::remove_if(values.begin(), values.end(), [&](const Value& v) { return within(v, lo, hi); }),
-                 values.end());
+    if (supplement)
+        fresh.erase(std::remove_if(fresh.begin(), fresh.end(), [&](const Value& n) {
+            return std::any_of(values.begin(), values.end(), [&](const Value& v) { return within(v, n, n); });
+        }), fresh.end());
+    else
+        values.erase(std::remove_if(values.begin(), values.end(), [&](const Value& v) { return within(v, lo, hi); }),
+                     values.end());
     values.insert(values.end(), fresh.begin(), fresh.end());
     std::stable_sort(values.begin(), values.end(), value_before);
     return GO_OK;
 }
 
-// Recomputes each calc point of ids over the range (flag: supplement or recalculation, both 0 in
-// the SDK, so both recompute). errors gets one code per id; count returns how many were
-// recomputed. The run is recorded as the equation process's big job.
+// Recomputes each calc point of ids over the range (flag: COMPUTE_SUPPLEMENT keeps the values
+// there, COMPUTE_RECALCULATION replaces them). errors gets one code per id; count returns how many
+// were recomputed. The run is recorded as the equation process's big job.
 API uint32_t goe_compute_history(int handle, int32_t* count, int16_t flag, int32_t datetime1, int16_t ms1,
                                  int32_t datetime2, int16_t ms2, const int32_t* ids, uint32_t* errors)
 {
     LOCK;
-    (void)flag;
     if (uint32_t r = check_handle(handle)) return r;
     Value lo, hi;
     lo.sec = datetime1;
@@ -422,7 +429,7 @@ API uint32_t goe_compute_history(int handle, int32_t* count, int16_t flag, int32
     for (int i = 0; i < *count; i++)
     {
         const Point* p = find_point(ids[i]);
-        errors[i] = !p ? E_POINT_NOT_FOUND : p->equation.empty() ? E_NOT_CALC_POINT : recompute(*p, lo, hi);
+        errors[i] = !p ? E_POINT_NOT_FOUND : p->equation.empty() ? E_NOT_CALC_POINT : recompute(*p, lo, hi, flag == COMPUTE_SUPPLEMENT);
         done += errors[i] == GO_OK;
     }
     *count = done;

@@ -300,11 +300,14 @@ namespace Backend.Tests
                 DateTime t = new DateTime(1990, 6, 1);
                 string tag = StandIn.Name("s");
                 int src = AddPoint(conn, "", 0, tag), copy = AddPoint(conn, "'" + tag + "'", 0), num = AddPoint(conn, "2.5", 60);
-                foreach (var v in new[] { (src, 0, 1.5), (src, 10, 3.5), (src, 7200, 9.0), (copy, 5, 99.0) })
+                foreach (var v in new[] { (src, 0, 1.5), (src, 10, 3.5), (src, 7200, 9.0), (copy, 5, 99.0), (num, 60, 7.0) })
                 {
                     h.PutFloatSingleValue(new FloatData { Id = v.Item1, Time = t.AddSeconds(v.Item2), Value = v.Item3 });
                 }
-                var result = new ComputerImpl(conn).ComputeHistory(new[] { copy, num }, ComputerFlag.Supplement, t, t.AddMinutes(2));
+                var c = new ComputerImpl(conn);
+                c.ComputeHistory(new[] { num }, ComputerFlag.Supplement, t, t.AddMinutes(2));
+                Assert.Equal(new[] { 2.5, 7.0, 2.5 }, h.GetFloatArchivedValues(num, 10, t, t.AddHours(3)).Data.Select(d => d.Value));
+                var result = c.ComputeHistory(new[] { copy, num }, ComputerFlag.Recalculation, t, t.AddMinutes(2));
                 Assert.Equal(2, result.Count);
                 var copied = h.GetFloatArchivedValues(copy, 10, t, t.AddHours(3)).Data;
                 Assert.Equal(new[] { 1.5, 3.5 }, copied.Select(d => d.Value));
