@@ -108,17 +108,10 @@ static uint32_t add_archive(int handle, const char* path, const char* file, int3
     return GO_OK;
 }
 
-// The SDK passes StringBuilder buffers of its default capacity (16) or seeded with the current
-// name, so at most max(16, strlen + 1) bytes are written.
-static void put_name(char* buf, const std::string& s)
-{
-    copy_str(buf, std::max<size_t>(16, strlen(buf) + 1), s);
-}
-
 static void put_archive(const Archive& a, char* path, char* file, int32_t* state)
 {
-    put_name(path, a.path);
-    put_name(file, a.file);
+    copy_str(path, PATH_SIZE, a.path);
+    copy_str(file, FILE_NAME_SIZE, a.file);
     *state = a.state;
 }
 
@@ -330,8 +323,8 @@ API uint32_t goa_query_big_job(int handle, int32_t process, char* path, char* fi
     if (uint32_t r = check_handle(handle)) return r;
     if (process < PROC_HISTORIAN || process > PROC_BASE) return E_INVALID_PARAM;
     const BigJob& j = big_jobs[process];
-    put_name(path, j.path);
-    put_name(file, j.file);
+    copy_str(path, PATH_SIZE, j.path);
+    copy_str(file, FILE_NAME_SIZE, j.file);
     *job = j.job;
     *state = GO_OK;
     *end_time = j.end_time;

@@ -13,12 +13,12 @@ namespace Backend.Tests
 {
     public class ArchiveTests
     {
-        // The SDK reads names back into 16-character buffers, so paths and files stay short.
-        private const string Dir = "/d";
+        // Paths and (from Create) file names longer than 16 characters, which come back whole.
+        private const string Dir = "/var/lib/rtdb/archives";
 
         private static string Create(ArchiveImpl a)
         {
-            string file = StandIn.Name("f");
+            string file = StandIn.Name("history_archive_");
             a.CreateArchive(Dir, file, 8);
             return file;
         }

@@ -4,6 +4,7 @@ using Sellelio.DotNetSDK.Inter;
 using Sellelio.DotNetSDK.Common;
 using Sellelio.DotNetSDK.Util;
 using RTDB.Data.Client;
+using RTDB.Data.Client.Const;
 using Sellelio.DotNetSDK.Model.Archive;
 
 namespace Sellelio.DotNetSDK.Impl
@@ -112,10 +113,8 @@ namespace Sellelio.DotNetSDK.Impl
 
         public ArchiveEntity GetFirstArchive()
         {
-            // Default-capacity builders serve as output buffers for the first archive's path and
-            // file.
-            StringBuilder path = new StringBuilder();
-            StringBuilder file = new StringBuilder();
+            StringBuilder path = new StringBuilder(Sellelio_SysConst.SELLELIO_PATH_SIZE);
+            StringBuilder file = new StringBuilder(Sellelio_SysConst.SELLELIO_FILE_NAME_SIZE);
             Int32 state = 0;
             uint result = ArchiveFunctions.GetFirstArchive(_connection.Handler, path, file, ref state);
             if (result != 0)
@@ -135,8 +134,8 @@ namespace Sellelio.DotNetSDK.Impl
         {
             // The current path and file seed the buffers. The returned entity holds whatever the
             // call leaves in them, which is taken as the next archive.
-            StringBuilder outPath = new StringBuilder(path);
-            StringBuilder outFile = new StringBuilder(file);
+            StringBuilder outPath = new StringBuilder(path, Sellelio_SysConst.SELLELIO_PATH_SIZE);
+            StringBuilder outFile = new StringBuilder(file, Sellelio_SysConst.SELLELIO_FILE_NAME_SIZE);
             Int32 state = 0;
             uint result = ArchiveFunctions.GetNextArchive(_connection.Handler, outPath, outFile, ref state);
             if (result != 0)
@@ -252,8 +251,8 @@ namespace Sellelio.DotNetSDK.Impl
 
         public BigJob QueryBigJob(ProcessName prosess)
         {
-            StringBuilder outPath = new StringBuilder();
-            StringBuilder outFile = new StringBuilder();
+            StringBuilder outPath = new StringBuilder(Sellelio_SysConst.SELLELIO_PATH_SIZE);
+            StringBuilder outFile = new StringBuilder(Sellelio_SysConst.SELLELIO_FILE_NAME_SIZE);
             // The ProcessName value is sent as the integer mode.
             Int32 mode = (int)prosess;
             Int16 job = 0;
