@@ -183,10 +183,10 @@ API uint32_t gob_get_all_named_types(int handle, int32_t* count, char** names, i
     return GO_OK;
 }
 
-// Fills up to count fields and gives back the number filled. The caller passes the description as
-// a C# string (in only), so it is not written; type_sizes is unused, as 001 documents.
+// Fills up to count fields and gives back the number filled, and the description into desc
+// (DESC_SIZE bytes); type_sizes is unused, as 001 documents.
 API uint32_t gob_get_named_type(int handle, const char* name, int32_t* count, GoDataTypeField* fields,
-                                int32_t* type_sizes, const char* desc)
+                                int32_t* type_sizes, char* desc)
 {
     LOCK;
     if (uint32_t r = check_handle(handle)) return r;
@@ -195,6 +195,7 @@ API uint32_t gob_get_named_type(int handle, const char* name, int32_t* count, Go
     if (!count || *count < 0) return E_INVALID_PARAM;
     int n = std::min<int>(*count, (int)t->fields.size());
     std::copy(t->fields.begin(), t->fields.begin() + n, fields);
+    copy_str(desc, DESC_SIZE, t->desc);
     *count = n;
     return GO_OK;
 }

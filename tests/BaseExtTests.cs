@@ -67,6 +67,7 @@ namespace Backend.Tests
                 Assert.Equal(new[] { "a", "b" }, type.TypeFields.Select(f => f.FieldName));
                 Assert.Equal(new[] { 4, 8 }, type.TypeFields.Select(f => f.Length));
                 Assert.Equal(DataType.REAL64, type.TypeFields[1].Type);
+                Assert.Equal("type", type.Desc);
 
                 int tableId = b.AppendTable(StandIn.Name("tn"), "named");
                 int p1 = InsertNamedPoint(b, tableId, name, "n1");
@@ -84,6 +85,7 @@ namespace Backend.Tests
                 Assert.Null(b.GetNamedType(name));
                 Assert.Equal(new[] { "x", "y" }, b.GetNamedType(renamed).TypeFields.Select(f => f.FieldName));
                 Assert.Equal(new[] { "da", "db" }, b.GetNamedType(renamed).TypeFields.Select(f => f.Desc));
+                Assert.Equal("new", b.GetNamedType(renamed).Desc);
                 Assert.Equal(renamed, b.GetNamedTypeNamesProperty(new[] { p1 })[0].Name);
                 // A type that points use cannot be removed; an unused one can.
                 Assert.Throws<RTDBException>(() => b.RemoveNamedType(renamed));

@@ -532,7 +532,7 @@ namespace RTDB.Data.Client
         /// <param name="desc">返回有命名类型的描述。</param>
         /// <returns>true:成功，false:失败。</returns>        
         [DllImport(API_DLL, EntryPoint = "gob_get_named_type")]
-        public static extern uint GetNamedType(int handle, string tagnames, ref int count, [In, Out]Sellelio_DataTypeField[] fields, int[] typeSizes, string desc);
+        public static extern uint GetNamedType(int handle, string tagnames, ref int count, [In, Out]Sellelio_DataTypeField[] fields, int[] typeSizes, System.Text.StringBuilder desc);
 
         /// <summary>
         /// 删除命名类型。

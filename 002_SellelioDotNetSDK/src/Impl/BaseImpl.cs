@@ -5,6 +5,7 @@ using Sellelio.DotNetSDK.Model.Base;
 using Sellelio.DotNetSDK.Model.Data;
 using Sellelio.DotNetSDK.Util;
 using RTDB.Data.Client;
+using RTDB.Data.Client.Const;
 using RTDB.Data.Client.Delegate;
 using RTDB.Data.Client.Struct;
 using System;
@@ -410,10 +411,9 @@ namespace Sellelio.DotNetSDK.Impl
             }
             if (fcount <= 0) return null;
             int[] fdescs = new int[fcount];
-            string typeDesc = string.Empty;
+            StringBuilder typeDesc = new StringBuilder(Sellelio_SysConst.SELLELIO_DESC_SIZE);
             Sellelio_DataTypeField[] fields = new Sellelio_DataTypeField[fcount];
-            // Fcount is passed by reference and typeDesc as a string, and the description is
-            // returned as it stands after the call.
+            // Fcount is passed by reference, and typeDesc receives the type's description.
             uint _result = RTDB.Data.Client.BaseFunctions.GetNamedType(_connection.Handler, name, ref fcount, fields, fdescs, typeDesc);
             GetErrorMessage(_result);
             //转换成c#通用的结构化类型结构
@@ -429,7 +429,7 @@ namespace Sellelio.DotNetSDK.Impl
             {
                 Name = name,
                 TypeFields = fieldResults,
-                Desc = typeDesc
+                Desc = typeDesc.ToString()
             };
         }
         public bool RemoveNamedType(string name)
