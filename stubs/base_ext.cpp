@@ -19,9 +19,9 @@ static Messages messages({
     {E_OBJECT_TOO_SHORT, "对象字节数小于自定义类型的长度"},
 });
 
-// BaseImpl hands the per-field string calls buffers of 80 bytes (its TAG_TABLE_NAME_LEN) and the
-// named-type name calls buffers of 21 bytes; longer values are cut to fit.
-enum { PROP_STR_SIZE = 80, MAX_FIELDS = 300 };
+// BaseImpl hands each per-field string call buffers that hold that field (its size is given to
+// STR_FIELD below) and the named-type name calls buffers of 21 bytes.
+enum { MAX_FIELDS = 300 };
 
 // Per-field lists: field `get` of each requested point into out[i], with a per-id error for an
 // unknown id. count comes back as the number of ids that succeeded, which BaseImpl compares with
@@ -49,17 +49,17 @@ static uint32_t per_field(int handle, int32_t* count, const int32_t* ids, T* out
     {                                                                                               \
         return per_field(handle, count, ids, out, errors, [](Point& p, T& v) { v = (T)(expr); });   \
     }
-#define STR_FIELD(name, expr)                                                                       \
+#define STR_FIELD(name, size, expr)                                                                 \
     API uint32_t gob_get_##name##_prpperty(int handle, int32_t* count, const int32_t* ids,          \
                                             char** out, uint32_t* errors)                           \
     {                                                                                               \
         return per_field(handle, count, ids, out, errors,                                           \
-                         [](Point& p, char*& v) { copy_str(v, PROP_STR_SIZE, expr); });             \
+                         [](Point& p, char*& v) { copy_str(v, size, expr); });                      \
     }
 
 FIELD(types, int32_t, p.base.type)
-STR_FIELD(tags, str_of(p.base.tag))
-STR_FIELD(table_dot_tags, str_of(p.base.table_dot_tag))
+STR_FIELD(tags, TAG_SIZE, str_of(p.base.tag))
+STR_FIELD(table_dot_tags, TAG_SIZE * 2, str_of(p.base.table_dot_tag))
 FIELD(location1s, int32_t, p.scan.locations[0])
 FIELD(location2s, int32_t, p.scan.locations[1])
 FIELD(location3s, int32_t, p.scan.locations[2])
@@ -82,10 +82,10 @@ FIELD(compress, uint8_t, p.base.compress)
 FIELD(steps, uint8_t, p.base.step)
 FIELD(shutdowns, uint8_t, p.base.shutdown)
 FIELD(archives, uint8_t, p.base.archive)
-STR_FIELD(descs, str_of(p.base.desc))
-STR_FIELD(units, str_of(p.base.unit))
-STR_FIELD(changers, str_of(p.base.changer))
-STR_FIELD(creators, str_of(p.base.creator))
+STR_FIELD(descs, DESC_SIZE, str_of(p.base.desc))
+STR_FIELD(units, UNIT_SIZE, str_of(p.base.unit))
+STR_FIELD(changers, USER_SIZE, str_of(p.base.changer))
+STR_FIELD(creators, USER_SIZE, str_of(p.base.creator))
 FIELD(lowlimits, float, p.base.lowlimit)
 FIELD(highlimits, float, p.base.highlimit)
 FIELD(typicals, float, p.base.typical)
@@ -94,14 +94,14 @@ FIELD(createdates, int32_t, p.base.createdate)
 FIELD(digits, int16_t, p.base.digits)
 FIELD(compdevpercents, float, p.base.compdevpercent)
 FIELD(excdevpercents, float, p.base.excdevpercent)
-STR_FIELD(sources, str_of(p.scan.source))
+STR_FIELD(sources, SOURCE_SIZE, str_of(p.scan.source))
 FIELD(scans, uint8_t, p.scan.scan)
-STR_FIELD(instruments, str_of(p.scan.instrument))
+STR_FIELD(instruments, INSTRUMENT_SIZE, str_of(p.scan.instrument))
 FIELD(userint1s, int32_t, p.scan.userints[0])
 FIELD(userint2s, int32_t, p.scan.userints[1])
 FIELD(userreal1s, float, p.scan.userreals[0])
 FIELD(userreal2s, float, p.scan.userreals[1])
-STR_FIELD(equations, p.equation)
+STR_FIELD(equations, MAX_EQUATION_SIZE, p.equation)
 FIELD(triggers, uint8_t, p.trigger)
 FIELD(timecopys, uint8_t, p.timecopy)
 FIELD(periods, int32_t, p.period)

@@ -137,29 +137,33 @@ namespace Backend.Tests
             {
                 var b = new BaseImpl(conn);
                 var types = new[] { DataType.REAL32, DataType.INT32, DataType.STRING };
+                // The last point's strings are longer than 80 bytes (its table.tag as well).
+                string[] tagNames = { "p0", "p1", new string('p', 79) }, descs = { "d0", "d1", new string('d', 95) },
+                    sources = { "s0", "s1", new string('s', 250) }, equations = { "x+0", "x+1", "x+" + new string('1', 1500) };
                 int[] ids = InsertPoints(b, 3, (p, i) =>
                 {
+                    p.BasePoint.Tag = tagNames[i];
                     p.BasePoint.DataType = types[i];
-                    p.BasePoint.Desc = "d" + i;
+                    p.BasePoint.Desc = descs[i];
                     p.BasePoint.LowLimit = i;
                     p.BasePoint.Digits = (short)i;
-                    p.ScanPoint.Source = "s" + i;
+                    p.ScanPoint.Source = sources[i];
                     p.ScanPoint.Locations = new[] { 0, 0, 10 + i, 0, 0 };
                     p.ScanPoint.UserInts = new[] { 0, 20 + i };
                     p.ScanPoint.UserReals = new[] { i + 0.5f, 0 };
-                    p.ClacPoint.Equation = "x+" + i;
+                    p.ClacPoint.Equation = equations[i];
                     p.ClacPoint.Period = 30 + i;
                 });
-                Assert.Equal(new[] { "d0", "d1", "d2" }, b.GetDescs(ids));
+                Assert.Equal(descs, b.GetDescs(ids));
                 Assert.Equal(new[] { 0f, 1f, 2f }, b.GetLowLimits(ids));
                 Assert.Equal(new short[] { 0, 1, 2 }, b.GetDigits(ids));
-                Assert.Equal(new[] { "s0", "s1", "s2" }, b.GetSources(ids));
+                Assert.Equal(sources, b.GetSources(ids));
                 Assert.Equal(new[] { 20, 21, 22 }, b.GetUserInts(ids, UserIntValue.UserIntSecond));
                 Assert.Equal(new[] { 0.5f, 1.5f, 2.5f }, b.GetUserReals(ids, UserRealValue.UserRealFirst));
-                Assert.Equal(new[] { "x+0", "x+1", "x+2" }, b.GetEquations(ids));
+                Assert.Equal(equations, b.GetEquations(ids));
                 Assert.Equal(new[] { 30, 31, 32 }, b.GetPeriods(ids));
-                Assert.Equal(new[] { "p0", "p1", "p2" }, b.GetTagNames(ids));
-                Assert.EndsWith(".p2", b.GetTableTagNames(ids)[2]);
+                Assert.Equal(tagNames, b.GetTagNames(ids));
+                Assert.EndsWith("." + tagNames[2], b.GetTableTagNames(ids)[2]);
                 Assert.Equal(types, b.GetPointValueTypes(ids));
                 // Calls that return one entry per id keep a per-id error for an unknown id.
                 var props = b.GetTypesProperties(new[] { ids[1], -5 });

@@ -22,8 +22,8 @@ namespace Sellelio.DotNetSDK.Impl
     public class BaseImpl :  IBase
     {
         /// <summary>
-        /// Size in bytes of each unmanaged buffer that receives a tag, table, description, unit or
-        /// similar string in the batch calls below.
+        /// Size in bytes of each unmanaged buffer that receives a unit, user or instrument string in
+        /// the batch calls below.
         /// </summary>
         private const int TAG_TABLE_NAME_LEN = 80;
         private RTDBConnection _connection;
@@ -1127,8 +1127,8 @@ namespace Sellelio.DotNetSDK.Impl
             uint[] errros = new uint[count];
             for (int i = 0; i < count; i++)
             {
-                // One 80-byte ANSI buffer per id for the returned name.
-                names[i] = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(byte)) * TAG_TABLE_NAME_LEN);
+                // One ANSI buffer per id for the returned name, of two tag sizes for "table.tag".
+                names[i] = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(byte)) * (isTableTagName ? 2 : 1) * Sellelio_SysConst.SELLELIO_TAG_SIZE);
             }
             uint _result = 0;
             if (isTableTagName)
@@ -1175,7 +1175,7 @@ namespace Sellelio.DotNetSDK.Impl
             uint[] errors = new uint[count];
             for (int i = 0; i < count; i++)
             {
-                tags[i] = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(byte)) * TAG_TABLE_NAME_LEN);
+                tags[i] = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(byte)) * (isTableTagName ? 2 : 1) * Sellelio_SysConst.SELLELIO_TAG_SIZE);
             }
             uint _result;
             if (isTableTagName)
@@ -1418,9 +1418,9 @@ namespace Sellelio.DotNetSDK.Impl
             return values.Select(item => item == 1 ? true : false).ToArray();
         }
         /// <summary>
-        /// Strings are read into 80-byte buffers. Each buffer is freed right after it is converted,
-        /// and the same pattern holds for units, changers, creators, sources, instruments and
-        /// equations.
+        /// Strings are read into buffers that hold the whole field. Each buffer is freed right after it
+        /// is converted, and the same pattern holds for units, changers, creators, sources, instruments
+        /// and equations.
         /// </summary>
         public string[] GetDescs(int[] ids)
         {
@@ -1431,7 +1431,7 @@ namespace Sellelio.DotNetSDK.Impl
             IntPtr[] values = new IntPtr[count];
             for (int i = 0; i < count; i++)
             {
-                values[i] = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(byte)) * TAG_TABLE_NAME_LEN);
+                values[i] = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(byte)) * Sellelio_SysConst.SELLELIO_DESC_SIZE);
             }
             uint _result =RTDB.Data.Client.BaseFunctions.GetDescsProperties(_connection.Handler, ref count, ids, values, errors);
             GetErrorMessage(_result, values);
@@ -1619,7 +1619,7 @@ namespace Sellelio.DotNetSDK.Impl
             IntPtr[] values = new IntPtr[count];
             for (int i = 0; i < length; i++)
             {
-                values[i] = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(byte)) * TAG_TABLE_NAME_LEN);
+                values[i] = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(byte)) * Sellelio_SysConst.SELLELIO_SOURCE_SIZE);
             }
             uint _result = RTDB.Data.Client.BaseFunctions.GetSourcesProperties(this._connection.Handler,
                 ref count, ids, values, errors);
@@ -1731,7 +1731,7 @@ namespace Sellelio.DotNetSDK.Impl
             IntPtr[] values = new IntPtr[count];
             for (int i = 0; i < length; i++)
             {
-                values[i] = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(byte)) * TAG_TABLE_NAME_LEN);
+                values[i] = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(byte)) * Sellelio_SysConst.SELLELIO_MAX_EQUATION_SIZE);
             }
             uint _result = BaseFunctions.GetEquationsProperties(this._connection.Handler,
                 ref count, ids, values, errors);
