@@ -113,6 +113,7 @@ namespace Backend.Tests
                 Assert.Equal(12, bytes.Length);
                 Assert.Equal(7, System.BitConverter.ToInt32(bytes, 0));
                 Assert.Equal(2.5, System.BitConverter.ToDouble(bytes, 4));
+                Assert.Equal(bytes, b.WriteNamedTypeFieldByName(id, new List<NamedTypeFieldValue> { new NamedTypeFieldValue { FieldName = "a", Value = 7 }, new NamedTypeFieldValue { FieldName = "b", Value = 2.5 } }));
                 var fields = s.ReadNamedTypeFieldByName(id, bytes);
                 Assert.Equal(new object[] { 7, 2.5 }, fields.Select(f => f.Value));
                 var again = s.WriteNamedTypeFieldByName(new NamedTypeDataModel { Id = id, Value = new List<NamedTypeFieldValue> { new NamedTypeFieldValue { FieldName = "a", Value = -1 } } }, b);

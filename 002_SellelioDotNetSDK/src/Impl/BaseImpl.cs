@@ -1855,105 +1855,15 @@ namespace Sellelio.DotNetSDK.Impl
         /// <returns></returns>
         public byte[] WriteNamedTypeFieldByName(NamedTypeDataModel namedTypeData)
         {
-            return WriteNamedTypeFieldByName(namedTypeData.Id, namedTypeData.Value);
+            return new ServerImpl(_connection).WriteNamedTypeFieldByName(namedTypeData, this);
         }
 
         /// <summary>
-        /// The structured type name is looked up from the point id. The output buffer is sized as
-        /// the sum of the field lengths, so fields of 4 and 8 bytes give a 12-byte buffer. Each
-        /// field is then written into that one buffer by name. Buffer and content lengths are
-        /// passed as short, so both must stay within short range.
+        /// The same as above, for the point tagId and its field values.
         /// </summary>
         public byte[] WriteNamedTypeFieldByName(int tagId, List<NamedTypeFieldValue> fields)
         {
-            if (tagId <= 0 || fields == null || fields.Count == 0)
-                return null;
-            // A second BaseImpl on the same connection is used for the type-name lookup.
-            BaseImpl baseimpl = new BaseImpl(_connection);
-            // An empty list, or a point whose lookup reports an error, gives no entry, and the
-            // method then returns null.
-            NamedTypeNameToFieldsCount field = baseimpl.GetNamedTypeNamesProperty(new int[] { tagId }).FirstOrDefault();
-            if (field == null) return null;
-            int maxLength = fields.Sum(item=>item.FieldLength);
-            byte[] buffer = new byte[maxLength];
-            foreach (NamedTypeFieldValue item in fields)
-            {
-                byte[] content = GetBytes(item);
-                RTDB.Data.Client.NetFunctions.WriteNamedTypeFieldByName(_connection.Handler, field.Name, item.FieldName, (int)item.FieldType, buffer, (short)buffer.Length, content, (short)content.Length);
-            }
-            return buffer;
-        }
-        /// <summary>
-        /// 根据实际值获得对应的字节数组
-        /// </summary>
-        /// <param name="field"></param>
-        /// <returns></returns>
-        private byte[] GetBytes(NamedTypeFieldValue field)
-        {
-            // Converts a field value to the bytes that WriteNamedTypeFieldByName expects. Types
-            // with no assigning branch return null, and so does a null field.
-            byte[] buffer = null;
-            if (field == null) return buffer;
-            switch (field.FieldType)
-            {
-                case DataType.DateTime:
-                    // Date-times are sent as the millisecond value from RTDBConvert, in
-                    // BitConverter byte order.
-                    buffer = BitConverter.GetBytes(RTDBConvert.ConvertToMsSeconds(Convert.ToDateTime(field.Value)));
-                    break;
-                case DataType.BOOL:
-                    // Only the first byte of the bool's encoding is kept, giving a one-byte field.
-                    buffer = new byte[] { BitConverter.GetBytes(Convert.ToBoolean(field.Value))[0] };
-                    break;
-                case DataType.INT64:
-                    buffer = BitConverter.GetBytes(Convert.ToInt64(field.Value));
-                    break;
-                case DataType.UINT32:
-                    buffer = BitConverter.GetBytes(Convert.ToUInt32(field.Value));
-                    break;
-                case DataType.INT32:
-                    buffer = BitConverter.GetBytes(Convert.ToInt32(field.Value));
-                    break;
-                case DataType.UINT16:
-                    buffer = BitConverter.GetBytes(Convert.ToUInt16(field.Value));
-                    break;
-                case DataType.INT16:
-                    buffer = BitConverter.GetBytes(Convert.ToInt16(field.Value));
-                    break;
-                case DataType.UINT8:
-                    // 8-bit values are widened to short, so UINT8 and INT8 produce two bytes, not
-                    // one.
-                    buffer = BitConverter.GetBytes((short)Convert.ToByte(field.Value));
-                    break;
-                case DataType.INT8:
-                    buffer = BitConverter.GetBytes((short)Convert.ToSByte(field.Value));
-                    break;
-                case DataType.CHAR:
-                    // Only the low byte of the two-byte char encoding is kept.
-                    buffer = new byte[] { BitConverter.GetBytes(Convert.ToChar(field.Value))[0] };
-                    break;
-                case DataType.REAL32:
-                    buffer = BitConverter.GetBytes(Convert.ToSingle(field.Value));
-                    break;
-                case DataType.REAL64:
-                    buffer = BitConverter.GetBytes(Convert.ToDouble(field.Value));
-                    break;
-                case DataType.REAL16:                    
-                    break;
-                case DataType.COOR:
-                    // Coordinate fields must already hold a byte array. Any other value type makes
-                    // this cast throw.
-                    buffer = (byte[])field.Value;
-                    break;
-                case DataType.BLOB:
-                    break;
-                case DataType.STRING:
-                    String repStr = Convert.ToString(field.Value);
-                    break;
-                default:                    
-                    break;
-            }
-            return buffer;
+            return WriteNamedTypeFieldByName(new NamedTypeDataModel { Id = tagId, Value = fields });
         }
 
         #endregion
