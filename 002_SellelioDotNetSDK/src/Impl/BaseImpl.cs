@@ -5,6 +5,7 @@ using Sellelio.DotNetSDK.Model.Base;
 using Sellelio.DotNetSDK.Model.Data;
 using Sellelio.DotNetSDK.Util;
 using RTDB.Data.Client;
+using RTDB.Data.Client.Const;
 using RTDB.Data.Client.Delegate;
 using RTDB.Data.Client.Struct;
 using System;
@@ -21,8 +22,8 @@ namespace Sellelio.DotNetSDK.Impl
     public class BaseImpl :  IBase
     {
         /// <summary>
-        /// Size in bytes of each unmanaged buffer that receives a tag, table, description, unit or
-        /// similar string in the batch calls below.
+        /// Size in bytes of each unmanaged buffer that receives a unit, user or instrument string in
+        /// the batch calls below.
         /// </summary>
         private const int TAG_TABLE_NAME_LEN = 80;
         private RTDBConnection _connection;
@@ -410,10 +411,9 @@ namespace Sellelio.DotNetSDK.Impl
             }
             if (fcount <= 0) return null;
             int[] fdescs = new int[fcount];
-            string typeDesc = string.Empty;
+            StringBuilder typeDesc = new StringBuilder(Sellelio_SysConst.SELLELIO_DESC_SIZE);
             Sellelio_DataTypeField[] fields = new Sellelio_DataTypeField[fcount];
-            // Fcount is passed by reference and typeDesc as a string, and the description is
-            // returned as it stands after the call.
+            // Fcount is passed by reference, and typeDesc receives the type's description.
             uint _result = RTDB.Data.Client.BaseFunctions.GetNamedType(_connection.Handler, name, ref fcount, fields, fdescs, typeDesc);
             GetErrorMessage(_result);
             //转换成c#通用的结构化类型结构
@@ -429,7 +429,7 @@ namespace Sellelio.DotNetSDK.Impl
             {
                 Name = name,
                 TypeFields = fieldResults,
-                Desc = typeDesc
+                Desc = typeDesc.ToString()
             };
         }
         public bool RemoveNamedType(string name)
@@ -956,20 +956,18 @@ namespace Sellelio.DotNetSDK.Impl
             return points;
         }
         /// <summary>
-        /// Data receives all requested slots, while Count holds the number the server reported.
-        /// Slots past Count keep the zero the array was created with.
+        /// Only the count entries returned are copied, and Count reflects that number.
         /// </summary>
         public Entity<int> SearchRecycledPoints(SearchCondition condition, DataSort sort, int count)
         {
             if (count <= 0) return null;
-            int leng = count;
             Util.SearchConditionConvert<SearchCondition>.InitPros(condition);
             int[] ids = new int[count];
             uint _result = RTDB.Data.Client.BaseFunctions.SearchRecycledPoints(this._connection.Handler, condition.Tag, condition.Table,
                 condition.Source, condition.Unit, condition.Desc, condition.Instrument, (int)sort, ids, ref count);
             GetErrorMessage(_result);
             Entity<int> points = new Entity<int>();
-            for (int j = 0; j < leng; j++)
+            for (int j = 0; j < count; j++)
             {
                 points.Data.Add(ids[j]);
             }
@@ -983,7 +981,6 @@ namespace Sellelio.DotNetSDK.Impl
         public Entity<int> SearchRecycledPointsInBatches(int start, SearchCondition condition, DataSort sort, int count)
         {
             if (count <= 0) return null;
-            int leng = count;
             Util.SearchConditionConvert<SearchCondition>.InitPros(condition);
             int[] ids = new int[count];
             uint _result = RTDB.Data.Client.BaseFunctions.SearchRecycledPointsInBatches(this._connection.Handler, start,
@@ -991,7 +988,7 @@ namespace Sellelio.DotNetSDK.Impl
                 condition.Source, condition.Unit, condition.Desc, condition.Instrument, (int)sort, ids, ref count);
             GetErrorMessage(_result);
             Entity<int> points = new Entity<int>();
-            for (int j = 0; j < leng; j++)
+            for (int j = 0; j < count; j++)
             {
                 points.Data.Add(ids[j]);
             }
@@ -1130,8 +1127,8 @@ namespace Sellelio.DotNetSDK.Impl
             uint[] errros = new uint[count];
             for (int i = 0; i < count; i++)
             {
-                // One 80-byte ANSI buffer per id for the returned name.
-                names[i] = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(byte)) * TAG_TABLE_NAME_LEN);
+                // One ANSI buffer per id for the returned name, of two tag sizes for "table.tag".
+                names[i] = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(byte)) * (isTableTagName ? 2 : 1) * Sellelio_SysConst.SELLELIO_TAG_SIZE);
             }
             uint _result = 0;
             if (isTableTagName)
@@ -1178,7 +1175,7 @@ namespace Sellelio.DotNetSDK.Impl
             uint[] errors = new uint[count];
             for (int i = 0; i < count; i++)
             {
-                tags[i] = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(byte)) * TAG_TABLE_NAME_LEN);
+                tags[i] = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(byte)) * (isTableTagName ? 2 : 1) * Sellelio_SysConst.SELLELIO_TAG_SIZE);
             }
             uint _result;
             if (isTableTagName)
@@ -1421,9 +1418,9 @@ namespace Sellelio.DotNetSDK.Impl
             return values.Select(item => item == 1 ? true : false).ToArray();
         }
         /// <summary>
-        /// Strings are read into 80-byte buffers. Each buffer is freed right after it is converted,
-        /// and the same pattern holds for units, changers, creators, sources, instruments and
-        /// equations.
+        /// Strings are read into buffers that hold the whole field. Each buffer is freed right after it
+        /// is converted, and the same pattern holds for units, changers, creators, sources, instruments
+        /// and equations.
         /// </summary>
         public string[] GetDescs(int[] ids)
         {
@@ -1434,7 +1431,7 @@ namespace Sellelio.DotNetSDK.Impl
             IntPtr[] values = new IntPtr[count];
             for (int i = 0; i < count; i++)
             {
-                values[i] = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(byte)) * TAG_TABLE_NAME_LEN);
+                values[i] = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(byte)) * Sellelio_SysConst.SELLELIO_DESC_SIZE);
             }
             uint _result =RTDB.Data.Client.BaseFunctions.GetDescsProperties(_connection.Handler, ref count, ids, values, errors);
             GetErrorMessage(_result, values);
@@ -1622,7 +1619,7 @@ namespace Sellelio.DotNetSDK.Impl
             IntPtr[] values = new IntPtr[count];
             for (int i = 0; i < length; i++)
             {
-                values[i] = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(byte)) * TAG_TABLE_NAME_LEN);
+                values[i] = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(byte)) * Sellelio_SysConst.SELLELIO_SOURCE_SIZE);
             }
             uint _result = RTDB.Data.Client.BaseFunctions.GetSourcesProperties(this._connection.Handler,
                 ref count, ids, values, errors);
@@ -1734,7 +1731,7 @@ namespace Sellelio.DotNetSDK.Impl
             IntPtr[] values = new IntPtr[count];
             for (int i = 0; i < length; i++)
             {
-                values[i] = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(byte)) * TAG_TABLE_NAME_LEN);
+                values[i] = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(byte)) * Sellelio_SysConst.SELLELIO_MAX_EQUATION_SIZE);
             }
             uint _result = BaseFunctions.GetEquationsProperties(this._connection.Handler,
                 ref count, ids, values, errors);
@@ -1858,105 +1855,15 @@ namespace Sellelio.DotNetSDK.Impl
         /// <returns></returns>
         public byte[] WriteNamedTypeFieldByName(NamedTypeDataModel namedTypeData)
         {
-            return WriteNamedTypeFieldByName(namedTypeData.Id, namedTypeData.Value);
+            return new ServerImpl(_connection).WriteNamedTypeFieldByName(namedTypeData, this);
         }
 
         /// <summary>
-        /// The structured type name is looked up from the point id. The output buffer is sized as
-        /// the sum of the field lengths, so fields of 4 and 8 bytes give a 12-byte buffer. Each
-        /// field is then written into that one buffer by name. Buffer and content lengths are
-        /// passed as short, so both must stay within short range.
+        /// The same as above, for the point tagId and its field values.
         /// </summary>
         public byte[] WriteNamedTypeFieldByName(int tagId, List<NamedTypeFieldValue> fields)
         {
-            if (tagId <= 0 || fields == null || fields.Count == 0)
-                return null;
-            // A second BaseImpl on the same connection is used for the type-name lookup.
-            BaseImpl baseimpl = new BaseImpl(_connection);
-            // An empty list, or a point whose lookup reports an error, gives no entry, and the
-            // method then returns null.
-            NamedTypeNameToFieldsCount field = baseimpl.GetNamedTypeNamesProperty(new int[] { tagId }).FirstOrDefault();
-            if (field == null) return null;
-            int maxLength = fields.Sum(item=>item.FieldLength);
-            byte[] buffer = new byte[maxLength];
-            foreach (NamedTypeFieldValue item in fields)
-            {
-                byte[] content = GetBytes(item);
-                RTDB.Data.Client.NetFunctions.WriteNamedTypeFieldByName(_connection.Handler, field.Name, item.FieldName, (int)item.FieldType, buffer, (short)buffer.Length, content, (short)content.Length);
-            }
-            return buffer;
-        }
-        /// <summary>
-        /// 根据实际值获得对应的字节数组
-        /// </summary>
-        /// <param name="field"></param>
-        /// <returns></returns>
-        private byte[] GetBytes(NamedTypeFieldValue field)
-        {
-            // Converts a field value to the bytes that WriteNamedTypeFieldByName expects. Types
-            // with no assigning branch return null, and so does a null field.
-            byte[] buffer = null;
-            if (field == null) return buffer;
-            switch (field.FieldType)
-            {
-                case DataType.DateTime:
-                    // Date-times are sent as the millisecond value from RTDBConvert, in
-                    // BitConverter byte order.
-                    buffer = BitConverter.GetBytes(RTDBConvert.ConvertToMsSeconds(Convert.ToDateTime(field.Value)));
-                    break;
-                case DataType.BOOL:
-                    // Only the first byte of the bool's encoding is kept, giving a one-byte field.
-                    buffer = new byte[] { BitConverter.GetBytes(Convert.ToBoolean(field.Value))[0] };
-                    break;
-                case DataType.INT64:
-                    buffer = BitConverter.GetBytes(Convert.ToInt64(field.Value));
-                    break;
-                case DataType.UINT32:
-                    buffer = BitConverter.GetBytes(Convert.ToUInt32(field.Value));
-                    break;
-                case DataType.INT32:
-                    buffer = BitConverter.GetBytes(Convert.ToInt32(field.Value));
-                    break;
-                case DataType.UINT16:
-                    buffer = BitConverter.GetBytes(Convert.ToUInt16(field.Value));
-                    break;
-                case DataType.INT16:
-                    buffer = BitConverter.GetBytes(Convert.ToInt16(field.Value));
-                    break;
-                case DataType.UINT8:
-                    // 8-bit values are widened to short, so UINT8 and INT8 produce two bytes, not
-                    // one.
-                    buffer = BitConverter.GetBytes((short)Convert.ToByte(field.Value));
-                    break;
-                case DataType.INT8:
-                    buffer = BitConverter.GetBytes((short)Convert.ToSByte(field.Value));
-                    break;
-                case DataType.CHAR:
-                    // Only the low byte of the two-byte char encoding is kept.
-                    buffer = new byte[] { BitConverter.GetBytes(Convert.ToChar(field.Value))[0] };
-                    break;
-                case DataType.REAL32:
-                    buffer = BitConverter.GetBytes(Convert.ToSingle(field.Value));
-                    break;
-                case DataType.REAL64:
-                    buffer = BitConverter.GetBytes(Convert.ToDouble(field.Value));
-                    break;
-                case DataType.REAL16:                    
-                    break;
-                case DataType.COOR:
-                    // Coordinate fields must already hold a byte array. Any other value type makes
-                    // this cast throw.
-                    buffer = (byte[])field.Value;
-                    break;
-                case DataType.BLOB:
-                    break;
-                case DataType.STRING:
-                    String repStr = Convert.ToString(field.Value);
-                    break;
-                default:                    
-                    break;
-            }
-            return buffer;
+            return WriteNamedTypeFieldByName(new NamedTypeDataModel { Id = tagId, Value = fields });
         }
 
         #endregion
