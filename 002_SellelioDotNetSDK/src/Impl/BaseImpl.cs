@@ -1855,15 +1855,90 @@ namespace Sellelio.DotNetSDK.Impl
         /// <returns></returns>
         public byte[] WriteNamedTypeFieldByName(NamedTypeDataModel namedTypeData)
         {
-            return new ServerImpl(_connection).WriteNamedTypeFieldByName(namedTypeData, this);
+            return WriteNamedTypeFieldByName(namedTypeData.Id, namedTypeData.Value);
         }
 
         /// <summary>
-        /// The same as above, for the point tagId and its field values.
+        /// Hands on to ServerImpl.WriteNamedTypeFieldByName, which sizes the record from the point's
+        /// named type and writes each given field into it by name.
         /// </summary>
         public byte[] WriteNamedTypeFieldByName(int tagId, List<NamedTypeFieldValue> fields)
         {
-            return WriteNamedTypeFieldByName(new NamedTypeDataModel { Id = tagId, Value = fields });
+            if (tagId <= 0 || fields == null || fields.Count == 0)
+                return null;
+            return new ServerImpl(_connection).WriteNamedTypeFieldByName(new NamedTypeDataModel { Id = tagId, Value = fields }, this);
+        }
+        /// <summary>
+        /// 根据实际值获得对应的字节数组
+        /// </summary>
+        /// <param name="field"></param>
+        /// <returns></returns>
+        private byte[] GetBytes(NamedTypeFieldValue field)
+        {
+            // Converts a field value to the bytes that WriteNamedTypeFieldByName expects. Types
+            // with no assigning branch return null, and so does a null field.
+            byte[] buffer = null;
+            if (field == null) return buffer;
+            switch (field.FieldType)
+            {
+                case DataType.DateTime:
+                    // Date-times are sent as the millisecond value from RTDBConvert, in
+                    // BitConverter byte order.
+                    buffer = BitConverter.GetBytes(RTDBConvert.ConvertToMsSeconds(Convert.ToDateTime(field.Value)));
+                    break;
+                case DataType.BOOL:
+                    // Only the first byte of the bool's encoding is kept, giving a one-byte field.
+                    buffer = new byte[] { BitConverter.GetBytes(Convert.ToBoolean(field.Value))[0] };
+                    break;
+                case DataType.INT64:
+                    buffer = BitConverter.GetBytes(Convert.ToInt64(field.Value));
+                    break;
+                case DataType.UINT32:
+                    buffer = BitConverter.GetBytes(Convert.ToUInt32(field.Value));
+                    break;
+                case DataType.INT32:
+                    buffer = BitConverter.GetBytes(Convert.ToInt32(field.Value));
+                    break;
+                case DataType.UINT16:
+                    buffer = BitConverter.GetBytes(Convert.ToUInt16(field.Value));
+                    break;
+                case DataType.INT16:
+                    buffer = BitConverter.GetBytes(Convert.ToInt16(field.Value));
+                    break;
+                case DataType.UINT8:
+                    // 8-bit values are widened to short, so UINT8 and INT8 produce two bytes, not
+                    // one.
+                    buffer = BitConverter.GetBytes((short)Convert.ToByte(field.Value));
+                    break;
+                case DataType.INT8:
+                    buffer = BitConverter.GetBytes((short)Convert.ToSByte(field.Value));
+                    break;
+                case DataType.CHAR:
+                    // Only the low byte of the two-byte char encoding is kept.
+                    buffer = new byte[] { BitConverter.GetBytes(Convert.ToChar(field.Value))[0] };
+                    break;
+                case DataType.REAL32:
+                    buffer = BitConverter.GetBytes(Convert.ToSingle(field.Value));
+                    break;
+                case DataType.REAL64:
+                    buffer = BitConverter.GetBytes(Convert.ToDouble(field.Value));
+                    break;
+                case DataType.REAL16:                    
+                    break;
+                case DataType.COOR:
+                    // Coordinate fields must already hold a byte array. Any other value type makes
+                    // this cast throw.
+                    buffer = (byte[])field.Value;
+                    break;
+                case DataType.BLOB:
+                    break;
+                case DataType.STRING:
+                    String repStr = Convert.ToString(field.Value);
+                    break;
+                default:                    
+                    break;
+            }
+            return buffer;
         }
 
         #endregion
