@@ -116,10 +116,12 @@ namespace Backend.Tests
                 var again = s.WriteNamedTypeFieldByName(new NamedTypeDataModel { Id = id, Value = new List<NamedTypeFieldValue> { new NamedTypeFieldValue { FieldName = "a", Value = -1 } } }, b);
                 Assert.Equal(-1, s.ReadNamedTypeFieldByName(id, again, b)[0].Value);
                 string text = StandIn.Name("ts");
-                Assert.True(b.CreateNamedType(text, new[] { new NameDataTypeField { FieldName = "s", Type = DataType.STRING, Length = 8, Desc = "" } }, "text"));
+                Assert.True(b.CreateNamedType(text, new[] { new NameDataTypeField { FieldName = "s", Type = DataType.STRING, Length = 8, Desc = "" },
+                    new NameDataTypeField { FieldName = "i", Type = DataType.INT8, Length = 1 }, new NameDataTypeField { FieldName = "u", Type = DataType.UINT8, Length = 1 } }, "text"));
                 int textId = InsertNamedPoint(b, b.AppendTable(StandIn.Name("tf"), "text"), text, "f2");
-                byte[] textBytes = s.WriteNamedTypeFieldByName(new NamedTypeDataModel { Id = textId, Value = new List<NamedTypeFieldValue> { new NamedTypeFieldValue { FieldName = "s", Value = "abc" } } });
-                Assert.Equal("abc", s.ReadNamedTypeFieldByName(textId, textBytes)[0].Value);
+                byte[] textBytes = s.WriteNamedTypeFieldByName(new NamedTypeDataModel { Id = textId, Value = new List<NamedTypeFieldValue> { new NamedTypeFieldValue { FieldName = "s", Value = "abc" },
+                    new NamedTypeFieldValue { FieldName = "i", Value = -5 }, new NamedTypeFieldValue { FieldName = "u", Value = 200 } } });
+                Assert.Equal(new object[] { "abc", (sbyte)-5, (byte)200 }, s.ReadNamedTypeFieldByName(textId, textBytes).Select(f => f.Value));
                 Assert.True(s.NamedTypeNameFieldCheck("field_1"));
                 Assert.False(s.NamedTypeNameFieldCheck("1field"));
                 Assert.False(s.NamedTypeNameFieldCheck("a-b"));

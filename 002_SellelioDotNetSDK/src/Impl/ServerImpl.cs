@@ -1163,7 +1163,7 @@ namespace Sellelio.DotNetSDK.Impl
                     value = BitConverter.GetBytes(Convert.ToInt64(field.Value));
                     break;
                 case DataType.INT8:
-                    value = BitConverter.GetBytes(Convert.ToByte(field.Value));
+                    value = BitConverter.GetBytes(Convert.ToSByte(field.Value));
                     break;
                 case DataType.REAL16:
                     break;
@@ -1183,7 +1183,7 @@ namespace Sellelio.DotNetSDK.Impl
                     value = BitConverter.GetBytes(Convert.ToUInt32(field.Value));
                     break;
                 case DataType.UINT8:
-                    value = BitConverter.GetBytes(Convert.ToSByte(field.Value));
+                    value = BitConverter.GetBytes(Convert.ToByte(field.Value));
                     break;
                 default:
                     break;
@@ -1321,7 +1321,7 @@ namespace Sellelio.DotNetSDK.Impl
                     value = BitConverter.ToInt64(bytes, 0);
                     break;
                 case DataType.INT8:
-                    value = bytes[0];
+                    value = (sbyte)bytes[0];
                     break;
                 case DataType.REAL16:
                     break;
@@ -1344,7 +1344,7 @@ namespace Sellelio.DotNetSDK.Impl
                     value = BitConverter.ToUInt32(bytes, 0);
                     break;
                 case DataType.UINT8:
-                    value = (sbyte)bytes[0];
+                    value = bytes[0];
                     break;
                 default:
                     break;
