@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using Sellelio.DotNetSDK.Common;
 using Sellelio.DotNetSDK.Impl;
 using Sellelio.DotNetSDK.Model.Server;
@@ -58,7 +59,15 @@ namespace Backend.Tests
             var server = new ServerImpl(StandIn.Open());
             string name = StandIn.Name("user");
             server.AddUser(name, "pw", PrivGroup.DW);
-            Assert.Contains(server.GetUsers(100).Data, u => u.User == name && u.Priv == PrivGroup.DW);
+            // Reused memory may hold "\n\0" after a name: leave some behind for GetUsers' buffers.
+            foreach (IntPtr used in Enumerable.Range(0, 7).Select(i => Marshal.AllocCoTaskMem(1024)).ToList())
+            {
+                Marshal.Copy(Enumerable.Repeat(new byte[] { 10, 0 }, 512).SelectMany(b => b).ToArray(), 0, used, 1024);
+                Marshal.FreeCoTaskMem(used);
+            }
+            var users = server.GetUsers(100);
+            Assert.Equal(users.Count, users.Data.Count);
+            Assert.Single(users.Data, u => u.User == name && u.Priv == PrivGroup.DW);
             var mine = new ServerImpl(StandIn.Open(UserConnStr(name, "pw")));
             Assert.Equal(PrivGroup.DW, mine.GetPriv());
             var e = Assert.Throws<RTDBException>(() => mine.AddUser(StandIn.Name("user"), "pw", PrivGroup.RO));

@@ -331,15 +331,14 @@ namespace Sellelio.DotNetSDK.Impl
                 {
                     int indx = username.IndexOf('\n');
                     username = username.Substring(0, indx);
-                    usersInfo.Data.Add(new UsersInfo(){ User=username , Priv = (PrivGroup)privs[i] });
                 }
 
                 if (username.Contains("\0"))
                 {
                     int indx = username.IndexOf('\0');
                     username = username.Substring(0, indx);
-                    usersInfo.Data.Add(new UsersInfo() { User = username, Priv = (PrivGroup)privs[i] });
                 }
+                usersInfo.Data.Add(new UsersInfo() { User = username, Priv = (PrivGroup)privs[i] });
             }
 
             usersInfo.Count = count;
