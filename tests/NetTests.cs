@@ -116,6 +116,7 @@ namespace Backend.Tests
             var other = StandIn.Open();
             int count = server.GetConnectionCount();
             Assert.Contains(other.Handler, server.GetConnections(count));
+            Assert.Equal(count, server.GetConnections(count + 5).Length);
             Assert.NotEmpty(server.GetConnectInfos());
             var info = server.GetConnectionInfo(other.Handler);
             Assert.Equal(("localhost", 6327, "admin"), (info.Ipaddr, info.Port, info.User));

@@ -138,12 +138,12 @@ namespace Sellelio.DotNetSDK.Impl
         /// <returns></returns>
         public int[] GetConnections(int count)
         {
-            // The array length sets how many sockets the server may return. The actual count
-            // written back by the native call is discarded, so unused entries stay 0.
+            // The array length sets how many sockets the server may return. The count written
+            // back by the native call is how many it filled, and only those are returned.
             int[] sockets = new int[count];
             uint result = NetFunctions.GetConnections(_connection.Handler, sockets, out count);
             GetErrorMessage(result);
-            return sockets;
+            return sockets.Take(count).ToArray();
         }
 
         /// <summary>
@@ -180,8 +180,7 @@ namespace Sellelio.DotNetSDK.Impl
         public List<HostConnectInfo> GetConnectInfos()
         {
             List<HostConnectInfo> connectInfoList = new List<HostConnectInfo>();
-            // At most 100 sessions are requested. Slots the server does not fill stay 0 from the
-            // array initialisation.
+            // At most 100 sessions are requested.
             int[] socketId = GetConnections(100);
 
             // GetConnections always returns an array, so this branch is not reached through it.
@@ -190,8 +189,8 @@ namespace Sellelio.DotNetSDK.Impl
                 throw new Exception("没有连接服务器数据库");
             }
 
-            // Socket ids are taken in order until the first non-positive one, which marks the end
-            // of the filled part of the array. Ids after a zero are never visited.
+            // Socket ids are taken in order until the first non-positive one. Ids after a zero are
+            // never visited.
             foreach (int id in socketId)
             {
                 if (id > 0)
