@@ -24,9 +24,6 @@ static Messages messages({
     {E_WRONG_PASSWORD, "原密码错误"},
 });
 
-// ServerImpl hands over a StringBuilder of default capacity (16 characters) and no size for the
-// drive list and for each path entry, so at most that much is written there.
-static const int DEFAULT_BUILDER_SIZE = 17;
 // Largest blob value the server takes, in bytes.
 static const int32_t MAX_BLOB_LEN = 1024;
 // Integer setting that holds how many connections one client may open; the pool reads it.
@@ -433,7 +430,7 @@ API uint32_t go_get_logical_drivers(int handle, char* drivers)
 {
     LOCK;
     if (uint32_t r = check_handle(handle)) return r;
-    copy_str(drivers, DEFAULT_BUILDER_SIZE, "/");
+    copy_str(drivers, PATH_SIZE, "/");
     return GO_OK;
 }
 
@@ -468,7 +465,7 @@ API uint32_t go_read_path(int handle, char* path, int16_t* is_dir, int32_t* atim
     const std::string& name = listing.names[listing.next++];
     struct stat st;
     if (stat((listing.dir + "/" + name).c_str(), &st) != 0) return E_FILE_ERROR;
-    copy_str(path, DEFAULT_BUILDER_SIZE, name);
+    copy_str(path, PATH_SIZE, name);
     *is_dir = S_ISDIR(st.st_mode) ? 1 : 0;
     *atime = (int32_t)st.st_atime;
     *ctime = (int32_t)st.st_ctime;

@@ -149,7 +149,7 @@ namespace Backend.Tests
             server.MkDir(dir);
             server.MkDir(Path.Combine(dir, "sub"));
             Assert.Throws<RTDBException>(() => server.MkDir(dir));
-            string file = Path.Combine(dir, "a.txt");
+            string file = Path.Combine(dir, "a_quite_long_file_name.txt");
             File.WriteAllText(file, "hello world");
             try
             {
@@ -158,7 +158,7 @@ namespace Backend.Tests
                 Assert.Contains("尚未打开路径", e.Message);
                 server.OpenPath(dir);
                 var a = server.ReadPath();
-                Assert.Equal(("a.txt", (short)0, 11L), (a.Path, a.IsDir, a.Size));
+                Assert.Equal(("a_quite_long_file_name.txt", (short)0, 11L), (a.Path, a.IsDir, a.Size));
                 var sub = server.ReadPath();
                 Assert.Equal(("sub", (short)1), (sub.Path, sub.IsDir));
                 Assert.Throws<RTDBException>(() => server.ReadPath());

@@ -12,6 +12,7 @@ using Sellelio.DotNetSDK.Common;
 using RTDB.Data.Client;
 using RTDB.Data.Client.Struct;
 using RTDB.Data.Client.Enum;
+using RTDB.Data.Client.Const;
 
 using bool32 = System.Int32;
 using SellelioID = System.Int32;
@@ -626,7 +627,7 @@ namespace Sellelio.DotNetSDK.Impl
         public string GetLogicalDrivers()
         {
             // The server returns the drive letters separated by commas in this buffer.
-            StringBuilder message = new StringBuilder();
+            StringBuilder message = new StringBuilder(Sellelio_SysConst.SELLELIO_PATH_SIZE);
 
             uint result = NetFunctions.GetLogicalDrivers(_connection.Handler, message);
             GetErrorMessage(result);
@@ -657,7 +658,7 @@ namespace Sellelio.DotNetSDK.Impl
         {
             // ReadPath returns one entry of the path opened by OpenPath. The expected order is
             // OpenPath, then repeated ReadPath calls, then ClosePath.
-            StringBuilder pathname = new StringBuilder();
+            StringBuilder pathname = new StringBuilder(Sellelio_SysConst.SELLELIO_PATH_SIZE);
             Int16 _isdir = 0;
             Int32 _lastaccess = 0;
             Int32 _createtime = 0;
