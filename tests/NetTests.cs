@@ -130,8 +130,9 @@ namespace Backend.Tests
             Assert.EndsWith("用户名或密码错误", server.FormatMessage(0xFFFF0003));
             Assert.EndsWith("错误信息为：", server.FormatMessage(0x12345));
             Assert.Equal("MERGE", server.GetJobMessage(1).JobName);
-            server.SetDbInfo1(DBParamIndex.LOG_DIR, "/var/log/rtdb");
-            Assert.Equal("/var/log/rtdb", server.GetDbInfo1(DBParamIndex.LOG_DIR, 16));
+            string logDir = "/var/log/rtdb/" + new string('x', 50);
+            server.SetDbInfo1(DBParamIndex.LOG_DIR, logDir);
+            Assert.Equal(logDir, server.GetDbInfo1(DBParamIndex.LOG_DIR, 256));
             Assert.Throws<RTDBException>(() => server.GetDbInfo1(DBParamIndex.LOG_DIR, 5));
             server.SetDbInfo2(DBParamIndex.PARAM_ARCHIVE_BATCH_SIZE, 42);
             Assert.Equal(42, server.GetDbInfo2(DBParamIndex.PARAM_ARCHIVE_BATCH_SIZE));

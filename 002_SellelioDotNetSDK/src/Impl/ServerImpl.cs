@@ -554,9 +554,8 @@ namespace Sellelio.DotNetSDK.Impl
         public string GetDbInfo1(DBParamIndex index, int size)
         {
             int _index = (int)index;
-            // The builder starts with default capacity while size is sent as the buffer length.
-            // The caller's size should not go beyond what the marshalled buffer holds.
-            StringBuilder str = new StringBuilder();
+            // size is both the builder's capacity and the buffer length sent to the server.
+            StringBuilder str = new StringBuilder(size);
 
             uint result = NetFunctions.GetDbInfo1(_connection.Handler, _index, str, size);
             GetErrorMessage(result);
