@@ -52,8 +52,7 @@ static Messages messages({
     {E_ARCHIVE_ACTIVE, "存档文件正在使用"},
 });
 
-// The server starts with one administrator account (lower case: RTDBConnection lower-cases the
-// whole connection string).
+// The server starts with one administrator account: user admin, password admin.
 Server::Server()
 {
     users["admin"] = User{"admin", "admin", PRIV_SA};

@@ -14,7 +14,7 @@ namespace Backend.Tests
     {
         private static string UserConnStr(string user, string password)
         {
-            return "server=localhost;port=6327;username=" + user + ";password=" + password;
+            return "server=localhost;port=6327;username=" + user + ";Password=" + password;
         }
 
         [Fact]
@@ -77,9 +77,9 @@ namespace Backend.Tests
             Assert.True(server.Login("localhost", 6327, name, "pw2"));
 
             server.ChangePriv(name, PrivGroup.TA);
-            server.ChangePassword(name, "pw3");
+            server.ChangePassword(name, "Pw3");
             Assert.Throws<RTDBException>(() => server.Login("localhost", 6327, name, "pw2"));
-            Assert.Equal(PrivGroup.TA, new ServerImpl(StandIn.Open(UserConnStr(name, "pw3"))).GetPriv());
+            Assert.Equal(PrivGroup.TA, new ServerImpl(StandIn.Open(UserConnStr(name, "Pw3"))).GetPriv());
             server.RemoveUser(name);
             Assert.DoesNotContain(server.GetUsers(100).Data, u => u.User == name);
             e = Assert.Throws<RTDBException>(() => server.RemoveUser(name));

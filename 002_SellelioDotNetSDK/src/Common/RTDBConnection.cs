@@ -80,16 +80,13 @@ namespace Sellelio.DotNetSDK.Common
         #region 构造方法
 
         /// <summary>
-        /// Keys are matched only after the whole string is lowercased, so values are lowercased
-        /// too, including user name and password. At least four segments separated by ';' are
-        /// required before any key is read.
+        /// Keys are matched in any case, and values are kept as given. At least four segments
+        /// separated by ';' are required before any key is read.
         /// </summary>
         public RTDBConnection(String connStr)
         {
             if (String.IsNullOrEmpty(connStr))
                 throw new RTDBException("链接字符串不能为空值");
-
-            connStr = connStr.ToLower();
 
             String[] strSource = connStr.Split(';');
             if (strSource.Length < 4)
@@ -102,19 +99,19 @@ namespace Sellelio.DotNetSDK.Common
                 // branch. Segments matching no key are ignored. For port, pooling and the pool
                 // sizes the unset value is 0 or false, so "port=0" or "pooling=false" leaves the
                 // key open to a later segment.
-                if (_hostname == null && (match = Regex.Match(source, @"server=(?<server>.*)")).Success)
+                if (_hostname == null && (match = Regex.Match(source, @"server=(?<server>.*)", RegexOptions.IgnoreCase)).Success)
                     _hostname = match.Groups["server"].Value;
-                else if (_port == 0 && (match = Regex.Match(source, @"port=(?<post>\d{0,5})")).Success)
+                else if (_port == 0 && (match = Regex.Match(source, @"port=(?<post>\d{0,5})", RegexOptions.IgnoreCase)).Success)
                     _port = int.Parse(match.Groups["post"].Value);
-                else if (_username == null && (match = Regex.Match(source, @"username=(?<name>.*)")).Success)
+                else if (_username == null && (match = Regex.Match(source, @"username=(?<name>.*)", RegexOptions.IgnoreCase)).Success)
                     _username = match.Groups["name"].Value;
-                else if (_password == null && (match = Regex.Match(source, @"password=(?<password>.*)")).Success)
+                else if (_password == null && (match = Regex.Match(source, @"password=(?<password>.*)", RegexOptions.IgnoreCase)).Success)
                     _password = match.Groups["password"].Value;
-                else if (_pooling == false && (match = Regex.Match(source, @"pooling=(?<pooling>.*)")).Success)
-                    _pooling = (match.Groups["pooling"].Value == "true" ? true : false);
-                else if (_maxPoolSize == 0 && (match = Regex.Match(source, @"maxpoolsize=(?<maxpoolsize>.*)")).Success)
+                else if (_pooling == false && (match = Regex.Match(source, @"pooling=(?<pooling>.*)", RegexOptions.IgnoreCase)).Success)
+                    _pooling = (match.Groups["pooling"].Value.ToLower() == "true" ? true : false);
+                else if (_maxPoolSize == 0 && (match = Regex.Match(source, @"maxpoolsize=(?<maxpoolsize>.*)", RegexOptions.IgnoreCase)).Success)
                     _maxPoolSize = int.Parse(match.Groups["maxpoolsize"].Value);
-                else if (_minPoolSize == 0 && (match = Regex.Match(source, @"minpoolsize=(?<minpoolsize>.*)")).Success)
+                else if (_minPoolSize == 0 && (match = Regex.Match(source, @"minpoolsize=(?<minpoolsize>.*)", RegexOptions.IgnoreCase)).Success)
                     _minPoolSize = int.Parse(match.Groups["minpoolsize"].Value);
                 else
                 {
@@ -127,8 +124,7 @@ namespace Sellelio.DotNetSDK.Common
             if (String.IsNullOrEmpty(_hostname) || _port == 0 || String.IsNullOrEmpty(_username) || String.IsNullOrEmpty(_password))
                 throw new RTDBException("连接字符串写法不符合规则,请重新修改!");
 
-            // The lowercased string is kept so the pool can build new connections with the same
-            // settings.
+            // The string is kept so the pool can build new connections with the same settings.
             this._connStr = connStr;
         }
         #endregion
