@@ -42,6 +42,8 @@ namespace Backend.Tests
             Assert.True(new ServerImpl(conn).JudgeConnectStatus(conn.Handler));
             conn.Close();
             Assert.Equal(count, server.GetConnectionCount());
+            StandIn.Open(StandIn.ConnStr.Replace("localhost", "127.0.0.1") + ";pooling=true");
+            Assert.Equal("localhost", server.GetConnectionInfo(StandIn.Open(StandIn.ConnStr + ";pooling=true").Handler).Ipaddr);
         }
 
         [Fact]

@@ -12,20 +12,20 @@ namespace Sellelio.DotNetSDK.Common
     /// </summary>
     class RTDBConnectionPool
     {
-        private static ConcurrentQueue<RTDBConnection> connectionPool = null;
+        private ConcurrentQueue<RTDBConnection> connectionPool = null;
 
-        private static String _connectionStr = String.Empty;
+        private String _connectionStr = String.Empty;
 
-        private static int _maxSize = 0;
+        private int _maxSize = 0;
 
-        private static int _dBAllowMaxSize = 0;
+        private int _dBAllowMaxSize = 0;
 
         /// <summary>
         /// A minimum of 3 applies when minPoolSize is 0.
         /// </summary>
-        private static int _minSize = 3;
+        private int _minSize = 3;
 
-        private static int _allCount = 0;
+        private int _allCount = 0;
 
         /// <summary>
         /// The constructor talks to the server. It opens one connection to read the server's
