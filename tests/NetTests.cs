@@ -44,6 +44,7 @@ namespace Backend.Tests
             Assert.Equal(count, server.GetConnectionCount());
             StandIn.Open(StandIn.ConnStr.Replace("localhost", "127.0.0.1") + ";pooling=true");
             Assert.Equal("localhost", server.GetConnectionInfo(StandIn.Open(StandIn.ConnStr + ";pooling=true").Handler).Ipaddr);
+            Assert.Throws<RTDBException>(() => StandIn.Open(UserConnStr("admin", "wrong") + ";pooling=true"));
         }
 
         [Fact]

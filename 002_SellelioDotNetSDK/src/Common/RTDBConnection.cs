@@ -135,7 +135,7 @@ namespace Sellelio.DotNetSDK.Common
         /// </summary>
         public void Open()
         {
-            // With pooling, the connection comes from the shared pool for this host and port.
+            // With pooling, the connection comes from the pool for this connection string.
             // Without it, a direct connection is made.
             if (_pooling)
             {
@@ -181,7 +181,7 @@ namespace Sellelio.DotNetSDK.Common
             // or disconnects it.
             if (_pooling)
             {
-                RTDBConnectionPool _pool = RTDBConnectionPoolManager.GetConnectionPool(_port, _hostname, _minPoolSize, _maxPoolSize, this._connStr);
+                RTDBConnectionPool _pool = RTDBConnectionPoolManager.GetConnectionPool(_minPoolSize, _maxPoolSize, this._connStr);
                 _pool.Enqueue(this);
             }
             else
@@ -220,7 +220,7 @@ namespace Sellelio.DotNetSDK.Common
         {
             // This object takes over the pooled connection's handle and rights. If TryDequeue
             // returns false, the state stays unchanged and nothing is thrown.
-            RTDBConnectionPool _pool = RTDBConnectionPoolManager.GetConnectionPool(_port, _hostname, _minPoolSize, _maxPoolSize, this._connStr);
+            RTDBConnectionPool _pool = RTDBConnectionPoolManager.GetConnectionPool(_minPoolSize, _maxPoolSize, this._connStr);
             RTDBConnection conn = null;
             if (_pool.TryDequeue(out conn) && conn != null)
             {

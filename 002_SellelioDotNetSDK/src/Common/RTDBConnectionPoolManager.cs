@@ -11,8 +11,8 @@ namespace Sellelio.DotNetSDK.Common
     class RTDBConnectionPoolManager
     {
         /// <summary>
-        /// Pools are keyed by host and port. The first request for a key fixes its sizes and
-        /// connection string, and later requests with other settings get that same pool.
+        /// Pools are keyed by connection string, so each user, password, host, port and set of
+        /// sizes gets its own pool.
         /// </summary>
         private static readonly Hashtable m_ConnectionPools = new Hashtable();
 
@@ -34,15 +34,9 @@ namespace Sellelio.DotNetSDK.Common
             }
         }
 
-        private static String GenerateKey(String ip, int port)
+        internal static RTDBConnectionPool GetConnectionPool(int minPoolSize, int maxPoolSize, String connectionStr)
         {
-            // The carriage return keeps keys distinct, so host "a1" with port 2 and host "a" with
-            // port 12 do not collide.
-            return ip + '\r' + port.ToString(System.Globalization.NumberFormatInfo.InvariantInfo);
-        }
-        internal static RTDBConnectionPool GetConnectionPool(int port, String ip, int minPoolSize, int maxPoolSize, String connectionStr)
-        {
-            String key = GenerateKey(ip, port);
+            String key = connectionStr;
             RTDBConnectionPool connectionPool;
             // Pool construction connects to the server inside the lock, so other callers wait
             // until it finishes.
@@ -62,9 +56,9 @@ namespace Sellelio.DotNetSDK.Common
         /// Removal only unregisters the pool. Queued connections are disconnected by
         /// CleanupConnectionPool, not here.
         /// </summary>
-        internal static Boolean RemoveConnectionPool(int port, String ip)
+        internal static Boolean RemoveConnectionPool(String connectionStr)
         {
-            String key = GenerateKey(ip, port);
+            String key = connectionStr;
             RTDBConnectionPool connectionPool;
             lock (InternalSyncObject)
             {
@@ -79,9 +73,9 @@ namespace Sellelio.DotNetSDK.Common
             return false;
 
         }
-        internal static void CleanupConnectionPool(int port, String ip)
+        internal static void CleanupConnectionPool(String connectionStr)
         {
-            String key = GenerateKey(ip, port);
+            String key = connectionStr;
             RTDBConnectionPool connectionPool;
             lock (InternalSyncObject)
             {
