@@ -45,6 +45,10 @@ namespace Backend.Tests
             StandIn.Open(StandIn.ConnStr.Replace("localhost", "127.0.0.1") + ";pooling=true");
             Assert.Equal("localhost", server.GetConnectionInfo(StandIn.Open(StandIn.ConnStr + ";pooling=true").Handler).Ipaddr);
             Assert.Throws<RTDBException>(() => StandIn.Open(UserConnStr("admin", "wrong") + ";pooling=true"));
+            string small = StandIn.ConnStr + ";pooling=true;maxpoolsize=2;minpoolsize=1";
+            StandIn.Open(small);
+            Assert.Equal(ConnectionState.Open, StandIn.Open(small).State);
+            Assert.Equal(ConnectionState.Closed, StandIn.Open(small).State);
         }
 
         [Fact]

@@ -73,9 +73,9 @@ namespace Sellelio.DotNetSDK.Common
         /// <returns></returns>
         internal bool TryDequeue(out RTDBConnection connection)
         {
-            // Loops until a connection is obtained or the live count reaches the server limit. An
-            // empty queue under the limit opens a new connection, and repeated open failures keep
-            // the loop retrying. The limit checked here is _dBAllowMaxSize, not _maxSize.
+            // Loops until a connection is obtained or the live count reaches the pool's maximum
+            // (_maxSize, never above the server limit). An empty queue under the limit opens a new
+            // connection, and repeated open failures keep the loop retrying.
             connection = null;
             Boolean result = false;
             while (!result) //尝试获取
@@ -85,14 +85,14 @@ namespace Sellelio.DotNetSDK.Common
                     result = connectionPool.TryDequeue(out connection);
                     // At the limit the loop stops, even if a concurrent caller emptied the queue
                     // first.
-                    if (_allCount >= _dBAllowMaxSize)
+                    if (_allCount >= _maxSize)
                     {
                         break;
                     }
                 }
                 else
                 {
-                    if (_allCount < _dBAllowMaxSize)
+                    if (_allCount < _maxSize)
                     {
                         result = TryNewConnection(ref connection);
                     }
