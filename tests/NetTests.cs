@@ -41,6 +41,7 @@ namespace Backend.Tests
             Assert.Equal(ConnectionState.Open, conn.State);
             Assert.True(new ServerImpl(conn).JudgeConnectStatus(conn.Handler));
             conn.Close();
+            Assert.Equal(ConnectionState.Closed, conn.State);
             Assert.Equal(count, server.GetConnectionCount());
             StandIn.Open(StandIn.ConnStr.Replace("localhost", "127.0.0.1") + ";pooling=true");
             Assert.Equal("localhost", server.GetConnectionInfo(StandIn.Open(StandIn.ConnStr + ";pooling=true").Handler).Ipaddr);

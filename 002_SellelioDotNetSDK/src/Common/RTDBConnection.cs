@@ -177,12 +177,14 @@ namespace Sellelio.DotNetSDK.Common
         /// </summary>
         public void Close()
         {
-            // With pooling, Close hands this object to the pool, which either queues it for reuse
-            // or disconnects it.
-            if (_pooling)
+            // With pooling, Close hands a copy of this open connection to the pool, which either
+            // queues it for reuse or disconnects it, and this object becomes Closed. Closing a
+            // closed connection has no effect.
+            if (_pooling && State != ConnectionState.Closed)
             {
                 RTDBConnectionPool _pool = RTDBConnectionPoolManager.GetConnectionPool(_minPoolSize, _maxPoolSize, this._connStr);
-                _pool.Enqueue(this);
+                _pool.Enqueue((RTDBConnection)MemberwiseClone());
+                _state = ConnectionState.Closed;
             }
             else
             {
