@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using Sellelio.DotNetSDK.Common;
 using Sellelio.DotNetSDK.Impl;
 using Sellelio.DotNetSDK.Model.Server;
@@ -13,7 +14,7 @@ namespace Backend.Tests
     {
         private static string UserConnStr(string user, string password)
         {
-            return "server=localhost;port=6327;username=" + user + ";password=" + password;
+            return "server=localhost;port=6327;username=" + user + ";Password=" + password;
         }
 
         [Fact]
@@ -40,7 +41,15 @@ namespace Backend.Tests
             Assert.Equal(ConnectionState.Open, conn.State);
             Assert.True(new ServerImpl(conn).JudgeConnectStatus(conn.Handler));
             conn.Close();
+            Assert.Equal(ConnectionState.Closed, conn.State);
             Assert.Equal(count, server.GetConnectionCount());
+            StandIn.Open(StandIn.ConnStr.Replace("localhost", "127.0.0.1") + ";pooling=true");
+            Assert.Equal("localhost", server.GetConnectionInfo(StandIn.Open(StandIn.ConnStr + ";pooling=true").Handler).Ipaddr);
+            Assert.Throws<RTDBException>(() => StandIn.Open(UserConnStr("admin", "wrong") + ";pooling=true"));
+            string small = StandIn.ConnStr + ";pooling=true;maxpoolsize=2;minpoolsize=1";
+            StandIn.Open(small);
+            Assert.Equal(ConnectionState.Open, StandIn.Open(small).State);
+            Assert.Equal(ConnectionState.Closed, StandIn.Open(small).State);
         }
 
         [Fact]
@@ -58,7 +67,15 @@ namespace Backend.Tests
             var server = new ServerImpl(StandIn.Open());
             string name = StandIn.Name("user");
             server.AddUser(name, "pw", PrivGroup.DW);
-            Assert.Contains(server.GetUsers(100).Data, u => u.User == name && u.Priv == PrivGroup.DW);
+            // Reused memory may hold "\n\0" after a name: leave some behind for GetUsers' buffers.
+            foreach (IntPtr used in Enumerable.Range(0, 7).Select(i => Marshal.AllocCoTaskMem(1024)).ToList())
+            {
+                Marshal.Copy(Enumerable.Repeat(new byte[] { 10, 0 }, 512).SelectMany(b => b).ToArray(), 0, used, 1024);
+                Marshal.FreeCoTaskMem(used);
+            }
+            var users = server.GetUsers(100);
+            Assert.Equal(users.Count, users.Data.Count);
+            Assert.Single(users.Data, u => u.User == name && u.Priv == PrivGroup.DW);
             var mine = new ServerImpl(StandIn.Open(UserConnStr(name, "pw")));
             Assert.Equal(PrivGroup.DW, mine.GetPriv());
             var e = Assert.Throws<RTDBException>(() => mine.AddUser(StandIn.Name("user"), "pw", PrivGroup.RO));
@@ -68,9 +85,9 @@ namespace Backend.Tests
             Assert.True(server.Login("localhost", 6327, name, "pw2"));
 
             server.ChangePriv(name, PrivGroup.TA);
-            server.ChangePassword(name, "pw3");
+            server.ChangePassword(name, "Pw3");
             Assert.Throws<RTDBException>(() => server.Login("localhost", 6327, name, "pw2"));
-            Assert.Equal(PrivGroup.TA, new ServerImpl(StandIn.Open(UserConnStr(name, "pw3"))).GetPriv());
+            Assert.Equal(PrivGroup.TA, new ServerImpl(StandIn.Open(UserConnStr(name, "Pw3"))).GetPriv());
             server.RemoveUser(name);
             Assert.DoesNotContain(server.GetUsers(100).Data, u => u.User == name);
             e = Assert.Throws<RTDBException>(() => server.RemoveUser(name));
@@ -107,6 +124,7 @@ namespace Backend.Tests
             var other = StandIn.Open();
             int count = server.GetConnectionCount();
             Assert.Contains(other.Handler, server.GetConnections(count));
+            Assert.Equal(count, server.GetConnections(count + 5).Length);
             Assert.NotEmpty(server.GetConnectInfos());
             var info = server.GetConnectionInfo(other.Handler);
             Assert.Equal(("localhost", 6327, "admin"), (info.Ipaddr, info.Port, info.User));
@@ -120,8 +138,9 @@ namespace Backend.Tests
             Assert.EndsWith("用户名或密码错误", server.FormatMessage(0xFFFF0003));
             Assert.EndsWith("错误信息为：", server.FormatMessage(0x12345));
             Assert.Equal("MERGE", server.GetJobMessage(1).JobName);
-            server.SetDbInfo1(DBParamIndex.LOG_DIR, "/var/log/rtdb");
-            Assert.Equal("/var/log/rtdb", server.GetDbInfo1(DBParamIndex.LOG_DIR, 16));
+            string logDir = "/var/log/rtdb/" + new string('x', 50);
+            server.SetDbInfo1(DBParamIndex.LOG_DIR, logDir);
+            Assert.Equal(logDir, server.GetDbInfo1(DBParamIndex.LOG_DIR, 256));
             Assert.Throws<RTDBException>(() => server.GetDbInfo1(DBParamIndex.LOG_DIR, 5));
             server.SetDbInfo2(DBParamIndex.PARAM_ARCHIVE_BATCH_SIZE, 42);
             Assert.Equal(42, server.GetDbInfo2(DBParamIndex.PARAM_ARCHIVE_BATCH_SIZE));
@@ -139,7 +158,7 @@ namespace Backend.Tests
             server.MkDir(dir);
             server.MkDir(Path.Combine(dir, "sub"));
             Assert.Throws<RTDBException>(() => server.MkDir(dir));
-            string file = Path.Combine(dir, "a.txt");
+            string file = Path.Combine(dir, "a_quite_long_file_name.txt");
             File.WriteAllText(file, "hello world");
             try
             {
@@ -148,7 +167,7 @@ namespace Backend.Tests
                 Assert.Contains("尚未打开路径", e.Message);
                 server.OpenPath(dir);
                 var a = server.ReadPath();
-                Assert.Equal(("a.txt", (short)0, 11L), (a.Path, a.IsDir, a.Size));
+                Assert.Equal(("a_quite_long_file_name.txt", (short)0, 11L), (a.Path, a.IsDir, a.Size));
                 var sub = server.ReadPath();
                 Assert.Equal(("sub", (short)1), (sub.Path, sub.IsDir));
                 Assert.Throws<RTDBException>(() => server.ReadPath());

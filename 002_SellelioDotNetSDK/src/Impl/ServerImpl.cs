@@ -12,6 +12,7 @@ using Sellelio.DotNetSDK.Common;
 using RTDB.Data.Client;
 using RTDB.Data.Client.Struct;
 using RTDB.Data.Client.Enum;
+using RTDB.Data.Client.Const;
 
 using bool32 = System.Int32;
 using SellelioID = System.Int32;
@@ -138,12 +139,12 @@ namespace Sellelio.DotNetSDK.Impl
         /// <returns></returns>
         public int[] GetConnections(int count)
         {
-            // The array length sets how many sockets the server may return. The actual count
-            // written back by the native call is discarded, so unused entries stay 0.
+            // The array length sets how many sockets the server may return. The count written
+            // back by the native call is how many it filled, and only those are returned.
             int[] sockets = new int[count];
             uint result = NetFunctions.GetConnections(_connection.Handler, sockets, out count);
             GetErrorMessage(result);
-            return sockets;
+            return sockets.Take(count).ToArray();
         }
 
         /// <summary>
@@ -180,8 +181,7 @@ namespace Sellelio.DotNetSDK.Impl
         public List<HostConnectInfo> GetConnectInfos()
         {
             List<HostConnectInfo> connectInfoList = new List<HostConnectInfo>();
-            // At most 100 sessions are requested. Slots the server does not fill stay 0 from the
-            // array initialisation.
+            // At most 100 sessions are requested.
             int[] socketId = GetConnections(100);
 
             // GetConnections always returns an array, so this branch is not reached through it.
@@ -190,8 +190,8 @@ namespace Sellelio.DotNetSDK.Impl
                 throw new Exception("没有连接服务器数据库");
             }
 
-            // Socket ids are taken in order until the first non-positive one, which marks the end
-            // of the filled part of the array. Ids after a zero are never visited.
+            // Socket ids are taken in order until the first non-positive one. Ids after a zero are
+            // never visited.
             foreach (int id in socketId)
             {
                 if (id > 0)
@@ -331,15 +331,14 @@ namespace Sellelio.DotNetSDK.Impl
                 {
                     int indx = username.IndexOf('\n');
                     username = username.Substring(0, indx);
-                    usersInfo.Data.Add(new UsersInfo(){ User=username , Priv = (PrivGroup)privs[i] });
                 }
 
                 if (username.Contains("\0"))
                 {
                     int indx = username.IndexOf('\0');
                     username = username.Substring(0, indx);
-                    usersInfo.Data.Add(new UsersInfo() { User = username, Priv = (PrivGroup)privs[i] });
                 }
+                usersInfo.Data.Add(new UsersInfo() { User = username, Priv = (PrivGroup)privs[i] });
             }
 
             usersInfo.Count = count;
@@ -555,9 +554,8 @@ namespace Sellelio.DotNetSDK.Impl
         public string GetDbInfo1(DBParamIndex index, int size)
         {
             int _index = (int)index;
-            // The builder starts with default capacity while size is sent as the buffer length.
-            // The caller's size should not go beyond what the marshalled buffer holds.
-            StringBuilder str = new StringBuilder();
+            // size is both the builder's capacity and the buffer length sent to the server.
+            StringBuilder str = new StringBuilder(size);
 
             uint result = NetFunctions.GetDbInfo1(_connection.Handler, _index, str, size);
             GetErrorMessage(result);
@@ -628,7 +626,7 @@ namespace Sellelio.DotNetSDK.Impl
         public string GetLogicalDrivers()
         {
             // The server returns the drive letters separated by commas in this buffer.
-            StringBuilder message = new StringBuilder();
+            StringBuilder message = new StringBuilder(Sellelio_SysConst.SELLELIO_PATH_SIZE);
 
             uint result = NetFunctions.GetLogicalDrivers(_connection.Handler, message);
             GetErrorMessage(result);
@@ -659,7 +657,7 @@ namespace Sellelio.DotNetSDK.Impl
         {
             // ReadPath returns one entry of the path opened by OpenPath. The expected order is
             // OpenPath, then repeated ReadPath calls, then ClosePath.
-            StringBuilder pathname = new StringBuilder();
+            StringBuilder pathname = new StringBuilder(Sellelio_SysConst.SELLELIO_PATH_SIZE);
             Int16 _isdir = 0;
             Int32 _lastaccess = 0;
             Int32 _createtime = 0;
@@ -1163,7 +1161,7 @@ namespace Sellelio.DotNetSDK.Impl
                     value = BitConverter.GetBytes(Convert.ToInt64(field.Value));
                     break;
                 case DataType.INT8:
-                    value = BitConverter.GetBytes(Convert.ToByte(field.Value));
+                    value = BitConverter.GetBytes(Convert.ToSByte(field.Value));
                     break;
                 case DataType.REAL16:
                     break;
@@ -1183,7 +1181,7 @@ namespace Sellelio.DotNetSDK.Impl
                     value = BitConverter.GetBytes(Convert.ToUInt32(field.Value));
                     break;
                 case DataType.UINT8:
-                    value = BitConverter.GetBytes(Convert.ToSByte(field.Value));
+                    value = BitConverter.GetBytes(Convert.ToByte(field.Value));
                     break;
                 default:
                     break;
@@ -1321,7 +1319,7 @@ namespace Sellelio.DotNetSDK.Impl
                     value = BitConverter.ToInt64(bytes, 0);
                     break;
                 case DataType.INT8:
-                    value = bytes[0];
+                    value = (sbyte)bytes[0];
                     break;
                 case DataType.REAL16:
                     break;
@@ -1344,7 +1342,7 @@ namespace Sellelio.DotNetSDK.Impl
                     value = BitConverter.ToUInt32(bytes, 0);
                     break;
                 case DataType.UINT8:
-                    value = (sbyte)bytes[0];
+                    value = bytes[0];
                     break;
                 default:
                     break;
