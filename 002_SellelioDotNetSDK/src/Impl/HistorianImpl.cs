@@ -237,7 +237,6 @@ namespace Sellelio.DotNetSDK.Impl
         {
             if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND));
 
-            int c = count;
             // errors is never passed to the native call, so every row gets Error 0.
             int[] datetimes = new int[count];
             short[] milliseconds = new short[count];
@@ -273,7 +272,6 @@ namespace Sellelio.DotNetSDK.Impl
         {
             if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND));
 
-            int c = count;
             int[] datetimes = new int[count];
             short[] milliseconds = new short[count];
             double[] doubleValues = new double[count];
@@ -310,7 +308,6 @@ namespace Sellelio.DotNetSDK.Impl
         {
             if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND));
 
-            int c = count;
             int[] datetimes = new int[count];
             short[] milliseconds = new short[count];
             float[] xCoors = new float[count];
@@ -374,8 +371,6 @@ namespace Sellelio.DotNetSDK.Impl
 
             
             int i = batchCount;
-            // j keeps the requested size because i is overwritten by the out parameter.
-            int j = batchCount;
             int[] datetimes = new int[i];
             short[] milliseconds = new short[i];
             double[] doubleValues = new double[i];
@@ -407,7 +402,6 @@ namespace Sellelio.DotNetSDK.Impl
 
 
             int i = batchCount;
-            int j = batchCount;
             int[] datetimes = new int[i];
             short[] milliseconds = new short[i];
             double[] doubleValues = new double[i];
@@ -1056,7 +1050,6 @@ namespace Sellelio.DotNetSDK.Impl
         {
             if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND));
 
-            int c = count;
             int[] startTimes = new int[count];
             int[] endTimes = new int[count];
             short[] startMilliseconds = new short[count];
