@@ -41,11 +41,11 @@ namespace RTDB.Data.Client
         public static extern uint ConnectionCount(int handle, out int count);
 
         /// <summary>
-        /// SizeParamIndex 1 refers to count, so the native side sees sockets sized by it.
+        /// SizeParamIndex 2 refers to count, so the native side sees sockets sized by it.
         /// </summary>
         [DllImport(API_DLL, EntryPoint = com_header + "get_connections")]
         public static extern uint GetConnections(int handle,
-            [Out][MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 1)] int[] sockets,
+            [Out][MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 2)] int[] sockets,
             out int count);
 
         /// <summary>
@@ -238,9 +238,9 @@ namespace RTDB.Data.Client
         /// </summary>
         [DllImport(API_DLL, EntryPoint = com_header + "get_blacklist")]
         public static extern uint GetBlacklists(int handle,
-            [In, Out][MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 3)]IntPtr[] addr,
-            [In,Out][MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 3)]IntPtr[] mask,
-            [In, Out][MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 3)]IntPtr[] descs,
+            [In, Out][MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 4)]IntPtr[] addr,
+            [In,Out][MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 4)]IntPtr[] mask,
+            [In, Out][MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 4)]IntPtr[] descs,
             ref int count);
 
         [DllImport(API_DLL, EntryPoint = com_header + "update_authorization")]
