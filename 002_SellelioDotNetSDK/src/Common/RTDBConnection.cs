@@ -153,7 +153,8 @@ namespace Sellelio.DotNetSDK.Common
         {
 
             // Open on an open connection does nothing. State becomes Open only after both Connect
-            // and Login return 0. Any nonzero code throws with the server's message.
+            // and Login return 0. Any nonzero code throws with the server's message, and a failed
+            // Login disconnects the handle first.
             if (State == ConnectionState.Closed)
             {
                 this.result = NetFunctions.Connect(_hostname, _port, out _handler);
@@ -166,6 +167,7 @@ namespace Sellelio.DotNetSDK.Common
                 this.result = NetFunctions.Login(_handler, _username, _password, out privGroup);
                 if (this.result != 0)
                 {
+                    NetFunctions.Disconnect(_handler);
                     throw new RTDBException(RTDBError.GetError(this.result));
                 }
                 this._state = ConnectionState.Open;
@@ -221,7 +223,7 @@ namespace Sellelio.DotNetSDK.Common
         private void GetConnectionFromPool()
         {
             // This object takes over the pooled connection's handle and rights. If TryDequeue
-            // returns false, the state stays unchanged and nothing is thrown.
+            // returns false, the state stays unchanged and an RTDBException is thrown.
             RTDBConnectionPool _pool = RTDBConnectionPoolManager.GetConnectionPool(_minPoolSize, _maxPoolSize, this._connStr);
             RTDBConnection conn = null;
             if (_pool.TryDequeue(out conn) && conn != null)
@@ -230,6 +232,10 @@ namespace Sellelio.DotNetSDK.Common
                 this._state = ConnectionState.Open;
                 this._privGroup = conn.PrivGroup;
 
+            }
+            else
+            {
+                throw new RTDBException("连接池中没有可用的连接");
             }
 
         }

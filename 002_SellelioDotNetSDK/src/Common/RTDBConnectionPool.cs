@@ -75,7 +75,7 @@ namespace Sellelio.DotNetSDK.Common
         {
             // Loops until a connection is obtained or the live count reaches the pool's maximum
             // (_maxSize, never above the server limit). An empty queue under the limit opens a new
-            // connection, and repeated open failures keep the loop retrying.
+            // connection, and a failed open ends the loop.
             connection = null;
             Boolean result = false;
             while (!result) //尝试获取
@@ -95,6 +95,10 @@ namespace Sellelio.DotNetSDK.Common
                     if (_allCount < _maxSize)
                     {
                         result = TryNewConnection(ref connection);
+                        if (!result)
+                        {
+                            break;
+                        }
                     }
                     else
                     {
@@ -105,7 +109,7 @@ namespace Sellelio.DotNetSDK.Common
             if (result)
             {
                 // A dequeued connection is checked with JudgeConnectStatus. If the check returns
-                // nonzero, the connection is replaced by a freshly opened one.
+                // nonzero, the connection is disconnected and replaced by a freshly opened one.
                 result = IsConnectionAvailable(ref connection);
             }
             return result;
@@ -154,6 +158,7 @@ namespace Sellelio.DotNetSDK.Common
             uint result = NetFunctions.JudgeConnectStatus(connection.Handler);
             if (result != 0)
             {
+                DisposeConnection(connection);
                 return TryNewConnection(ref connection); //如果无效则新建连接
             }
             return true;
@@ -216,8 +221,8 @@ namespace Sellelio.DotNetSDK.Common
         /// <returns></returns>
         internal int GetMaxConnections()
         {
-            // Opens a separate connection just to read the limit. If a failure occurs after it is
-            // created, it is closed and the exception rethrown.
+            // Opens a separate connection just to read the limit, and closes it again. If a failure
+            // occurs after it is created, it is closed and the exception rethrown.
             RTDBConnection connection = null;
             try
             {
@@ -229,6 +234,7 @@ namespace Sellelio.DotNetSDK.Common
                 {
                     throw new RTDBException(RTDBError.GetError(result));
                 }
+                connection.ClosePriv();
                 return (int)db_max_connections;
             }
             catch (Exception)
