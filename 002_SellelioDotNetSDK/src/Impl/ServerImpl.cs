@@ -89,12 +89,13 @@ namespace Sellelio.DotNetSDK.Impl
         /// <returns></returns>
         public bool Login(string hostname, int port, string user, string password)
         {
-            // A new connection is opened on every call. The socket and the returned permission are
-            // not stored in _connection, so later calls on this object still use
-            // _connection.Handler.
+            // A new connection is opened on every call to check the login, and disconnected again.
+            // The socket and the returned permission are not stored in _connection, so later calls
+            // on this object still use _connection.Handler.
             int socket = Connect(hostname, port);
             Sellelio_UserPermission priv;
             uint result = NetFunctions.Login(socket, user, password, out priv);
+            NetFunctions.Disconnect(socket);
             GetErrorMessage(result);
             return true;
         }
@@ -109,9 +110,8 @@ namespace Sellelio.DotNetSDK.Impl
         /// <returns></returns>
         public bool Disconnect(string hostname, int port)
         {
-            // This opens a new connection to the host and then disconnects that new socket. It
-            // does not close _connection.
-            int socket = Connect(hostname, port);
+            // This disconnects the socket of _connection.
+            int socket = _connection.Handler;
             uint result = NetFunctions.Disconnect(socket);
             GetErrorMessage(result);
             return true;
@@ -304,18 +304,18 @@ namespace Sellelio.DotNetSDK.Impl
             }
 
             // count is passed by ref. On input it gives the number of slots allocated, and on
-            // return it is the number of users the server filled in. The loops below use the
-            // returned value.
+            // return it is the number of users the server filled in. Every slot is freed, and the
+            // loop after that uses the returned value.
             uint result = NetFunctions.GetUsers(_connection.Handler, ref count, usernames, privs);
-            GetErrorMessage(result);
 
-            for (int i = 0; i < count; i++)
+            for (int i = 0; i < _count; i++)
             {
                 // The whole 1024 bytes are copied and freed immediately. After this, only the
                 // managed copies in bytes are read.
                 Marshal.Copy(usernames[i], bytes[i], 0, bytes[i].Length);
                 Marshal.FreeCoTaskMem(usernames[i]);
             }
+            GetErrorMessage(result);
 
             Entity<UsersInfo> usersInfo = new Entity<UsersInfo>();
             for (int i = 0; i < count; i++)
@@ -404,10 +404,9 @@ namespace Sellelio.DotNetSDK.Impl
 
             // count is updated by the server to the number of authorizations actually returned.
             uint result = NetFunctions.GetAuthorizations(_connection.Handler, ipaddrs, masks, privs, descs, ref count);
-            GetErrorMessage(result);
 
             // This loop runs over _count, the allocated slot count, so every unmanaged buffer is
-            // copied and freed, including slots the server left unused.
+            // copied and freed, including slots the server left unused, before an error is thrown.
             for (int i = 0; i < _count; i++)
             {
                 Marshal.Copy(ipaddrs[i], ipaddrsBytes[i], 0, ipaddrsBytes[i].Length);
@@ -417,6 +416,7 @@ namespace Sellelio.DotNetSDK.Impl
                 Marshal.Copy(descs[i], descsBytes[i], 0, descsBytes[i].Length);
                 Marshal.FreeCoTaskMem(descs[i]);
             }
+            GetErrorMessage(result);
 
             Entity<AuthorizationInfo> auInfo = new Entity<AuthorizationInfo>();
             // Only the first count slots, as reported by the server, are turned into records.
@@ -823,10 +823,9 @@ namespace Sellelio.DotNetSDK.Impl
 
             // count comes back as the number of blacklist entries the server returned.
             uint result = NetFunctions.GetBlacklists(_connection.Handler, ipaddrs, masks, descs, ref count);
-            GetErrorMessage(result);
 
-            // Copying and freeing here runs only over the returned count of slots.
-            for (int i = 0; i < count; i++)
+            // Copying and freeing here runs over every allocated slot, before an error is thrown.
+            for (int i = 0; i < _count; i++)
             {
                 Marshal.Copy(ipaddrs[i], ipaddrsBytes[i], 0, ipaddrsBytes[i].Length);
                 Marshal.FreeCoTaskMem(ipaddrs[i]);
@@ -835,6 +834,7 @@ namespace Sellelio.DotNetSDK.Impl
                 Marshal.Copy(descs[i], descsBytes[i], 0, descsBytes[i].Length);
                 Marshal.FreeCoTaskMem(descs[i]);
             }
+            GetErrorMessage(result);
 
 
             Entity<BlackListInfo> blackInfo = new Entity<BlackListInfo>();
@@ -985,7 +985,16 @@ namespace Sellelio.DotNetSDK.Impl
 
             if (result != 0)
             {
+                for (int i = 0; i < msg.Length; i++)
+                {
+                    Marshal.FreeHGlobal(msg[i]);
+                }
                 throw new RTDBException(RTDBError.GetError(result));
+            }
+            // Slots past the returned len are freed here, the others in the loop below.
+            for (int i = Math.Max(len, 0); i < msg.Length; i++)
+            {
+                Marshal.FreeHGlobal(msg[i]);
             }
             // A zero count returns null, not an empty list.
             if (len <= 0)
@@ -995,7 +1004,6 @@ namespace Sellelio.DotNetSDK.Impl
 
             List<QualityFormat> list = new List<QualityFormat>();
             byte[] bytes = null;
-            // Buffers are freed only up to the returned len.
             for (int i = 0; i < len; i++)
             {
                 bytes = new byte[mlen[i]];
@@ -1118,15 +1126,15 @@ namespace Sellelio.DotNetSDK.Impl
         /// <returns></returns>
         private byte[] GetBytesFromeFieldValue(NamedTypeFieldValue field)
         {
-            // The switch below leaves value null for BLOB, REAL16 and unlisted types. Callers
-            // receive null for those types as well as for a null field.
+            // The switch below leaves value empty for BLOB, REAL16 and unlisted types. Callers
+            // receive null for a null field.
             if (field == null)
             {
                 return null;
             }
 
 
-            byte[] value = null;
+            byte[] value = new byte[0];
             switch (field.FieldType)
             {
                 case DataType.BLOB:
@@ -1161,7 +1169,7 @@ namespace Sellelio.DotNetSDK.Impl
                     value = BitConverter.GetBytes(Convert.ToInt64(field.Value));
                     break;
                 case DataType.INT8:
-                    value = BitConverter.GetBytes(Convert.ToSByte(field.Value));
+                    value = new byte[1] { (byte)Convert.ToSByte(field.Value) };
                     break;
                 case DataType.REAL16:
                     break;
@@ -1181,7 +1189,7 @@ namespace Sellelio.DotNetSDK.Impl
                     value = BitConverter.GetBytes(Convert.ToUInt32(field.Value));
                     break;
                 case DataType.UINT8:
-                    value = BitConverter.GetBytes(Convert.ToByte(field.Value));
+                    value = new byte[1] { Convert.ToByte(field.Value) };
                     break;
                 default:
                     break;
@@ -1192,14 +1200,14 @@ namespace Sellelio.DotNetSDK.Impl
         /// <summary>
         /// Converts a string into a field of exactly byteLength bytes in GB2312. A shorter string
         /// is padded with spaces (byte 32), and a longer one is cut to its first byteLength bytes.
-        /// For example, "ab" with byteLength 5 gives 61 62 20 20 20. A null or empty string returns
-        /// null, not a padded field.
+        /// For example, "ab" with byteLength 5 gives 61 62 20 20 20. A null or empty string gives a
+        /// field of spaces.
         /// </summary>
         private byte[] GetBytesFromString(string value, int byteLength)
         {
             if (string.IsNullOrEmpty(value))
             {
-                return null;
+                value = string.Empty;
             }
 
             byte[] result = Encoding.GetEncoding("GB2312").GetBytes(value);
@@ -1267,9 +1275,9 @@ namespace Sellelio.DotNetSDK.Impl
             foreach (NameDataTypeField field in namedType.TypeFields)
             {
                 byte[] fieldBytes = new byte[field.Length];
-                // The return code of this native call is not checked. A failed read leaves
-                // fieldBytes zeroed, and that is decoded as a zero, false or empty value.
-                NetFunctions.ReadNamedTypeFieldByName(_connection.Handler, typeNameCount.Name, field.FieldName, (int)field.Type, bytes, (short)bytes.Length, fieldBytes, (short)fieldBytes.Length);
+                // A failed read throws with the server's message.
+                uint result = NetFunctions.ReadNamedTypeFieldByName(_connection.Handler, typeNameCount.Name, field.FieldName, (int)field.Type, bytes, (short)bytes.Length, fieldBytes, (short)fieldBytes.Length);
+                GetErrorMessage(result);
                 NamedTypeFieldValue value = new NamedTypeFieldValue { FieldLength = field.Length, FieldName = field.FieldName, 
                     FieldType = field.Type, Value = GetFieldValueFromByte(fieldBytes, field.Type) };
                 objList.Add(value);
