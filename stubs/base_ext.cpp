@@ -443,12 +443,10 @@ API uint32_t gob_get_equation_by_id(int handle, int32_t id, char* equation)
 }
 
 // The real server reads equation files (.cmp) kept where it runs. The stand-in's server runs on
-// this machine, so the file name is a path here and the file's text is the equation. The buffer
-// is always left holding a string, since BaseImpl reads it whatever the call returns.
+// this machine, so the file name is a path here and the file's text is the equation.
 API uint32_t gob_get_equation_by_file_name(int handle, const char* file_name, char* equation)
 {
     LOCK;
-    if (equation) *equation = 0;
     if (uint32_t r = check_handle(handle)) return r;
     if (!file_name || !equation) return E_INVALID_PARAM;
     std::ifstream in(file_name, std::ios::binary);

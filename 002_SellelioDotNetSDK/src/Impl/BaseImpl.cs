@@ -475,7 +475,11 @@ namespace Sellelio.DotNetSDK.Impl
             List<NamedTypeNameToFieldsCount> results = new List<NamedTypeNameToFieldsCount>();
             for (int i = 0; i < ids.Length; i++)
             {
-                if (errors[i] != 0) continue;
+                if (errors[i] != 0)
+                {
+                    Marshal.FreeCoTaskMem(pName[i]);
+                    continue;
+                }
                 results.Add(new NamedTypeNameToFieldsCount
                 {
                     ID = ids[i],
@@ -692,7 +696,7 @@ namespace Sellelio.DotNetSDK.Impl
             {
                 for (int j = 0; j < tags.Length; j++)
                 {
-                    Marshal.FreeCoTaskMem(tags[j]);
+                    Marshal.FreeHGlobal(tags[j]);
                 }
                 throw new RTDBException(RTDBError.GetError(_result));
             }
@@ -702,6 +706,7 @@ namespace Sellelio.DotNetSDK.Impl
             for (int j = 0; j < _num; j++)
             {
                 string data = Marshal.PtrToStringAnsi(tags[j]);
+                Marshal.FreeHGlobal(tags[j]);
                 String[] value = data.Split(new char[] { '.' });
                 if (ids[j] == 0) continue;
                 MinPoint p = new MinPoint();
@@ -859,7 +864,7 @@ namespace Sellelio.DotNetSDK.Impl
             {
                 for (int j = 0; j < tags.Length; j++)
                 {
-                    Marshal.FreeCoTaskMem(tags[j]);
+                    Marshal.FreeHGlobal(tags[j]);
                 }
                 throw new RTDBException(RTDBError.GetError(_result));
             }
@@ -870,6 +875,7 @@ namespace Sellelio.DotNetSDK.Impl
             for (int j = 0; j < ids.Length; j++)
             {
                 string data = Marshal.PtrToStringAnsi(tags[j]);
+                Marshal.FreeHGlobal(tags[j]);
                 String[] value = data.Split(new char[] { '.' });
                 if (ids[j] == 0) continue;
                 MinPoint p = new MinPoint();
@@ -1138,8 +1144,7 @@ namespace Sellelio.DotNetSDK.Impl
                 _result = RTDB.Data.Client.BaseFunctions.GetTagNamesProperties(this._connection.Handler,
                     ref count, ids, names, errros);
 
-            // Buffers are freed before throwing. On success they are read and returned without
-            // being freed here.
+            // Buffers are freed before throwing. On success each is freed once it is read.
             if (_result != 0)
             {
                 for (int i = 0; i < names.Length; i++)
@@ -1153,6 +1158,7 @@ namespace Sellelio.DotNetSDK.Impl
             {
                 PropertyPointTableTag d = new PropertyPointTableTag();
                 string name = Marshal.PtrToStringAnsi(names[j]);
+                Marshal.FreeCoTaskMem(names[j]);
                 if (isTableTagName)
                     d.TableTagName = name;
                 else
@@ -1188,6 +1194,7 @@ namespace Sellelio.DotNetSDK.Impl
             SmarllErrorCodeHandle(count, tags, errors);
             List<string> data = tags.Select(
                 item => Marshal.PtrToStringAnsi(item)).ToList();
+            ReleaseMemory(tags);
             return data.ToArray();
         }
         /// <summary>
@@ -1794,6 +1801,7 @@ namespace Sellelio.DotNetSDK.Impl
         {
             int flag = 0;
             uint _result = RTDB.Data.Client.BaseFunctions.QueryLoadMemory(this._connection.Handler, out flag);
+            GetErrorMessage(_result);
             List<TagLoadMemoryFlag> data = new List<TagLoadMemoryFlag>();
             foreach (TagLoadMemoryFlag item in Enum.GetValues(typeof(TagLoadMemoryFlag)))
             {
@@ -1959,9 +1967,9 @@ namespace Sellelio.DotNetSDK.Impl
             // The equation text is read into a 62 * 1024 = 63488-byte buffer. Every '?' in the
             // result is replaced by a space and the string is trimmed.
             IntPtr contentPtr = IntPtr.Zero;
-            contentPtr = System.Runtime.InteropServices.Marshal.AllocHGlobal(62 * 1024);
+            contentPtr = System.Runtime.InteropServices.Marshal.AllocCoTaskMem(62 * 1024);
             uint _result = RTDB.Data.Client.BaseFunctions.GetEquationById(this._connection.Handler, id, contentPtr);
-            GetErrorMessage(_result);
+            GetErrorMessage(_result, contentPtr);
             string equation = Marshal.PtrToStringAnsi(contentPtr);
             if (equation.Contains("?"))
             {
@@ -1979,10 +1987,10 @@ namespace Sellelio.DotNetSDK.Impl
         {
             if (string.IsNullOrEmpty(fileName))
                 return null;
-            // The result code is not checked here, so the text is read from the buffer whatever
-            // the call returned.
-            IntPtr contentPtr = System.Runtime.InteropServices.Marshal.AllocHGlobal(62 * 1024);
+            // A failed call frees the buffer and throws before the text is read.
+            IntPtr contentPtr = System.Runtime.InteropServices.Marshal.AllocCoTaskMem(62 * 1024);
             uint _result = RTDB.Data.Client.BaseFunctions.GetEquationByFileName(this._connection.Handler, fileName, contentPtr);
+            GetErrorMessage(_result, contentPtr);
             string equation = Marshal.PtrToStringAnsi(contentPtr);
             if (equation.Contains("?"))
             {
@@ -2012,7 +2020,7 @@ namespace Sellelio.DotNetSDK.Impl
             intptr = Marshal.AllocHGlobal(len);
             Marshal.StructureToPtr(clacPoint, intptr, true);
             uint _result = RTDB.Data.Client.BaseFunctions.InsertMaxPoint(this._connection.Handler, ref basePoint, ref scanPoint, intptr);
-            Marshal.FreeCoTaskMem(intptr);
+            Marshal.FreeHGlobal(intptr);
             GetErrorMessage(_result);
             return basePoint.id;
         }
@@ -2074,10 +2082,10 @@ namespace Sellelio.DotNetSDK.Impl
             Sellelio_Point baseStruct = (Sellelio_Point)Marshal.PtrToStructure(basePointPtr, typeof(Sellelio_Point));
             Sellelio_ScanPoint scanStruct = (Sellelio_ScanPoint)Marshal.PtrToStructure(scanPointPtr, typeof(Sellelio_ScanPoint));
             Sellelio_MaxCalcPoint clacStruct = (Sellelio_MaxCalcPoint)Marshal.PtrToStructure(clacPointPtr, typeof(Sellelio_MaxCalcPoint));
+            Marshal.FreeHGlobal(basePointPtr);
+            Marshal.FreeHGlobal(scanPointPtr);
+            Marshal.FreeHGlobal(clacPointPtr);
             GetErrorMessage(result);
-            Marshal.FreeCoTaskMem(basePointPtr);
-            Marshal.FreeCoTaskMem(scanPointPtr);
-            Marshal.FreeCoTaskMem(clacPointPtr);
             point.BasePoint =RTDBConvert.ConvertToBasePoint(baseStruct);
             point.ScanPoint =RTDBConvert.ConvertToScanPoint( scanStruct);
             point.ClacPoint =RTDBConvert.ConvertToClacPoint(clacStruct);
@@ -2100,10 +2108,10 @@ namespace Sellelio.DotNetSDK.Impl
             Marshal.StructureToPtr(RTDBConvert.ConvertToScanPoint(fullPoint.ScanPoint), scanPointPtr, true);
             Marshal.StructureToPtr(RTDBConvert.ConvertToMaxClacPoint(fullPoint.ClacPoint), clacPointPtr, true);
             uint result = RTDB.Data.Client.BaseFunctions.UpdateMaxPointProperty(this._connection.Handler, basePointPtr, scanPointPtr, clacPointPtr);
+            Marshal.FreeHGlobal(basePointPtr);
+            Marshal.FreeHGlobal(scanPointPtr);
+            Marshal.FreeHGlobal(clacPointPtr);
             GetErrorMessage(result);
-            Marshal.FreeCoTaskMem(basePointPtr);
-            Marshal.FreeCoTaskMem(scanPointPtr);
-            Marshal.FreeCoTaskMem(clacPointPtr);
             return true;        
         }
         #endregion
