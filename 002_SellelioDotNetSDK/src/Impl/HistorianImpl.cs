@@ -823,9 +823,7 @@ namespace Sellelio.DotNetSDK.Impl
             short millisecond = 0;
 
             byte[] stringByte = new byte[4094];
-            // Unmanaged buffer for the native call. It must be freed on every path after
-            // allocation; the null return for "no data" leaves this function without reaching
-            // FreeCoTaskMem.
+            // Unmanaged buffer for the native call. It is freed on every path after allocation.
             IntPtr  pValue = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(byte)) * 4094);
             // stringLength goes in as the buffer capacity and comes back as the number of bytes
             // written.
@@ -834,11 +832,11 @@ namespace Sellelio.DotNetSDK.Impl
             uint result = HistorianFunctions.GetSingleBlobValue(_connection.Handler, id, (int)mode, out datetime, out millisecond, pValue, out stringLength, out quality);
             if (result != 0)
             {
+                Marshal.FreeCoTaskMem(pValue);
                 if (result == (uint)HistorianError.HISTORIAN_C_RESULT_NO_DATA_FOUND)
                 {
                     return null;
                 }
-                Marshal.FreeCoTaskMem(pValue);
                 throw new RTDBException(RTDBError.GetError(result));
             }
             // All 4094 bytes are copied, but only the first stringLength bytes are decoded on the
@@ -878,6 +876,7 @@ namespace Sellelio.DotNetSDK.Impl
             uint result = HistorianFunctions.GetSingleBlobValue(_connection.Handler, id, (int)mode, out datetime, out millisecond, pValue, out blobLength, out quality);
             if (result != 0)
             {
+                Marshal.FreeCoTaskMem(pValue);
                 if (result == (uint)HistorianError.HISTORIAN_C_RESULT_NO_DATA_FOUND)
                 {
                     return null;
@@ -1989,10 +1988,8 @@ Entity<IntData> entity = new Entity<IntData>();
                 Marshal.Copy(bytes[i], 0, blobs[i], bytes[i].Length);
             }
             uint result = HistorianFunctions.PutArchivedBlobValues(_connection.Handler, out count, ids, datetimes, milliseconds, blobs, blobLens, qualities, errors);
-            // Frees only the first count blocks, where count is the number written after the call.
-            // When fewer items are written, the remaining blocks stay allocated. Error is copied
-            // for the same range.
-            for (int i = 0; i < count; i++)
+            // Frees every block, whatever count the server wrote, and copies each item's error.
+            for (int i = 0; i < data.Count; i++)
             {
                 Marshal.FreeCoTaskMem(blobs[i]);
                 data[i].Error = errors[i];
@@ -2050,7 +2047,7 @@ Entity<IntData> entity = new Entity<IntData>();
                 Marshal.Copy(bytes[i], 0, values[i], bytes[i].Length);//复制字节
             }
             uint result = HistorianFunctions.PutArchivedBlobValues(_connection.Handler, out count, ids, datetimes, milliseconds, values, strLens, qualities, errors);
-            for (int i = 0; i < count; i++)
+            for (int i = 0; i < data.Count; i++)
             {
                 Marshal.FreeCoTaskMem(values[i]);
             }
@@ -2186,10 +2183,15 @@ Entity<IntData> entity = new Entity<IntData>();
             endMillisecond = (short)endTime.Millisecond;
             uint result = HistorianFunctions.GetArchivedBlobValues(_connection.Handler, id, out count, startDatetime, startMillisecond, endDatetime, endMillisecond, dateTimes, milliseconds, lens, valuess, qualities);
             Entity<StringData> entity = new Entity<StringData>();
-            // On any non-zero result, or when no rows are found, an empty entity is returned. The
-            // count HGlobal buffers are not freed on these paths.
+            // Buffers that hold no row are freed first, all of them when the call fails. A failure
+            // other than "no data" then throws; "no data" or no rows give an empty entity.
+            for (int i = result != 0 ? 0 : count; i < valuess.Length; i++)
+            {
+                Marshal.FreeHGlobal(valuess[i]);
+            }
             if (result != 0)
             {
+                GetErrorMessage(result);
                 return entity;
             }
             if (count == 0)
@@ -2199,8 +2201,7 @@ Entity<IntData> entity = new Entity<IntData>();
             #region 数据转换
             byte[] stringBytes = null;
 
-            // Only the first count buffers are freed, here in the loop. When fewer rows come back
-            // than were requested, the later buffers stay allocated.
+            // The first count buffers are freed here in the loop.
             for (int i = 0; i < count; i++)
             {
                 // lens[i] now holds the byte length the server wrote for row i, not the capacity.
@@ -2270,8 +2271,14 @@ Entity<IntData> entity = new Entity<IntData>();
             endMillisecond = (short)endTime.Millisecond;
             uint result = HistorianFunctions.GetArchivedBlobValues(_connection.Handler, id, out count, startDatetime, startMillisecond, endDatetime, endMillisecond, dateTimes, milliseconds, lens, valuess, qualities);
             Entity<BlobData> entity = new Entity<BlobData>();
+            // As for strings: unused buffers are freed, and a failure other than "no data" throws.
+            for (int i = result != 0 ? 0 : count; i < valuess.Length; i++)
+            {
+                Marshal.FreeHGlobal(valuess[i]);
+            }
             if (result != 0)
             {
+                GetErrorMessage(result);
                 return entity;
             }
             if (count == 0)
@@ -2320,17 +2327,16 @@ Entity<IntData> entity = new Entity<IntData>();
             short valueLen = 30;//这个值允许修改
             var pValue = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(byte)) * valueLen);
             short quality;
-            // On "no data" the method returns before the buffer is freed.
             uint result = HistorianFunctions.GetSingleDateTimeValue(_connection.Handler, id, (int)mode, out dateTime, out millisSeconds, pValue, out valueLen,out quality, maxCount);
             if (result != 0)
             {
+                Marshal.FreeCoTaskMem(pValue);
                 if (result == (uint)HistorianError.HISTORIAN_C_RESULT_NO_DATA_FOUND)
                 {
                     return null;
                 }
                 else
                 {
-                    Marshal.FreeCoTaskMem(pValue);
                     throw new RTDBException(RTDBError.GetError(result));
                 }
             }
@@ -2392,8 +2398,11 @@ Entity<IntData> entity = new Entity<IntData>();
                 throw new RTDBException(RTDBError.GetError(result));
             }
             Entity<DateTimeData> entity = new Entity<DateTimeData>();
-            // When zero rows are returned, the method returns here and the allocated buffers are
-            // not freed.
+            // Buffers past the returned count are freed here, the others in the loop below.
+            for (int i = Math.Max(count, 0); i < responseCount; i++)
+            {
+                Marshal.FreeHGlobal(pValues[i]);
+            }
             if (count <= 0)
             {
                 return entity;
@@ -2407,8 +2416,7 @@ Entity<IntData> entity = new Entity<IntData>();
                     Value = Convert.ToDateTime(Marshal.PtrToStringAnsi(pValues[i])),
                     Qualitie = (Quality)qualities[i]
                 };
-                // Frees each buffer after parsing. Buffers past the returned count are not freed
-                // here.
+                // Frees each buffer after parsing.
                 Marshal.FreeHGlobal(pValues[i]);
                 entity.Data.Add(dts);
             }
@@ -2468,6 +2476,7 @@ Entity<IntData> entity = new Entity<IntData>();
             uint result = HistorianFunctions.GetSingleNamedTypeValue(_connection.Handler, id, (int)mode, ref dateTime, ref milliseconds, pValue, ref valueLen, ref qualities);
             if (result != 0)
             {
+                Marshal.FreeCoTaskMem(pValue);
                 if (result == (uint)HistorianError.HISTORIAN_C_RESULT_NO_DATA_FOUND)
                 {
                     return null;
@@ -2527,8 +2536,12 @@ Entity<IntData> entity = new Entity<IntData>();
                 pValues[i] = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(byte)) * valueLen);
             }
 
-            // On "no data" or an error, the method returns or throws without freeing pValues.
             uint result = HistorianFunctions.GetArchivedNamedTypeValue(_connection.Handler, id, startDateTime, milliseconds, endDateTime, endMilliseconds, valueLen, out count, dateTimes, valueLens, pValues, qualities);
+            // Buffers that hold no row are freed first, all of them on "no data" or an error.
+            for (int i = result != 0 ? 0 : count; i < pValues.Length; i++)
+            {
+                Marshal.FreeCoTaskMem(pValues[i]);
+            }
             if (result != 0)
             {
                 if (result == (uint)HistorianError.HISTORIAN_C_RESULT_NO_DATA_FOUND)
@@ -2633,14 +2646,14 @@ Entity<IntData> entity = new Entity<IntData>();
                 Marshal.Copy(dd, 0, pValues[i], dd.Length);
             }
             uint result = HistorianFunctions.PutArchivedNamedTypeValue(_connection.Handler, out count, ids, dateTimes, milliseconds, pValues, valueLens, qualities, errors);
-            // On a non-zero result the method throws before the CoTaskMem blocks are freed.
-            if (result != 0)
-            {
-                throw new RTDBException(RTDBError.GetError(result));
-            }
+            // The CoTaskMem blocks are freed before a non-zero result throws.
             for (int i = 0; i < c5; i++)
             {
                 Marshal.FreeCoTaskMem(pValues[i]);
+            }
+            if (result != 0)
+            {
+                throw new RTDBException(RTDBError.GetError(result));
             }
             // When every item is written, the per-item scan is skipped.
             if (count == c5) return count;
@@ -2692,13 +2705,13 @@ Entity<IntData> entity = new Entity<IntData>();
                 Marshal.Copy(namelenBytes, 0, pValues[i], namelenBytes.Length);
             }
             uint result = HistorianFunctions.PutArchivedNamedTypeValue(_connection.Handler, out count, ids, dateTimes, milliseconds, pValues, valueLens, qualities, errors);
-            if (result != 0)
-            {
-                throw new RTDBException(RTDBError.GetError(result));
-            }
             for (int i = 0; i < c4; i++)
             {
                 Marshal.FreeCoTaskMem(pValues[i]);
+            }
+            if (result != 0)
+            {
+                throw new RTDBException(RTDBError.GetError(result));
             }
             if (count == c4) return count;
             for (int i = 0; i < c4; i++)
@@ -2854,7 +2867,7 @@ Entity<IntData> entity = new Entity<IntData>();
                 Marshal.Copy(bytes[i], 0, blobs[i], bytes[i].Length);
             }
             uint result = HistorianFunctions.PutArchivedBlobValues(_connection.Handler, out count, ids, datetimes, milliseconds, blobs, blobLens, qualities, errors);
-            for (int i = 0; i < count; i++)
+            for (int i = 0; i < entitys.Count; i++)
             {
                 Marshal.FreeCoTaskMem(blobs[i]);
                 entitys[i].Error = errors[i];
@@ -2895,7 +2908,7 @@ Entity<IntData> entity = new Entity<IntData>();
                 Marshal.Copy(bytes[i], 0, values[i], bytes[i].Length);
             }
             uint result = HistorianFunctions.PutArchivedBlobValues(_connection.Handler, out count, ids, datetimes, milliseconds, values, strLens, qualities, errors);
-            for (int i = 0; i < count; i++)
+            for (int i = 0; i < entitys.Count; i++)
             {
                 Marshal.FreeCoTaskMem(values[i]);
                 entitys[i].Error = errors[i];
