@@ -125,6 +125,11 @@ namespace Backend.Tests
                 byte[] textBytes = s.WriteNamedTypeFieldByName(new NamedTypeDataModel { Id = textId, Value = new List<NamedTypeFieldValue> { new NamedTypeFieldValue { FieldName = "s", Value = "abc" },
                     new NamedTypeFieldValue { FieldName = "i", Value = -5 }, new NamedTypeFieldValue { FieldName = "u", Value = 200 } } });
                 Assert.Equal(new object[] { "abc", (sbyte)-5, (byte)200 }, s.ReadNamedTypeFieldByName(textId, textBytes).Select(f => f.Value));
+                // An empty string is written as a field of spaces and reads back empty.
+                byte[] emptyBytes = b.WriteNamedTypeFieldByName(textId, new List<NamedTypeFieldValue> { new NamedTypeFieldValue { FieldName = "s", Value = "" } });
+                Assert.Equal("", s.ReadNamedTypeFieldByName(textId, emptyBytes)[0].Value);
+                // A record too short for the type is refused, not read as zeros.
+                Assert.Throws<RTDBException>(() => s.ReadNamedTypeFieldByName(id, new byte[] { 1 }));
                 Assert.True(s.NamedTypeNameFieldCheck("field_1"));
                 Assert.False(s.NamedTypeNameFieldCheck("1field"));
                 Assert.False(s.NamedTypeNameFieldCheck("a-b"));
@@ -220,7 +225,7 @@ namespace Backend.Tests
                 File.WriteAllText(file, "'b' * 2");
                 Assert.Equal("'b' * 2", b.GetEquationByFileName(file));
                 File.Delete(file);
-                Assert.Equal("", b.GetEquationByFileName(file));
+                Assert.Throws<RTDBException>(() => b.GetEquationByFileName(file));
             }
         }
 

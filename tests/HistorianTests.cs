@@ -134,6 +134,10 @@ namespace Backend.Tests
                 Assert.Equal(0xFFFF1005u, br.ErrorList.Single().Error);
                 var blobs = h.GetBlobArchiveValues(b, 5, T0, T0.AddSeconds(2));
                 Assert.Equal(new[] { "1,2", "3", "0,4,5" }, blobs.Data.Select(x => string.Join(",", x.Value)));
+                // A failed read throws; only "no data" gives an empty result.
+                Assert.Throws<RTDBException>(() => h.GetStringArchiveValues(-1, 5, T0, T0.AddSeconds(9)));
+                Assert.Throws<RTDBException>(() => h.GetBlobArchiveValues(-1, 5, T0, T0.AddSeconds(9)));
+                Assert.Empty(h.GetBlobArchiveValues(b, 5, T0.AddSeconds(5), T0.AddSeconds(9)).Data);
 
                 var v = new DateTime(2020, 5, 6, 7, 8, 9);
                 Assert.True(h.PutDatetimeSingleValues(new DateTimeData { Id = d, Time = T0, Value = v }));

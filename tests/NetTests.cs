@@ -30,6 +30,10 @@ namespace Backend.Tests
             Assert.Equal(ConnectionState.Closed, conn.State);
             Assert.Equal(count - 1, server.GetConnectionCount());
             Assert.False(server.JudgeConnectStatus(conn.Handler));
+            // Disconnect ends the session of the connection it was made with.
+            var other = StandIn.Open();
+            Assert.True(new ServerImpl(other).Disconnect("localhost", 6327));
+            Assert.False(server.JudgeConnectStatus(other.Handler));
         }
 
         [Fact]
@@ -47,9 +51,35 @@ namespace Backend.Tests
             Assert.Equal("localhost", server.GetConnectionInfo(StandIn.Open(StandIn.ConnStr + ";pooling=true").Handler).Ipaddr);
             Assert.Throws<RTDBException>(() => StandIn.Open(UserConnStr("admin", "wrong") + ";pooling=true"));
             string small = StandIn.ConnStr + ";pooling=true;maxpoolsize=2;minpoolsize=1";
+            count = server.GetConnectionCount();
             StandIn.Open(small);
+            // The new pool holds its one connection; the one that read the server limit is closed.
+            Assert.Equal(count + 1, server.GetConnectionCount());
             Assert.Equal(ConnectionState.Open, StandIn.Open(small).State);
-            Assert.Equal(ConnectionState.Closed, StandIn.Open(small).State);
+            Assert.Throws<RTDBException>(() => StandIn.Open(small));
+        }
+
+        [Fact]
+        public void PoolReplacesDeadConnectionsAndGivesUpOnFailedOpens()
+        {
+            var server = new ServerImpl(StandIn.Open());
+            string pooled = StandIn.ConnStr + ";pooling=true;maxpoolsize=2;minpoolsize=1;app=" + StandIn.Name("dead");
+            var first = StandIn.Open(pooled);
+            int dead = first.Handler;
+            first.Close();
+            server.KillConnection(dead);
+            // The dead connection leaves the pool's count, so both slots can still be used.
+            Assert.NotEqual(dead, StandIn.Open(pooled).Handler);
+            Assert.Equal(ConnectionState.Open, StandIn.Open(pooled).State);
+
+            string name = StandIn.Name("pooluser");
+            server.AddUser(name, "pw", PrivGroup.RO);
+            string userPool = UserConnStr(name, "pw") + ";pooling=true;maxpoolsize=5;minpoolsize=1";
+            StandIn.Open(userPool);
+            server.ChangePassword(name, "other");
+            // No new connection can log in: Open fails instead of retrying for ever.
+            var open = System.Threading.Tasks.Task.Run(() => Assert.Throws<RTDBException>(() => StandIn.Open(userPool)));
+            Assert.True(open.Wait(10000));
         }
 
         [Fact]
@@ -59,6 +89,10 @@ namespace Backend.Tests
             var e = Assert.Throws<RTDBException>(() => StandIn.Open(UserConnStr("admin", "wrong")));
             Assert.Contains("用户名或密码错误", e.Message);
             Assert.Throws<RTDBException>(() => StandIn.Open(UserConnStr(StandIn.Name("nobody"), "admin")));
+            // A refused login disconnects the socket it was tried on.
+            var refused = new RTDBConnection(UserConnStr("admin", "wrong"));
+            Assert.Throws<RTDBException>(() => refused.Open());
+            Assert.NotEqual(0u, RTDB.Data.Client.NetFunctions.Disconnect(refused.Handler));
         }
 
         [Fact]
@@ -82,7 +116,9 @@ namespace Backend.Tests
             Assert.Contains("权限不足", e.Message);
             Assert.Throws<RTDBException>(() => mine.ChangeMyPassword("bad", "pw2"));
             mine.ChangeMyPassword("pw", "pw2");
+            int count = server.GetConnectionCount();
             Assert.True(server.Login("localhost", 6327, name, "pw2"));
+            Assert.Equal(count, server.GetConnectionCount());
 
             server.ChangePriv(name, PrivGroup.TA);
             server.ChangePassword(name, "Pw3");
