@@ -3,6 +3,7 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
+using System.Threading.Tasks;
 using Sellelio.DotNetSDK.Common;
 using Sellelio.DotNetSDK.Impl;
 using Sellelio.DotNetSDK.Model.Server;
@@ -60,7 +61,7 @@ namespace Backend.Tests
         }
 
         [Fact]
-        public void PoolReplacesDeadConnectionsAndGivesUpOnFailedOpens()
+        public async Task PoolReplacesDeadConnectionsAndGivesUpOnFailedOpens()
         {
             var server = new ServerImpl(StandIn.Open());
             string pooled = StandIn.ConnStr + ";pooling=true;maxpoolsize=2;minpoolsize=1;app=" + StandIn.Name("dead");
@@ -78,8 +79,9 @@ namespace Backend.Tests
             StandIn.Open(userPool);
             server.ChangePassword(name, "other");
             // No new connection can log in: Open fails instead of retrying for ever.
-            var open = System.Threading.Tasks.Task.Run(() => Assert.Throws<RTDBException>(() => StandIn.Open(userPool)));
-            Assert.True(open.Wait(10000));
+            var open = Task.Run(() => Assert.Throws<RTDBException>(() => StandIn.Open(userPool)));
+            Assert.Same(open, await Task.WhenAny(open, Task.Delay(10000)));
+            await open;
         }
 
         [Fact]
