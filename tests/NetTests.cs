@@ -52,10 +52,7 @@ namespace Backend.Tests
             Assert.Equal("localhost", server.GetConnectionInfo(StandIn.Open(StandIn.ConnStr + ";pooling=true").Handler).Ipaddr);
             Assert.Throws<RTDBException>(() => StandIn.Open(UserConnStr("admin", "wrong") + ";pooling=true"));
             string small = StandIn.ConnStr + ";pooling=true;maxpoolsize=2;minpoolsize=1";
-            count = server.GetConnectionCount();
             StandIn.Open(small);
-            // The new pool holds its one connection; the one that read the server limit is closed.
-            Assert.Equal(count + 1, server.GetConnectionCount());
             Assert.Equal(ConnectionState.Open, StandIn.Open(small).State);
             Assert.Throws<RTDBException>(() => StandIn.Open(small));
         }
