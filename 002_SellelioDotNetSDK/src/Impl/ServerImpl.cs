@@ -983,18 +983,15 @@ namespace Sellelio.DotNetSDK.Impl
 
             uint result = NetFunctions.FormatQuality(_connection.Handler, ref len, qualities, msg, mlen);
 
-            if (result != 0)
-            {
-                for (int i = 0; i < msg.Length; i++)
-                {
-                    Marshal.FreeHGlobal(msg[i]);
-                }
-                throw new RTDBException(RTDBError.GetError(result));
-            }
-            // Slots past the returned len are freed here, the others in the loop below.
-            for (int i = Math.Max(len, 0); i < msg.Length; i++)
+            // Slots past the returned len are freed here, all of them when the call fails; the
+            // others are freed in the loop below.
+            for (int i = result != 0 ? 0 : Math.Max(len, 0); i < msg.Length; i++)
             {
                 Marshal.FreeHGlobal(msg[i]);
+            }
+            if (result != 0)
+            {
+                throw new RTDBException(RTDBError.GetError(result));
             }
             // A zero count returns null, not an empty list.
             if (len <= 0)
