@@ -99,7 +99,7 @@ namespace RTDB.Data.Client
         /// <returns>true:成功，false:失败。</returns>        
         [DllImport(API_DLL, EntryPoint = "gob_insert_point")]
         public static extern uint InsertPoint(int handle,
-                                  ref Sellelio_Point gBase, ref Sellelio_ScanPoint gScan, ref Sellelio_ClacPoint gCalc);
+                                  ref Sellelio_Point gBase, ref Sellelio_ScanPoint gScan, ref Sellelio_CalcPoint gCalc);
 
         /// <summary>
         /// 创建一个只有基本属性的有特定数据类型的普通点。
@@ -167,7 +167,7 @@ namespace RTDB.Data.Client
         [DllImport(API_DLL, EntryPoint = "gob_get_points_property")]
         public static extern uint GetPointsProperty(int handle, int count,
                     [In, Out]Sellelio_Point[] gBase, [In, Out]Sellelio_ScanPoint[] gScan,
-                    [In, Out]Sellelio_ClacPoint[] gCalc, UInt32[]errors);
+                    [In, Out]Sellelio_CalcPoint[] gCalc, UInt32[]errors);
 
 
         /// <summary>
@@ -300,7 +300,7 @@ namespace RTDB.Data.Client
         [DllImport(API_DLL, EntryPoint = "gob_update_point_property")]
         public static extern uint UpdatePointProperty(int handle,
                                           ref Sellelio_Point gBase, ref Sellelio_ScanPoint gScan,
-                                          ref Sellelio_ClacPoint gCalc);
+                                          ref Sellelio_CalcPoint gCalc);
 
 
         /// <summary>
@@ -457,7 +457,7 @@ namespace RTDB.Data.Client
         /// <returns>true:成功，false:失败。</returns>        
         [DllImport(API_DLL, EntryPoint = "gob_get_recycled_point_property")]
         public static extern uint GetRecycledPointProperty(int handle,
-                                    ref Sellelio_Point gBase, ref Sellelio_ScanPoint gScan, ref Sellelio_ClacPoint gCalc);
+                                    ref Sellelio_Point gBase, ref Sellelio_ScanPoint gScan, ref Sellelio_CalcPoint gCalc);
 
         /// <summary>
         /// 清除回收站。
@@ -492,13 +492,13 @@ namespace RTDB.Data.Client
         /// 创建一个命名类型。
         /// </summary>
         /// <param name="handle">连接rtdb的句柄。</param>
-        /// <param name="names">名名类型新类型的名。</param>
+        /// <param name="name">名名类型新类型的名。</param>
         /// <param name="fieldCount">字段个数。</param>
         /// <param name="fields">字段，注意：每个字段的名长度不能大于31，字段的个数取值范围为1到GOLDEN_MAX_ITEMS_NUM(300)。Status字段的个数不能小于1或大于2。FractionalSeconds，Quality字段都各最多只能有1个。</param>
         /// <param name="desc">描述命名类型的描述。</param>
         /// <returns>true:成功，false:失败。</returns>        
         [DllImport(API_DLL, EntryPoint = "gob_create_named_type")]
-        public static extern uint CreateNamedType(int handle, string names, int fieldCount, [In, Out]Sellelio_DataTypeField[] fields, string desc);
+        public static extern uint CreateNamedType(int handle, string name, int fieldCount, [In, Out]Sellelio_DataTypeField[] fields, string desc);
 
         /// <summary>
         /// 查询命名类型的数量。
@@ -514,25 +514,25 @@ namespace RTDB.Data.Client
         /// </summary>
         /// <param name="handle">连接rtdb的句柄。</param>
         /// <param name="count">输入时为变name指针的个数，返回时为返回的个数。</param>
-        /// <param name="tagnames">返回命名类型名。</param>
+        /// <param name="names">返回命名类型名。</param>
         /// <param name="fieldsCounts">返回有命名类型的字段个数。</param>
         /// <returns>true:成功，false:失败。</returns>        
         [DllImport(API_DLL, EntryPoint = "gob_get_all_named_types")]
-        public static extern uint GetAllNamedTypes(int handle, ref int count, [In, Out]IntPtr[] tagnames, int[] fieldsCounts);
+        public static extern uint GetAllNamedTypes(int handle, ref int count, [In, Out]IntPtr[] names, int[] fieldsCounts);
 
 
         /// <summary>
         /// 查询某命名类型。
         /// </summary>
         /// <param name="handle">连接rtdb的句柄。</param>
-        /// <param name="tagnames">命名类型名。</param>
+        /// <param name="name">命名类型名。</param>
         /// <param name="count">输入时为查询点field结构数组的大小，输出时为实际的点数量。</param>
         /// <param name="fields">返回有命名类型的字段信息。</param>
         /// <param name="typeSizes">。不用。</param>
         /// <param name="desc">返回有命名类型的描述。</param>
         /// <returns>true:成功，false:失败。</returns>        
         [DllImport(API_DLL, EntryPoint = "gob_get_named_type")]
-        public static extern uint GetNamedType(int handle, string tagnames, ref int count, [In, Out]Sellelio_DataTypeField[] fields, int[] typeSizes, System.Text.StringBuilder desc);
+        public static extern uint GetNamedType(int handle, string name, ref int count, [In, Out]Sellelio_DataTypeField[] fields, int[] typeSizes, System.Text.StringBuilder desc);
 
         /// <summary>
         /// 删除命名类型。
@@ -615,11 +615,11 @@ namespace RTDB.Data.Client
         /// <param name="handle">连接rtdb的句柄。</param>
         /// <param name="count">输入时为变类型指针的个数，返回时为返回的个数。</param>
         /// <param name="ids">返回id数组。</param>
-        /// <param name="tyes">类型数组。</param>
+        /// <param name="types">类型数组。</param>
         /// <param name="errors">错误码数组。</param>
         /// <returns>true:成功，false:失败。</returns>        
         [DllImport(API_DLL, EntryPoint = "gob_get_types_prpperty")]
-        public static extern uint GetTypesProperties(int handle, ref int count, int[] ids, int[] tyes, UInt32[] errors);
+        public static extern uint GetTypesProperties(int handle, ref int count, int[] ids, int[] types, UInt32[] errors);
 
 
         /// <summary>
@@ -760,7 +760,7 @@ namespace RTDB.Data.Client
         /// <param name="errors">错误码数组。</param>
         /// <returns>true:成功，false:失败。</returns>        
         [DllImport(API_DLL, EntryPoint = "gob_get_compmins_prpperty")]
-        public static extern uint GetCompinsProperties(int handle, ref int count, int[] ids, int[] compmins, UInt32[] errors);
+        public static extern uint GetCompminsProperties(int handle, ref int count, int[] ids, int[] compmins, UInt32[] errors);
 
 
         /// <summary>

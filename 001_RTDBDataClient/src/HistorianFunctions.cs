@@ -293,7 +293,7 @@ namespace RTDB.Data.Client
             int[] ids,
             int mode,
             int count,
-            int[] datatimes,
+            int[] datetimes,
             Int16[] ms,
             double[] values,
             Int64[] states,
@@ -308,8 +308,8 @@ namespace RTDB.Data.Client
         public static extern uint SubscribePlayback(int handle,
             out int count,
             int[] ids,
-            int datatime1,
-            int datatime2,
+            int datetime1,
+            int datetime2,
             int interval,
             GohDataPlayback callback,
             UInt32[] errors);
@@ -591,7 +591,7 @@ namespace RTDB.Data.Client
             Int16 ms,
             IntPtr blob,
             Int16 len,
-            Int16 qualities);
+            Int16 quality);
 
         /// <summary>
         /// All outputs are passed by ref, so length must carry the objects buffer capacity on
@@ -605,7 +605,7 @@ namespace RTDB.Data.Client
             ref Int16 ms,
             IntPtr objects,
             ref Int16 length,
-            ref Int16 quanlity);
+            ref Int16 quality);
 
         /// <summary>
         /// Length is the size of each named-type object; every objects pointer must reference a

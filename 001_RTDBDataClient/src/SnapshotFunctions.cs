@@ -205,7 +205,7 @@ namespace RTDB.Data.Client
             Int16 ms,
             [MarshalAs(UnmanagedType.LPArray)]byte[] objects,
             Int16 length,
-            Int16 qualities);
+            Int16 quality);
 
         [DllImport(API_DLL, EntryPoint = com_header + "put_named_type_snapshots")]
         public static extern uint PutNamedTypeSnapshots(int handle,

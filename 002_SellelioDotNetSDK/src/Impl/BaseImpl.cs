@@ -265,7 +265,7 @@ namespace Sellelio.DotNetSDK.Impl
             // assigns comes back in basePoint.
             Sellelio_Point basePoint = RTDBConvert.ConvertToBasePoint(fullPoint.BasePoint);
             Sellelio_ScanPoint scanPoint = RTDBConvert.ConvertToScanPoint(fullPoint.ScanPoint);
-            Sellelio_ClacPoint calcPoint = RTDBConvert.ConvertToClacPoint(fullPoint.ClacPoint);
+            Sellelio_CalcPoint calcPoint = RTDBConvert.ConvertToClacPoint(fullPoint.ClacPoint);
             
             uint _result = BaseFunctions.InsertPoint(_connection.Handler,ref basePoint,ref scanPoint,ref calcPoint);
             GetErrorMessage(_result);
@@ -639,7 +639,7 @@ namespace Sellelio.DotNetSDK.Impl
                 Array.Copy(ids, localindex, localid, 0, length);
                 Sellelio_Point[] localpoints = new Sellelio_Point[length];
                 Sellelio_ScanPoint[] localscanpoints = new Sellelio_ScanPoint[length];
-                Sellelio_ClacPoint[] localcalcpoints = new Sellelio_ClacPoint[length];
+                Sellelio_CalcPoint[] localcalcpoints = new Sellelio_CalcPoint[length];
                 uint[] localerrors = new uint[length];
                 for (int j = 0; j < localid.Length; j++)
                 {
@@ -837,7 +837,7 @@ namespace Sellelio.DotNetSDK.Impl
         {
             Sellelio_Point basePoint = RTDBConvert.ConvertToBasePoint(fullPoint.BasePoint);
             Sellelio_ScanPoint scanPoint = RTDBConvert.ConvertToScanPoint(fullPoint.ScanPoint);
-            Sellelio_ClacPoint calcPoint = RTDBConvert.ConvertToClacPoint(fullPoint.ClacPoint);
+            Sellelio_CalcPoint calcPoint = RTDBConvert.ConvertToClacPoint(fullPoint.ClacPoint);
             uint _result = RTDB.Data.Client.BaseFunctions.UpdatePointProperty(_connection.Handler,ref basePoint,ref scanPoint,ref calcPoint);
             GetErrorMessage(_result);
             return true;
@@ -1008,7 +1008,7 @@ namespace Sellelio.DotNetSDK.Impl
             basePoint.id = id;
             Sellelio_ScanPoint scanPoint = new Sellelio_ScanPoint();
             scanPoint.id = id;
-            Sellelio_ClacPoint calcPoint = new Sellelio_ClacPoint();
+            Sellelio_CalcPoint calcPoint = new Sellelio_CalcPoint();
             calcPoint.id = id;
             uint _result = RTDB.Data.Client.BaseFunctions.GetRecycledPointProperty(this._connection.Handler, ref basePoint, ref scanPoint, ref calcPoint);
             GetErrorMessage(_result);
@@ -1293,7 +1293,7 @@ namespace Sellelio.DotNetSDK.Impl
             int count = ids.Length;
             uint[] errors = new uint[count];
             int[] values = new int[count];
-            uint _result = RTDB.Data.Client.BaseFunctions.GetCompinsProperties (_connection.Handler, ref count, ids, values, errors);
+            uint _result = RTDB.Data.Client.BaseFunctions.GetCompminsProperties (_connection.Handler, ref count, ids, values, errors);
             GetErrorMessage(_result);
             SmarllErrorCodeHandle(count, errors);
             return values;

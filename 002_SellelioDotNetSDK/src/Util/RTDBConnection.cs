@@ -354,7 +354,7 @@ namespace Sellelio.DotNetSDK.Util
         /// <summary>
         /// 转换为点
         /// </summary>
-        internal static ClacPoint ConvertToClacPoint(Sellelio_ClacPoint point)
+        internal static ClacPoint ConvertToClacPoint(Sellelio_CalcPoint point)
         {
             ClacPoint clacPoint = new ClacPoint()
             {
@@ -370,13 +370,13 @@ namespace Sellelio.DotNetSDK.Util
         /// <summary>
         /// 转换为结构
         /// </summary>
-        internal static Sellelio_ClacPoint ConvertToClacPoint(ClacPoint point)
+        internal static Sellelio_CalcPoint ConvertToClacPoint(ClacPoint point)
         {
             // A null model yields a default structure instead of an exception.
             if (point == null)
-                return new Sellelio_ClacPoint();
+                return new Sellelio_CalcPoint();
 
-            Sellelio_ClacPoint clacPoint = new Sellelio_ClacPoint()
+            Sellelio_CalcPoint clacPoint = new Sellelio_CalcPoint()
             {
                 id = point.Id,
                 equation = point.Equation,

@@ -8,7 +8,7 @@ namespace RTDB.Data.Client.Struct
     /// 计算标签点属性
     /// </summary>
     [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
-    public struct Sellelio_ClacPoint
+    public struct Sellelio_CalcPoint
     {
         public int id;
         [MarshalAs(UnmanagedType.ByValTStr, SizeConst = Sellelio_SysConst.SELLELIO_EQUATION_SIZE)]
