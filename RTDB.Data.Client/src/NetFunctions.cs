@@ -54,7 +54,7 @@ namespace RTDB.Data.Client
         /// </summary>
         [DllImport(API_DLL, EntryPoint = com_header + "get_connection_info")]
         public static extern uint GetConnectionInfo(int handle,
-            int sockets, ref Sellelio_HostConnectInfo info);
+            int socket, ref Sellelio_HostConnectInfo info);
 
         [DllImport(API_DLL, EntryPoint = com_header + "disconnect")]
         public static extern uint Disconnect(int handle);
