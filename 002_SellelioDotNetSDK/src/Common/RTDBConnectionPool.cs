@@ -45,7 +45,7 @@ namespace Sellelio.DotNetSDK.Common
             {
                 _minSize = minPoolSize;
             }
-            InintConnectionQueue();
+            InitConnectionQueue();
         }
         /// <summary>
         /// 最大数量
@@ -199,7 +199,7 @@ namespace Sellelio.DotNetSDK.Common
         /// Failed opens during the initial fill are skipped, so the queue can start with fewer than
         /// _minSize connections.
         /// </summary>
-        private void InintConnectionQueue() //初始化连接队列
+        private void InitConnectionQueue() //初始化连接队列
         {
             connectionPool = new ConcurrentQueue<RTDBConnection>();
             if (_minSize > 0)

@@ -249,12 +249,12 @@ namespace Sellelio.DotNetSDK.Impl
             return true;
         }
 
-        public BigJob QueryBigJob(ProcessName prosess)
+        public BigJob QueryBigJob(ProcessName process)
         {
             StringBuilder outPath = new StringBuilder(Sellelio_SysConst.SELLELIO_PATH_SIZE);
             StringBuilder outFile = new StringBuilder(Sellelio_SysConst.SELLELIO_FILE_NAME_SIZE);
             // The ProcessName value is sent as the integer mode.
-            Int32 mode = (int)prosess;
+            Int32 mode = (int)process;
             Int16 job = 0;
             uint state = 0;
             Int32 end_time = 0;
@@ -265,7 +265,7 @@ namespace Sellelio.DotNetSDK.Impl
                 throw new RTDBException(global::Sellelio.DotNetSDK.Common.RTDBError.GetError(result));
             }
             Model.Archive.BigJob bigob = new Model.Archive.BigJob();
-            bigob.Process = prosess;
+            bigob.Process = process;
             // Enum.ToObject does not validate, so a job number with no BigJobName member still
             // gives a value.
             bigob.Job = (BigJobName)Enum.ToObject(typeof(BigJobName), job);

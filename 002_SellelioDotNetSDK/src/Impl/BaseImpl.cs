@@ -97,7 +97,7 @@ namespace Sellelio.DotNetSDK.Impl
         /// longer matches the number of buffers, the whole batch is rejected. The buffers are freed
         /// and the per-item error codes are folded into one message.
         /// </summary>
-        private void SmarllErrorCodeHandle(int count, IntPtr[] intPtrs, uint[] errors)
+        private void SmallErrorCodeHandle(int count, IntPtr[] intPtrs, uint[] errors)
         {
             if (count != intPtrs.Length)
             {
@@ -109,7 +109,7 @@ namespace Sellelio.DotNetSDK.Impl
         /// Same count check for batch calls that use no unmanaged buffers. A short count means at
         /// least one id failed, and that turns the whole call into an exception.
         /// </summary>
-        private void SmarllErrorCodeHandle(int count, uint[] errors)
+        private void SmallErrorCodeHandle(int count, uint[] errors)
         {
             if (count != errors.Length)
             {
@@ -265,7 +265,7 @@ namespace Sellelio.DotNetSDK.Impl
             // assigns comes back in basePoint.
             Sellelio_Point basePoint = RTDBConvert.ConvertToBasePoint(fullPoint.BasePoint);
             Sellelio_ScanPoint scanPoint = RTDBConvert.ConvertToScanPoint(fullPoint.ScanPoint);
-            Sellelio_CalcPoint calcPoint = RTDBConvert.ConvertToClacPoint(fullPoint.ClacPoint);
+            Sellelio_CalcPoint calcPoint = RTDBConvert.ConvertToCalcPoint(fullPoint.ClacPoint);
             
             uint _result = BaseFunctions.InsertPoint(_connection.Handler,ref basePoint,ref scanPoint,ref calcPoint);
             GetErrorMessage(_result);
@@ -660,7 +660,7 @@ namespace Sellelio.DotNetSDK.Impl
                     FullPoint p = new FullPoint();
                     p.BasePoint = RTDBConvert.ConvertToBasePoint(localpoints[j]);
                     p.ScanPoint = RTDBConvert.ConvertToScanPoint(localscanpoints[j]);
-                    p.ClacPoint = RTDBConvert.ConvertToClacPoint(localcalcpoints[j]);
+                    p.ClacPoint = RTDBConvert.ConvertToCalcPoint(localcalcpoints[j]);
                     points.Add(p);
                 }
             }
@@ -735,7 +735,7 @@ namespace Sellelio.DotNetSDK.Impl
 
                 // Normalises the condition's string properties before they are passed to native
                 // code.
-                Util.SearchConditionConvert<SearchCondition>.InitPros(condition);
+                Util.SearchConditionConvert<SearchCondition>.InitProperties(condition);
 
                 int[] ids = new int[count];
                 uint _result = RTDB.Data.Client.BaseFunctions.Search(this._connection.Handler, condition.Tag, condition.Table, condition.Source, condition.Unit, condition.Desc, condition.Instrument, (int)sort, ids, ref count);
@@ -762,7 +762,7 @@ namespace Sellelio.DotNetSDK.Impl
                 return null;
             }
 
-            Util.SearchConditionConvert<SearchConditionTotal>.InitPros(condition);
+            Util.SearchConditionConvert<SearchConditionTotal>.InitProperties(condition);
 
             int[] ids = new int[count];
             uint _result = BaseFunctions.SearchEx(_connection.Handler, condition.Tag,
@@ -782,7 +782,7 @@ namespace Sellelio.DotNetSDK.Impl
             {
                 return 0;
             }
-            Util.SearchConditionConvert<SearchConditionTotal>.InitPros(condition);
+            Util.SearchConditionConvert<SearchConditionTotal>.InitProperties(condition);
             int count = 0;
             uint _result=RTDB.Data.Client.BaseFunctions.SearchPointsCount(_connection.Handler, condition.Tag, condition.Table,
                 condition.Source, condition.Unit, condition.Desc, condition.Instrument, condition.ValueTypeString, (int)condition.PointType,
@@ -801,7 +801,7 @@ namespace Sellelio.DotNetSDK.Impl
                 return null;
             }
             int[] ids = new int[count];
-            Util.SearchConditionConvert<SearchCondition>.InitPros(condition);
+            Util.SearchConditionConvert<SearchCondition>.InitProperties(condition);
             uint _result = RTDB.Data.Client.BaseFunctions.SearchInBatches(_connection.Handler, start, condition.Tag,
                 condition.Table, condition.Source, condition.Unit, condition.Desc, condition.Instrument,
                 (int)sort, ids, ref count);
@@ -837,7 +837,7 @@ namespace Sellelio.DotNetSDK.Impl
         {
             Sellelio_Point basePoint = RTDBConvert.ConvertToBasePoint(fullPoint.BasePoint);
             Sellelio_ScanPoint scanPoint = RTDBConvert.ConvertToScanPoint(fullPoint.ScanPoint);
-            Sellelio_CalcPoint calcPoint = RTDBConvert.ConvertToClacPoint(fullPoint.ClacPoint);
+            Sellelio_CalcPoint calcPoint = RTDBConvert.ConvertToCalcPoint(fullPoint.ClacPoint);
             uint _result = RTDB.Data.Client.BaseFunctions.UpdatePointProperty(_connection.Handler,ref basePoint,ref scanPoint,ref calcPoint);
             GetErrorMessage(_result);
             return true;
@@ -967,7 +967,7 @@ namespace Sellelio.DotNetSDK.Impl
         public Entity<int> SearchRecycledPoints(SearchCondition condition, DataSort sort, int count)
         {
             if (count <= 0) return null;
-            Util.SearchConditionConvert<SearchCondition>.InitPros(condition);
+            Util.SearchConditionConvert<SearchCondition>.InitProperties(condition);
             int[] ids = new int[count];
             uint _result = RTDB.Data.Client.BaseFunctions.SearchRecycledPoints(this._connection.Handler, condition.Tag, condition.Table,
                 condition.Source, condition.Unit, condition.Desc, condition.Instrument, (int)sort, ids, ref count);
@@ -987,7 +987,7 @@ namespace Sellelio.DotNetSDK.Impl
         public Entity<int> SearchRecycledPointsInBatches(int start, SearchCondition condition, DataSort sort, int count)
         {
             if (count <= 0) return null;
-            Util.SearchConditionConvert<SearchCondition>.InitPros(condition);
+            Util.SearchConditionConvert<SearchCondition>.InitProperties(condition);
             int[] ids = new int[count];
             uint _result = RTDB.Data.Client.BaseFunctions.SearchRecycledPointsInBatches(this._connection.Handler, start,
                 condition.Tag, condition.Table,
@@ -1016,7 +1016,7 @@ namespace Sellelio.DotNetSDK.Impl
             {
                 BasePoint = RTDBConvert.ConvertToBasePoint(basePoint),
                 ScanPoint = RTDBConvert.ConvertToScanPoint(scanPoint),
-                ClacPoint = RTDBConvert.ConvertToClacPoint(calcPoint)
+                ClacPoint = RTDBConvert.ConvertToCalcPoint(calcPoint)
             };
         }
         public bool ClearRecycler()
@@ -1104,7 +1104,7 @@ namespace Sellelio.DotNetSDK.Impl
         }
         public List<PropertyPointTableTag> GetTagNamesProperties(int[] ids)
         {
-            return GetTagpropertiesByIds(ids, false);
+            return GetTagPropertiesByIds(ids, false);
         }
 
         public string[] GetTagNames(int[] ids)
@@ -1113,7 +1113,7 @@ namespace Sellelio.DotNetSDK.Impl
         }
         public List<PropertyPointTableTag> GetTableTagNamesProperties(int[] ids)
         {
-            return GetTagpropertiesByIds(ids, true);
+            return GetTagPropertiesByIds(ids, true);
         }
         public string[] GetTableTagNames(int[] ids)
         {
@@ -1124,7 +1124,7 @@ namespace Sellelio.DotNetSDK.Impl
         /// original length even if the native count shrinks. IsTableTagName chooses between the
         /// "table.tag" form and the plain tag form.
         /// </summary>
-        private List<PropertyPointTableTag> GetTagpropertiesByIds(int[] ids, bool isTableTagName)
+        private List<PropertyPointTableTag> GetTagPropertiesByIds(int[] ids, bool isTableTagName)
         {
             if (ids == null || ids.Length <= 0) return null;
             int count = ids.Length;
@@ -1170,7 +1170,7 @@ namespace Sellelio.DotNetSDK.Impl
             return data;
         }
         /// <summary>
-        /// Any shortfall in the returned count throws through SmarllErrorCodeHandle. Otherwise
+        /// Any shortfall in the returned count throws through SmallErrorCodeHandle. Otherwise
         /// every buffer is converted to a string in id order.
         /// </summary>
         private string[] GetTagNamesByIds(int[] ids, bool isTableTagName)
@@ -1191,7 +1191,7 @@ namespace Sellelio.DotNetSDK.Impl
                 _result = RTDB.Data.Client.BaseFunctions.GetTagNamesProperties(_connection.Handler, ref count, ids,
                     tags, errors);
             GetErrorMessage(_result, tags);
-            SmarllErrorCodeHandle(count, tags, errors);
+            SmallErrorCodeHandle(count, tags, errors);
             List<string> data = tags.Select(
                 item => Marshal.PtrToStringAnsi(item)).ToList();
             ReleaseMemory(tags);
@@ -1260,7 +1260,7 @@ namespace Sellelio.DotNetSDK.Impl
             uint[] errors = new uint[count];
             uint _result = RTDB.Data.Client.BaseFunctions.GetMsProperties(_connection.Handler, ref count, ids, msfs, errors);
             GetErrorMessage(_result);
-            SmarllErrorCodeHandle(count, errors);
+            SmallErrorCodeHandle(count, errors);
             return msfs.Select(
                 item => (int)item
               ).ToArray();
@@ -1273,7 +1273,7 @@ namespace Sellelio.DotNetSDK.Impl
             float[] values = new float[count];
             uint _result = RTDB.Data.Client.BaseFunctions.GetCompdevsProperties(_connection.Handler, ref count, ids, values, errors);
             GetErrorMessage(_result);
-            SmarllErrorCodeHandle(count, errors);
+            SmallErrorCodeHandle(count, errors);
             return values;
         }
         public int[] GetCompmaxs(int[] ids)
@@ -1284,7 +1284,7 @@ namespace Sellelio.DotNetSDK.Impl
             int[] values = new int[count];
             uint _result = RTDB.Data.Client.BaseFunctions.GetCompmaxsProperties(_connection.Handler, ref count, ids, values, errors);
             GetErrorMessage(_result);
-            SmarllErrorCodeHandle(count, errors);
+            SmallErrorCodeHandle(count, errors);
             return values;
         }
         public int[] GetCompmins(int[] ids)
@@ -1295,7 +1295,7 @@ namespace Sellelio.DotNetSDK.Impl
             int[] values = new int[count];
             uint _result = RTDB.Data.Client.BaseFunctions.GetCompminsProperties (_connection.Handler, ref count, ids, values, errors);
             GetErrorMessage(_result);
-            SmarllErrorCodeHandle(count, errors);
+            SmallErrorCodeHandle(count, errors);
             return values;
         }
         public float[] GetExcdevs(int[] ids)
@@ -1306,7 +1306,7 @@ namespace Sellelio.DotNetSDK.Impl
             float[] values = new float[count];
             uint _result =RTDB.Data.Client.BaseFunctions.GetExcdevsProperties(_connection.Handler, ref count, ids, values, errors);
             GetErrorMessage(_result);
-            SmarllErrorCodeHandle(count, errors);
+            SmallErrorCodeHandle(count, errors);
             return values;
         }
         public int[] GetExcMaxs(int[] ids)
@@ -1317,7 +1317,7 @@ namespace Sellelio.DotNetSDK.Impl
             int[] values = new int[count];
             uint _result = RTDB.Data.Client.BaseFunctions.GetExcMaxsProperties(_connection.Handler, ref count, ids, values, errors);
             GetErrorMessage(_result);
-            SmarllErrorCodeHandle(count, errors);
+            SmallErrorCodeHandle(count, errors);
             return values;
         }
         public int[] GetExcMins(int[] ids)
@@ -1328,7 +1328,7 @@ namespace Sellelio.DotNetSDK.Impl
             int[] values = new int[count];
             uint _result =RTDB.Data.Client.BaseFunctions.GetExcMinsProperties(_connection.Handler, ref count, ids, values, errors);
             GetErrorMessage(_result);
-            SmarllErrorCodeHandle(count, errors);
+            SmallErrorCodeHandle(count, errors);
             return values;
         }
         public byte[] GetClassofs(int[] ids)
@@ -1339,7 +1339,7 @@ namespace Sellelio.DotNetSDK.Impl
             byte[] values = new byte[count];
             uint _result =RTDB.Data.Client.BaseFunctions.GetClassofsProperties(_connection.Handler, ref count, ids, values, errors);
             GetErrorMessage(_result);
-            SmarllErrorCodeHandle(count, errors);
+            SmallErrorCodeHandle(count, errors);
             return values;
         }
         public ushort[] GetTables(int[] ids)
@@ -1350,7 +1350,7 @@ namespace Sellelio.DotNetSDK.Impl
             ushort[] values = new ushort[count];
             uint _result = RTDB.Data.Client.BaseFunctions.GetTablesProperties(_connection.Handler, ref count, ids, values, errors);
             GetErrorMessage(_result);
-            SmarllErrorCodeHandle(count, errors);
+            SmallErrorCodeHandle(count, errors);
             return values;
         }
         /// <summary>
@@ -1364,7 +1364,7 @@ namespace Sellelio.DotNetSDK.Impl
             byte[] values = new byte[count];
             uint _result = RTDB.Data.Client.BaseFunctions.GetSummarysProperties(_connection.Handler, ref count, ids, values, errors);
             GetErrorMessage(_result);
-            SmarllErrorCodeHandle(count, errors);
+            SmallErrorCodeHandle(count, errors);
             return values.Select(item => item == 1 ? true : false).ToArray();
         }
         public bool[] GetMirrors(int[] ids)
@@ -1375,7 +1375,7 @@ namespace Sellelio.DotNetSDK.Impl
             byte[] values = new byte[count];
             uint _result =RTDB.Data.Client.BaseFunctions.GetMirrorsProperties(_connection.Handler, ref count, ids, values, errors);
             GetErrorMessage(_result);
-            SmarllErrorCodeHandle(count, errors);
+            SmallErrorCodeHandle(count, errors);
             return values.Select(mirror => mirror == 1 ? true : false).ToArray();
         }
         public bool[] GetCompress(int[] ids)
@@ -1386,7 +1386,7 @@ namespace Sellelio.DotNetSDK.Impl
             byte[] values = new byte[count];
             uint _result =RTDB.Data.Client.BaseFunctions.GetCompressProperties(_connection.Handler, ref count, ids, values, errors);
             GetErrorMessage(_result);
-            SmarllErrorCodeHandle(count, errors);
+            SmallErrorCodeHandle(count, errors);
             return values.Select(compress => compress == 1 ? true : false).ToArray();
         }
         public bool[] GetSteps(int[] ids)
@@ -1397,7 +1397,7 @@ namespace Sellelio.DotNetSDK.Impl
             byte[] values = new byte[count];
             uint _result =RTDB.Data.Client.BaseFunctions.GetStepsProperties(_connection.Handler, ref count, ids, values, errors);
             GetErrorMessage(_result);
-            SmarllErrorCodeHandle(count, errors);
+            SmallErrorCodeHandle(count, errors);
             return values.Select(step => step == 1 ? true : false).ToArray();
         }
         public bool[] GetShutDowns(int[] ids)
@@ -1409,7 +1409,7 @@ namespace Sellelio.DotNetSDK.Impl
             uint _result = RTDB.Data.Client.BaseFunctions.GetShutDownsProperties(this._connection.Handler,
                 ref count, ids, values, errors);
             GetErrorMessage(_result);
-            SmarllErrorCodeHandle(count, errors);
+            SmallErrorCodeHandle(count, errors);
             return values.Select(item => item == 1 ? true : false).ToArray();
         }
         public bool[] GetArchives(int[] ids)
@@ -1421,7 +1421,7 @@ namespace Sellelio.DotNetSDK.Impl
             uint _result = RTDB.Data.Client.BaseFunctions.GetArchivesProperties(this._connection.Handler,
                 ref count, ids, values, errors);
             GetErrorMessage(_result);
-            SmarllErrorCodeHandle(count, errors);
+            SmallErrorCodeHandle(count, errors);
             return values.Select(item => item == 1 ? true : false).ToArray();
         }
         /// <summary>
@@ -1442,7 +1442,7 @@ namespace Sellelio.DotNetSDK.Impl
             }
             uint _result =RTDB.Data.Client.BaseFunctions.GetDescsProperties(_connection.Handler, ref count, ids, values, errors);
             GetErrorMessage(_result, values);
-            SmarllErrorCodeHandle(count, values, errors);
+            SmallErrorCodeHandle(count, values, errors);
             List<string> data = new List<string>();
             foreach (IntPtr item in values)
             {
@@ -1464,7 +1464,7 @@ namespace Sellelio.DotNetSDK.Impl
             }
             uint _result =RTDB.Data.Client.BaseFunctions.GetUnitsProperties(_connection.Handler, ref count, ids, values, errors);
             GetErrorMessage(_result, values);
-            SmarllErrorCodeHandle(count, values, errors);
+            SmallErrorCodeHandle(count, values, errors);
             List<string> data = new List<string>();
             foreach (IntPtr item in values)
             {
@@ -1486,7 +1486,7 @@ namespace Sellelio.DotNetSDK.Impl
             }
             uint _result =RTDB.Data.Client.BaseFunctions.GetChangersProperties(_connection.Handler, ref count, ids, values, errors);
             GetErrorMessage(_result, values);
-            SmarllErrorCodeHandle(count, values, errors);
+            SmallErrorCodeHandle(count, values, errors);
             List<string> data = new List<string>();
             foreach (IntPtr item in values)
             {
@@ -1508,7 +1508,7 @@ namespace Sellelio.DotNetSDK.Impl
             }
             uint _result = RTDB.Data.Client.BaseFunctions.GetCreatorsProperties(_connection.Handler, ref count, ids, values, errors);
             GetErrorMessage(_result, values);
-            SmarllErrorCodeHandle(count, values, errors);
+            SmallErrorCodeHandle(count, values, errors);
             List<string> data = new List<string>();
             foreach (IntPtr item in values)
             {
@@ -1526,7 +1526,7 @@ namespace Sellelio.DotNetSDK.Impl
             uint _result = RTDB.Data.Client.BaseFunctions.GetLowLimitsProperties(this._connection.Handler,
                 ref count, ids, values, errors);
             GetErrorMessage(_result);
-            SmarllErrorCodeHandle(count, errors);
+            SmallErrorCodeHandle(count, errors);
             return values;
         }
         public float[] GetHighLimits(int[] ids)
@@ -1538,7 +1538,7 @@ namespace Sellelio.DotNetSDK.Impl
             uint _result = RTDB.Data.Client.BaseFunctions.GetHighLimitsProperties(this._connection.Handler,
                 ref count, ids, values, errors);
             GetErrorMessage(_result);
-            SmarllErrorCodeHandle(count, errors);
+            SmallErrorCodeHandle(count, errors);
             return values;
         }
         public float[] GetTypicals(int[] ids)
@@ -1550,7 +1550,7 @@ namespace Sellelio.DotNetSDK.Impl
             uint _result = RTDB.Data.Client.BaseFunctions.GetTypicalsProperties(this._connection.Handler,
                 ref count, ids, values, errors);
             GetErrorMessage(_result);
-            SmarllErrorCodeHandle(count, errors);
+            SmallErrorCodeHandle(count, errors);
             return values;
         }
         /// <summary>
@@ -1565,7 +1565,7 @@ namespace Sellelio.DotNetSDK.Impl
             uint _result = RTDB.Data.Client.BaseFunctions.GetChangeDatesProperties(this._connection.Handler,
                 ref count, ids, values, errors);
             GetErrorMessage(_result);
-            SmarllErrorCodeHandle(count, errors);
+            SmallErrorCodeHandle(count, errors);
             return values.Select(item => RTDBConvert.ConvertToDateTime(item)).ToArray();
         }
         public DateTime[] GetCreateDates(int[] ids)
@@ -1577,7 +1577,7 @@ namespace Sellelio.DotNetSDK.Impl
             uint _result = RTDB.Data.Client.BaseFunctions.GetCreateDatesProperties(this._connection.Handler,
                 ref count, ids, values, errors);
             GetErrorMessage(_result);
-            SmarllErrorCodeHandle(count, errors);
+            SmallErrorCodeHandle(count, errors);
             return values.Select(item => RTDBConvert.ConvertToDateTime(item)).ToArray();
         }
         public short[] GetDigits(int[] ids)
@@ -1589,7 +1589,7 @@ namespace Sellelio.DotNetSDK.Impl
             uint _result = RTDB.Data.Client.BaseFunctions.GetDigitsProperties(this._connection.Handler,
                 ref count, ids, values, errors);
             GetErrorMessage(_result);
-            SmarllErrorCodeHandle(count, errors);
+            SmallErrorCodeHandle(count, errors);
             return values;
         }
         public float[] GetCompdevPercents(int[] ids)
@@ -1602,7 +1602,7 @@ namespace Sellelio.DotNetSDK.Impl
                 RTDB.Data.Client.BaseFunctions.GetCompdevPercentsProperties(_connection.Handler, ref count, ids,
                     values, errors);
             GetErrorMessage(_result);
-            SmarllErrorCodeHandle(count, errors);
+            SmallErrorCodeHandle(count, errors);
             return values;
         }
         public float[] GetExcdevPercents(int[] ids)
@@ -1614,7 +1614,7 @@ namespace Sellelio.DotNetSDK.Impl
             uint _result = RTDB.Data.Client.BaseFunctions.GetExcdevPercentsProperties(this._connection.Handler,
                 ref count, ids, values, errors);
             GetErrorMessage(_result);
-            SmarllErrorCodeHandle(count, errors);
+            SmallErrorCodeHandle(count, errors);
             return values;
         }
         public string[] GetSources(int[] ids)
@@ -1631,7 +1631,7 @@ namespace Sellelio.DotNetSDK.Impl
             uint _result = RTDB.Data.Client.BaseFunctions.GetSourcesProperties(this._connection.Handler,
                 ref count, ids, values, errors);
             GetErrorMessage(_result, values);
-            SmarllErrorCodeHandle(count, values, errors);
+            SmallErrorCodeHandle(count, values, errors);
             List<string> data = new List<string>();
             foreach (IntPtr item in values)
             {
@@ -1649,7 +1649,7 @@ namespace Sellelio.DotNetSDK.Impl
             uint _result = RTDB.Data.Client.BaseFunctions.GetScansProperties(this._connection.Handler,
                 ref count, ids, values, errors);
             GetErrorMessage(_result);
-            SmarllErrorCodeHandle(count, errors);
+            SmallErrorCodeHandle(count, errors);
             return values.Select(item => item == 1 ? true : false).ToArray();
         }
         public string[] GetInstruments(int[] ids)
@@ -1666,7 +1666,7 @@ namespace Sellelio.DotNetSDK.Impl
             uint _result = RTDB.Data.Client.BaseFunctions.GetInstrumentsProperties(this._connection.Handler,
                 ref count, ids, values, errors);
             GetErrorMessage(_result, values);
-            SmarllErrorCodeHandle(count, values, errors);
+            SmallErrorCodeHandle(count, values, errors);
             List<string> data = new List<string>();
             foreach (IntPtr item in values)
             {
@@ -1699,7 +1699,7 @@ namespace Sellelio.DotNetSDK.Impl
                     break;
             }
             GetErrorMessage(_result);
-            SmarllErrorCodeHandle(count, errors);
+            SmallErrorCodeHandle(count, errors);
             return data;
         }
         /// <summary>
@@ -1726,7 +1726,7 @@ namespace Sellelio.DotNetSDK.Impl
                     break;
             }
             GetErrorMessage(_result);
-            SmarllErrorCodeHandle(count, errors);
+            SmallErrorCodeHandle(count, errors);
             return data;
         }
         public string[] GetEquations(int[] ids)
@@ -1743,7 +1743,7 @@ namespace Sellelio.DotNetSDK.Impl
             uint _result = BaseFunctions.GetEquationsProperties(this._connection.Handler,
                 ref count, ids, values, errors);
             GetErrorMessage(_result, values);
-            SmarllErrorCodeHandle(count, values, errors);
+            SmallErrorCodeHandle(count, values, errors);
             List<string> data = new List<string>();
             foreach (IntPtr item in values)
             {
@@ -1761,7 +1761,7 @@ namespace Sellelio.DotNetSDK.Impl
             uint _result = BaseFunctions.GetTriggersProperties(this._connection.Handler,
                 ref count, ids, values, errors);
             GetErrorMessage(_result);
-            SmarllErrorCodeHandle(count, errors);
+            SmallErrorCodeHandle(count, errors);
             return values;
         }
         public byte[] GetTimecopys(int[] ids)
@@ -1773,7 +1773,7 @@ namespace Sellelio.DotNetSDK.Impl
             uint _result = BaseFunctions.GetTimecopysProperties(this._connection.Handler,
                 ref count, ids, values, errors);
             GetErrorMessage(_result);
-            SmarllErrorCodeHandle(count, errors);
+            SmallErrorCodeHandle(count, errors);
             return values;
         }
         public int[] GetPeriods(int[] ids)
@@ -1785,7 +1785,7 @@ namespace Sellelio.DotNetSDK.Impl
             uint _result = BaseFunctions.GetPeriodsProperties(this._connection.Handler,
                 ref count, ids, values, errors);
             GetErrorMessage(_result);
-            SmarllErrorCodeHandle(count, errors);
+            SmallErrorCodeHandle(count, errors);
             return values;
         }
 
@@ -2014,7 +2014,7 @@ namespace Sellelio.DotNetSDK.Impl
             // is freed on both the success and the error path.
             Sellelio_Point basePoint = RTDBConvert.ConvertToBasePoint(fullPoint.BasePoint);
             Sellelio_ScanPoint scanPoint = RTDBConvert.ConvertToScanPoint(fullPoint.ScanPoint);
-            Sellelio_MaxCalcPoint clacPoint = RTDBConvert.ConvertToMaxClacPoint(fullPoint.ClacPoint);
+            Sellelio_MaxCalcPoint clacPoint = RTDBConvert.ConvertToMaxCalcPoint(fullPoint.ClacPoint);
             IntPtr intptr = IntPtr.Zero;
             int len = Marshal.SizeOf(typeof(Sellelio_MaxCalcPoint));
             intptr = Marshal.AllocHGlobal(len);
@@ -2052,7 +2052,7 @@ namespace Sellelio.DotNetSDK.Impl
                 if (errors[i] == 0)
                 {
                     FullPoint point = new FullPoint();
-                    point.ClacPoint =RTDBConvert.ConvertToClacPoint(clacPoints[i]);
+                    point.ClacPoint =RTDBConvert.ConvertToCalcPoint(clacPoints[i]);
                     point.BasePoint = RTDBConvert.ConvertToBasePoint(basePoints[i]);
                     point.ScanPoint = RTDBConvert.ConvertToScanPoint(scanPoints[i]);
                     list.Add(point);
@@ -2076,7 +2076,7 @@ namespace Sellelio.DotNetSDK.Impl
             IntPtr clacPointPtr = System.Runtime.InteropServices.Marshal.AllocHGlobal(Marshal.SizeOf(typeof(Sellelio_MaxCalcPoint)));
             Marshal.StructureToPtr(RTDBConvert.ConvertToBasePoint(fullPoint.BasePoint), basePointPtr, true);
             Marshal.StructureToPtr(RTDBConvert.ConvertToScanPoint( fullPoint.ScanPoint), scanPointPtr, true);
-            Marshal.StructureToPtr(RTDBConvert.ConvertToMaxClacPoint(fullPoint.ClacPoint), clacPointPtr, true);
+            Marshal.StructureToPtr(RTDBConvert.ConvertToMaxCalcPoint(fullPoint.ClacPoint), clacPointPtr, true);
             uint result = RTDB.Data.Client.BaseFunctions.GetRecycledMaxPointProperty(this._connection.Handler, basePointPtr, scanPointPtr, clacPointPtr);
             FullPoint point = new FullPoint();
             Sellelio_Point baseStruct = (Sellelio_Point)Marshal.PtrToStructure(basePointPtr, typeof(Sellelio_Point));
@@ -2088,7 +2088,7 @@ namespace Sellelio.DotNetSDK.Impl
             GetErrorMessage(result);
             point.BasePoint =RTDBConvert.ConvertToBasePoint(baseStruct);
             point.ScanPoint =RTDBConvert.ConvertToScanPoint( scanStruct);
-            point.ClacPoint =RTDBConvert.ConvertToClacPoint(clacStruct);
+            point.ClacPoint =RTDBConvert.ConvertToCalcPoint(clacStruct);
             return point;
         }
         /// <summary>
@@ -2106,7 +2106,7 @@ namespace Sellelio.DotNetSDK.Impl
             IntPtr clacPointPtr = System.Runtime.InteropServices.Marshal.AllocHGlobal(Marshal.SizeOf(typeof(Sellelio_MaxCalcPoint)));
             Marshal.StructureToPtr(RTDBConvert.ConvertToBasePoint(fullPoint.BasePoint), basePointPtr, true);
             Marshal.StructureToPtr(RTDBConvert.ConvertToScanPoint(fullPoint.ScanPoint), scanPointPtr, true);
-            Marshal.StructureToPtr(RTDBConvert.ConvertToMaxClacPoint(fullPoint.ClacPoint), clacPointPtr, true);
+            Marshal.StructureToPtr(RTDBConvert.ConvertToMaxCalcPoint(fullPoint.ClacPoint), clacPointPtr, true);
             uint result = RTDB.Data.Client.BaseFunctions.UpdateMaxPointProperty(this._connection.Handler, basePointPtr, scanPointPtr, clacPointPtr);
             Marshal.FreeHGlobal(basePointPtr);
             Marshal.FreeHGlobal(scanPointPtr);

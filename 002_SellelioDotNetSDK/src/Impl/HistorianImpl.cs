@@ -2840,13 +2840,13 @@ Entity<IntData> entity = new Entity<IntData>();
         }
 
         [Obsolete("当前方法写入错误不能返回错误码等信息，建议使用 PutBlobArchivedCollecdtion(List<BlobData>) ")]
-        public int PutBlobArchivedValues(List<BlobData> entitys)
+        public int PutBlobArchivedValues(List<BlobData> entities)
         {
-            if (entitys == null || entitys.Count <= 0)
+            if (entities == null || entities.Count <= 0)
             {
                 return 0;
             }
-            int count = entitys.Count;
+            int count = entities.Count;
             int[] ids = new int[count];
             int[] datetimes = new int[count];
             short[] milliseconds = new short[count];
@@ -2857,20 +2857,20 @@ Entity<IntData> entity = new Entity<IntData>();
             List<byte[]> bytes = new List<byte[]>();
             for (int i = 0; i < count; i++)
             {
-                ids[i] = entitys[i].Id;
-                bytes.Add(entitys[i].Value);
+                ids[i] = entities[i].Id;
+                bytes.Add(entities[i].Value);
                 blobLens[i] = (short)bytes[i].Length;
-                datetimes[i] = RTDBConvert.ConvertToSeconds(entitys[i].Time);
+                datetimes[i] = RTDBConvert.ConvertToSeconds(entities[i].Time);
                 blobs[i] = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(byte)) * bytes[i].Length);
-                milliseconds[i] = (short)entitys[i].Time.Millisecond;
-                qualities[i] = (short)entitys[i].Qualitie;
+                milliseconds[i] = (short)entities[i].Time.Millisecond;
+                qualities[i] = (short)entities[i].Qualitie;
                 Marshal.Copy(bytes[i], 0, blobs[i], bytes[i].Length);
             }
             uint result = HistorianFunctions.PutArchivedBlobValues(_connection.Handler, out count, ids, datetimes, milliseconds, blobs, blobLens, qualities, errors);
-            for (int i = 0; i < entitys.Count; i++)
+            for (int i = 0; i < entities.Count; i++)
             {
                 Marshal.FreeCoTaskMem(blobs[i]);
-                entitys[i].Error = errors[i];
+                entities[i].Error = errors[i];
             }
             if (result != 0)
             {
@@ -2880,13 +2880,13 @@ Entity<IntData> entity = new Entity<IntData>();
         }
 
         [Obsolete("当前方法写入错误不能返回错误码等信息，建议使用 PutStringArchivedCollection(List<StringData>) ")]
-        public int PutStringArchivedValues(List<StringData> entitys)
+        public int PutStringArchivedValues(List<StringData> entities)
         {
-            if (entitys == null || entitys.Count <= 0)
+            if (entities == null || entities.Count <= 0)
             {
                 return 0;
             }
-            int count = entitys.Count;
+            int count = entities.Count;
             int[] ids = new int[count];
             int[] datetimes = new int[count];
             short[] milliseconds = new short[count];
@@ -2898,20 +2898,20 @@ Entity<IntData> entity = new Entity<IntData>();
 
             for (int i = 0; i < count; i++)
             {
-                ids[i] = entitys[i].Id;
-                bytes.Add(Encoding.Default.GetBytes(entitys[i].Value));
+                ids[i] = entities[i].Id;
+                bytes.Add(Encoding.Default.GetBytes(entities[i].Value));
                 strLens[i] = (short)bytes[i].Length;
-                datetimes[i] = RTDBConvert.ConvertToSeconds(entitys[i].Time);
+                datetimes[i] = RTDBConvert.ConvertToSeconds(entities[i].Time);
                 values[i] = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(byte)) * bytes[i].Length);
-                qualities[i] = (short)entitys[i].Qualitie;
-                milliseconds[i] = (short)entitys[i].Time.Millisecond;
+                qualities[i] = (short)entities[i].Qualitie;
+                milliseconds[i] = (short)entities[i].Time.Millisecond;
                 Marshal.Copy(bytes[i], 0, values[i], bytes[i].Length);
             }
             uint result = HistorianFunctions.PutArchivedBlobValues(_connection.Handler, out count, ids, datetimes, milliseconds, values, strLens, qualities, errors);
-            for (int i = 0; i < entitys.Count; i++)
+            for (int i = 0; i < entities.Count; i++)
             {
                 Marshal.FreeCoTaskMem(values[i]);
-                entitys[i].Error = errors[i];
+                entities[i].Error = errors[i];
             }
 
             if (result != 0)
@@ -2922,11 +2922,11 @@ Entity<IntData> entity = new Entity<IntData>();
         }
 
         [Obsolete("当前方法写的太难看了，建议使用 PutStringArchivedCollection(List<StringData>) ")]
-        public int PutDateTimeArchivedValues(List<DateTimeData> entitys, out List<DateTimeData> errorList)
+        public int PutDateTimeArchivedValues(List<DateTimeData> entities, out List<DateTimeData> errorList)
         {
             errorList = new List<DateTimeData>();
-            if (entitys == null || entitys.Count <= 0) return 0;
-            int total = entitys.Count;
+            if (entities == null || entities.Count <= 0) return 0;
+            int total = entities.Count;
             int count = total;
             var ids = new int[count];
             var datetimes = new int[count];
@@ -2937,7 +2937,7 @@ Entity<IntData> entity = new Entity<IntData>();
             var dateTimeValues = new IntPtr[count];
             for (int i = 0; i < total; i++)
             {
-                var dateTimeData = entitys[i];
+                var dateTimeData = entities[i];
                 ids[i] = dateTimeData.Id;
                 datetimes[i] = RTDBConvert.ConvertToSeconds(dateTimeData.Time);
                 milliseconds[i] = (short)dateTimeData.Time.Millisecond;
@@ -2960,7 +2960,7 @@ Entity<IntData> entity = new Entity<IntData>();
             for (int i = 0; i < total; i++)
             {
                 if (errors[i] == 0) continue;
-                var m = entitys[i];
+                var m = entities[i];
                 errorList.Add(new DateTimeData()
                 {
                     Id = m.Id,

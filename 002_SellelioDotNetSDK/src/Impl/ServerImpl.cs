@@ -897,12 +897,12 @@ namespace Sellelio.DotNetSDK.Impl
         /// </summary>
         /// <param name="oldAddr"></param>
         /// <param name="oldMask"></param>
-        /// <param name="authoriza"></param>
+        /// <param name="authorization"></param>
         /// <returns></returns>
-        public bool UpdateAuthorization(string oldAddr, string oldMask, AuthorizationInfo authoriza)
+        public bool UpdateAuthorization(string oldAddr, string oldMask, AuthorizationInfo authorization)
         {
             uint result = NetFunctions.UpdateAuthorization(_connection.Handler, oldAddr, oldMask,
-                authoriza.IpAddr, authoriza.Mask, (int)authoriza.Priv, authoriza.Desc);
+                authorization.IpAddr, authorization.Mask, (int)authorization.Priv, authorization.Desc);
             GetErrorMessage(result);
             return true;
         }
@@ -1099,7 +1099,7 @@ namespace Sellelio.DotNetSDK.Impl
                 // the dictionary.
                 field.FieldLength = namedFieldList[field.FieldName].Length;
                 field.FieldType = namedFieldList[field.FieldName].Type;
-                byte[] bytes = GetBytesFromeFieldValue(field);
+                byte[] bytes = GetBytesFromFieldValue(field);
                 // The same totalBytes array is passed on every iteration, so each call adds one
                 // field to the shared record. The lengths are cast to Int16, so records or values
                 // longer than 32767 bytes do not fit this signature.
@@ -1121,7 +1121,7 @@ namespace Sellelio.DotNetSDK.Impl
         /// </summary>
         /// <param name="field">域数据集</param>
         /// <returns></returns>
-        private byte[] GetBytesFromeFieldValue(NamedTypeFieldValue field)
+        private byte[] GetBytesFromFieldValue(NamedTypeFieldValue field)
         {
             // The switch below leaves value empty for BLOB, REAL16 and unlisted types. Callers
             // receive null for a null field.
@@ -1310,7 +1310,7 @@ namespace Sellelio.DotNetSDK.Impl
                     value = bytes;
                     break;
                 case DataType.DateTime:
-                    // This reverses the millisecond encoding used by GetBytesFromeFieldValue for
+                    // This reverses the millisecond encoding used by GetBytesFromFieldValue for
                     // DateTime fields.
                     value = RTDBConvert.ConvertToDateTime(BitConverter.ToInt64(bytes, 0));
                     break;

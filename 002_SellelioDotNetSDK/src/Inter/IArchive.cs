@@ -34,7 +34,7 @@ namespace Sellelio.DotNetSDK.Inter
         /// Reports progress of a long-running server job such as a merge, arrange, reindex or
         /// backup.
         /// </summary>
-        BigJob QueryBigJob(ProcessName prosess);
+        BigJob QueryBigJob(ProcessName process);
         bool BackupArchive(string path, string file, string dest);
     }
 }

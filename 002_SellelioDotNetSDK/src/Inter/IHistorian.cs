@@ -472,52 +472,52 @@ namespace Sellelio.DotNetSDK.Inter
         /// 向历史库写一组 number 值
         /// </summary>
         /// <returns>写入的 point 个数.</returns>
-        /// <param name="entitys">值列表.</param>
+        /// <param name="entities">值列表.</param>
         [System.Obsolete("当前方法写入错误不能返回错误码等信息，建议使用 PutIntArchivedCollection")]
-        int PutIntArchivedValues(Entity<IntData> entitys);
+        int PutIntArchivedValues(Entity<IntData> entities);
 
         /// <summary>
         /// 向历史库写一组 number 值
         /// </summary>
         /// <returns>写入的 point 个数.</returns>
-        /// <param name="entitys">值列表.</param>
+        /// <param name="entities">值列表.</param>
         [System.Obsolete("当前方法写入错误不能返回错误码等信息，建议使用 PutFloatArchivedCollection")]
-        int PutFloatArchivedValues(Entity<FloatData> entitys);
+        int PutFloatArchivedValues(Entity<FloatData> entities);
 
         /// <summary>
         /// 向历史库写一组 COOR 值
         /// </summary>
         /// <returns>操作是否成功.</returns>
-        /// <param name="entitys">值列表.</param>
+        /// <param name="entities">值列表.</param>
         [System.Obsolete("当前方法写入错误不能返回错误码等信息，建议使用 PutCoorArchivedCollection")]
-        bool PutCoorArchivedValues(Entity<CoorData> entitys);
+        bool PutCoorArchivedValues(Entity<CoorData> entities);
 
 
         /// <summary>
         /// 向历史库写一组 BLOB 值
         /// </summary>
         /// <returns>写入的 point 个数.</returns>
-        /// <param name="entitys">值列表.</param>
+        /// <param name="entities">值列表.</param>
         [System.Obsolete("当前方法写入错误不能返回错误码等信息，建议使用 PutBlobArchivedCollection")]
-        int PutBlobArchivedValues(System.Collections.Generic.List<BlobData> entitys);
+        int PutBlobArchivedValues(System.Collections.Generic.List<BlobData> entities);
 
         /// <summary>
         /// 向历史库写一组 STRING 值
         /// </summary>
         /// <returns>写入的 point 个数.</returns>
-        /// <param name="entitys">值列表.</param>
+        /// <param name="entities">值列表.</param>
         [System.Obsolete("当前方法写入错误不能返回错误码等信息，建议使用 PutStringArchivedCollection")]
-        int PutStringArchivedValues(System.Collections.Generic.List<StringData> entitys);
+        int PutStringArchivedValues(System.Collections.Generic.List<StringData> entities);
 
 
         /// <summary>
         /// 向历史库写一组 DateTime 值
         /// </summary>
         /// <returns>写入的 point 个数.</returns>
-        /// <param name="entitys">值列表.</param>
+        /// <param name="entities">值列表.</param>
         /// <param name="errorList">写入失败的值列表.</param>
         [System.Obsolete("当前方法太难看了，建议使用 PutDateTimeArchivedCollection")]
-        int PutDateTimeArchivedValues(System.Collections.Generic.List<DateTimeData> entitys, out System.Collections.Generic.List<DateTimeData> errorList);
+        int PutDateTimeArchivedValues(System.Collections.Generic.List<DateTimeData> entities, out System.Collections.Generic.List<DateTimeData> errorList);
 
 
         /// <summary>

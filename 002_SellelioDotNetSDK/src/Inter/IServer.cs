@@ -294,8 +294,8 @@ namespace Sellelio.DotNetSDK.Inter
         /// <returns>操作成功与否.</returns>
         /// <param name="oldAddr">Old address.</param>
         /// <param name="oldMask">Old mask.</param>
-        /// <param name="authoriza">修改后授权的信息.</param>
-        bool UpdateAuthorization(String oldAddr, String oldMask, AuthorizationInfo authoriza);
+        /// <param name="authorization">修改后授权的信息.</param>
+        bool UpdateAuthorization(String oldAddr, String oldMask, AuthorizationInfo authorization);
 
         /// <summary>
         /// 获取用户权限值

@@ -9,10 +9,10 @@ namespace Sellelio.DotNetSDK.Util
         /// Sets every null public string property of condition to an empty string. Other properties
         /// and non-null strings are left untouched.
         /// </summary>
-        internal static void InitPros(T condition)
+        internal static void InitProperties(T condition)
         {
-            var pros = typeof(T).GetProperties();
-            foreach (var p in pros)
+            var properties = typeof(T).GetProperties();
+            foreach (var p in properties)
             {
                 if (p.PropertyType.Equals(typeof(string)))
                 {

@@ -354,7 +354,7 @@ namespace Sellelio.DotNetSDK.Util
         /// <summary>
         /// 转换为点
         /// </summary>
-        internal static ClacPoint ConvertToClacPoint(Sellelio_CalcPoint point)
+        internal static ClacPoint ConvertToCalcPoint(Sellelio_CalcPoint point)
         {
             ClacPoint clacPoint = new ClacPoint()
             {
@@ -370,7 +370,7 @@ namespace Sellelio.DotNetSDK.Util
         /// <summary>
         /// 转换为结构
         /// </summary>
-        internal static Sellelio_CalcPoint ConvertToClacPoint(ClacPoint point)
+        internal static Sellelio_CalcPoint ConvertToCalcPoint(ClacPoint point)
         {
             // A null model yields a default structure instead of an exception.
             if (point == null)
@@ -390,7 +390,7 @@ namespace Sellelio.DotNetSDK.Util
         /// <summary>
         /// 转换为点
         /// </summary>
-        internal static ClacPoint ConvertToClacPoint(Sellelio_MaxCalcPoint point)
+        internal static ClacPoint ConvertToCalcPoint(Sellelio_MaxCalcPoint point)
         {
             ClacPoint clacPoint = new ClacPoint()
             {
@@ -406,7 +406,7 @@ namespace Sellelio.DotNetSDK.Util
         /// <summary>
         /// 转换为结构
         /// </summary>
-        internal static Sellelio_MaxCalcPoint ConvertToMaxClacPoint(ClacPoint point)
+        internal static Sellelio_MaxCalcPoint ConvertToMaxCalcPoint(ClacPoint point)
         {
             // A null model yields a default structure instead of an exception.
             if (point == null)
