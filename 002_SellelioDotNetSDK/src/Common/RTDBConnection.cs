@@ -101,8 +101,8 @@ namespace Sellelio.DotNetSDK.Common
                 // key open to a later segment.
                 if (_hostname == null && (match = Regex.Match(source, @"server=(?<server>.*)", RegexOptions.IgnoreCase)).Success)
                     _hostname = match.Groups["server"].Value;
-                else if (_port == 0 && (match = Regex.Match(source, @"port=(?<post>\d{0,5})", RegexOptions.IgnoreCase)).Success)
-                    _port = int.Parse(match.Groups["post"].Value);
+                else if (_port == 0 && (match = Regex.Match(source, @"port=(?<port>\d{0,5})", RegexOptions.IgnoreCase)).Success)
+                    _port = int.Parse(match.Groups["port"].Value);
                 else if (_username == null && (match = Regex.Match(source, @"username=(?<name>.*)", RegexOptions.IgnoreCase)).Success)
                     _username = match.Groups["name"].Value;
                 else if (_password == null && (match = Regex.Match(source, @"password=(?<password>.*)", RegexOptions.IgnoreCase)).Success)
@@ -184,8 +184,8 @@ namespace Sellelio.DotNetSDK.Common
             // closed connection has no effect.
             if (_pooling && State != ConnectionState.Closed)
             {
-                RTDBConnectionPool _pool = RTDBConnectionPoolManager.GetConnectionPool(_minPoolSize, _maxPoolSize, this._connStr);
-                _pool.Enqueue((RTDBConnection)MemberwiseClone());
+                RTDBConnectionPool pool = RTDBConnectionPoolManager.GetConnectionPool(_minPoolSize, _maxPoolSize, this._connStr);
+                pool.Enqueue((RTDBConnection)MemberwiseClone());
                 _state = ConnectionState.Closed;
             }
             else
@@ -224,9 +224,9 @@ namespace Sellelio.DotNetSDK.Common
         {
             // This object takes over the pooled connection's handle and rights. If TryDequeue
             // returns false, the state stays unchanged and an RTDBException is thrown.
-            RTDBConnectionPool _pool = RTDBConnectionPoolManager.GetConnectionPool(_minPoolSize, _maxPoolSize, this._connStr);
+            RTDBConnectionPool pool = RTDBConnectionPoolManager.GetConnectionPool(_minPoolSize, _maxPoolSize, this._connStr);
             RTDBConnection conn = null;
-            if (_pool.TryDequeue(out conn) && conn != null)
+            if (pool.TryDequeue(out conn) && conn != null)
             {
                 this._handler = conn.Handler;
                 this._state = ConnectionState.Open;

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using RTDB.Data.Client;
 using System.Threading;
 using System.Runtime.CompilerServices;
+using Sellelio.DotNetSDK.Model.Server;
 
 namespace Sellelio.DotNetSDK.Common
 {
@@ -18,7 +19,7 @@ namespace Sellelio.DotNetSDK.Common
 
         private int _maxSize = 0;
 
-        private int _dBAllowMaxSize = 0;
+        private int _dbAllowMaxSize = 0;
 
         /// <summary>
         /// A minimum of 3 applies when minPoolSize is 0.
@@ -35,11 +36,11 @@ namespace Sellelio.DotNetSDK.Common
         public RTDBConnectionPool(int minPoolSize, int maxPoolSize, String connection)
         {
             _connectionStr = connection;
-            _dBAllowMaxSize = GetMaxConnections();
-            _maxSize = maxPoolSize == 0 ? _dBAllowMaxSize : maxPoolSize;
-            if (_maxSize > _dBAllowMaxSize) //服务器数据库最大连接数最大
+            _dbAllowMaxSize = GetMaxConnections();
+            _maxSize = maxPoolSize == 0 ? _dbAllowMaxSize : maxPoolSize;
+            if (_maxSize > _dbAllowMaxSize) //服务器数据库最大连接数最大
             {
-                _maxSize = _dBAllowMaxSize;
+                _maxSize = _dbAllowMaxSize;
             }
             if (minPoolSize != 0) //最小数量 当程序启动时 数据库连接的数目
             {
@@ -226,16 +227,16 @@ namespace Sellelio.DotNetSDK.Common
             RTDBConnection connection = null;
             try
             {
-                UInt32 db_max_connections = 0;
+                UInt32 dbMaxConnections = 0;
                 connection = new RTDBConnection(_connectionStr);
                 connection.OpenPriv();
-                UInt32 result = NetFunctions.GetDbInfo2(connection.Handler, 4135, out db_max_connections); //返回最大连接数
+                UInt32 result = NetFunctions.GetDbInfo2(connection.Handler, (int)DBParamIndex.PARAM_ONE_CLINET_MAX_CONNECTION_COUNT, out dbMaxConnections); //返回最大连接数
                 if (result != 0)
                 {
                     throw new RTDBException(RTDBError.GetError(result));
                 }
                 connection.ClosePriv();
-                return (int)db_max_connections;
+                return (int)dbMaxConnections;
             }
             catch (Exception)
             {
@@ -247,7 +248,7 @@ namespace Sellelio.DotNetSDK.Common
         private int GetHashCode(RTDBConnection conn)
         {
             IEqualityComparer<RTDBConnection> comparer = EqualityComparer<RTDBConnection>.Default;
-            return comparer.GetHashCode(conn) & 2147483647;
+            return comparer.GetHashCode(conn) & int.MaxValue;
         }
 
     }

@@ -29,7 +29,7 @@ namespace Sellelio.DotNetSDK.Inter
         int InsertPoint(FullPoint fullPoint);   //添加普通点
         int InsertMinPoint(MinPoint minPoint);  //添加精简点
         int InsertNamedTypePoint(NamedTypePoint namedTypePoint);    //添加自定义点
-        bool CreateNamedType(string namedTypeName, NameDataTypeField[] fields, string Desc); //创建自定义类型
+        bool CreateNamedType(string namedTypeName, NameDataTypeField[] fields, string desc); //创建自定义类型
         int GetNamedTypesCount();   //获取自定义类型个数
         string[] GetAllNamedTypes();    //获取所有自定义类型名
         List<NamedTypeNameToFieldsCountBase> GetAllNamedTypesAndFieldsCount();  //获取所有自定义类型(包括Base类型)与对应的字段数目

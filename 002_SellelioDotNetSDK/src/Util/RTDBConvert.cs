@@ -44,10 +44,10 @@ namespace Sellelio.DotNetSDK.Util
             // A negative count throws OverflowException here, before any native memory is read.
             int[] idArr = new int[count];
             int[] dateArr = new int[count];
-            short[] mssecondArr = new short[count];
+            short[] msArr = new short[count];
             double[] valueArr = new double[count];
             long[] stateArr = new long[count];
-            short[] qualitieArr = new short[count];
+            short[] qualityArr = new short[count];
             int[] errorArr = new int[count];
 
             // Each pointer must reference at least count elements of its array's width: 4 bytes
@@ -55,10 +55,10 @@ namespace Sellelio.DotNetSDK.Util
             // of 0 copies nothing, and the handler still receives an empty entity.
             System.Runtime.InteropServices.Marshal.Copy(ids, idArr, 0, count);
             System.Runtime.InteropServices.Marshal.Copy(datetimes, dateArr, 0, count);
-            System.Runtime.InteropServices.Marshal.Copy(ms, mssecondArr, 0, count);
+            System.Runtime.InteropServices.Marshal.Copy(ms, msArr, 0, count);
             System.Runtime.InteropServices.Marshal.Copy(values, valueArr, 0, count);
             System.Runtime.InteropServices.Marshal.Copy(states, stateArr, 0, count);
-            System.Runtime.InteropServices.Marshal.Copy(qualities, qualitieArr, 0, count);
+            System.Runtime.InteropServices.Marshal.Copy(qualities, qualityArr, 0, count);
             System.Runtime.InteropServices.Marshal.Copy(errors, errorArr, 0, count);
             for (int i = 0; i < count; i++)
             {
@@ -66,9 +66,9 @@ namespace Sellelio.DotNetSDK.Util
                 {
                     Id = idArr[i],
                     Time = RTDBConvert.ConvertToDateTime(dateArr[i]),
-                    Ms = mssecondArr[i],
+                    Ms = msArr[i],
                     Value = stateArr[i],
-                    Qualitie = (Quality)qualitieArr[i],
+                    Qualitie = (Quality)qualityArr[i],
                     Error = (uint)errorArr[i]
                 });
                 entity.Count = entity.Data.Count;
@@ -88,19 +88,19 @@ namespace Sellelio.DotNetSDK.Util
             Entity<FloatData> entity = new Entity<FloatData>();
             int[] idArr = new int[count];
             int[] dateArr = new int[count];
-            short[] mssecondArr = new short[count];
+            short[] msArr = new short[count];
             double[] valueArr = new double[count];
             long[] stateArr = new long[count];
-            short[] qualitieArr = new short[count];
+            short[] qualityArr = new short[count];
             int[] errorArr = new int[count];
 
             // Same buffer widths and count rules as the int snapshot conversion.
             System.Runtime.InteropServices.Marshal.Copy(ids, idArr, 0, count);
             System.Runtime.InteropServices.Marshal.Copy(datetimes, dateArr, 0, count);
-            System.Runtime.InteropServices.Marshal.Copy(ms, mssecondArr, 0, count);
+            System.Runtime.InteropServices.Marshal.Copy(ms, msArr, 0, count);
             System.Runtime.InteropServices.Marshal.Copy(values, valueArr, 0, count);
             System.Runtime.InteropServices.Marshal.Copy(states, stateArr, 0, count);
-            System.Runtime.InteropServices.Marshal.Copy(qualities, qualitieArr, 0, count);
+            System.Runtime.InteropServices.Marshal.Copy(qualities, qualityArr, 0, count);
             System.Runtime.InteropServices.Marshal.Copy(errors, errorArr, 0, count);
             for (int i = 0; i < count; i++)
             {
@@ -108,9 +108,9 @@ namespace Sellelio.DotNetSDK.Util
                 {
                     Id = idArr[i],
                     Time = RTDBConvert.ConvertToDateTime(dateArr[i]),
-                    Ms = mssecondArr[i],
+                    Ms = msArr[i],
                     Value = valueArr[i],
-                    Qualitie = (Quality)qualitieArr[i],
+                    Qualitie = (Quality)qualityArr[i],
                     Error = (uint)errorArr[i]
                 });
                 entity.Count = entity.Data.Count;
@@ -162,7 +162,7 @@ namespace Sellelio.DotNetSDK.Util
         /// every conversion. All four time methods agree with each other, but none of them follows
         /// an offset change later in the process.
         /// </summary>
-        private static TimeSpan t = TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now);
+        private static TimeSpan utcOffset = TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now);
         /// <summary>
         /// 1970-1-1 起始计时的秒数 转换成日期
         /// </summary>
@@ -172,7 +172,7 @@ namespace Sellelio.DotNetSDK.Util
         {
             // Seconds are counted from the epoch and then shifted by the cached offset. With an
             // offset of +8 h, 3600 gives 09:00:00 on the epoch day, with DateTimeKind.Unspecified.
-            return new DateTime(1970, 1, 1, 0, 0, 0).AddSeconds(second) + t;
+            return new DateTime(1970, 1, 1, 0, 0, 0).AddSeconds(second) + utcOffset;
         }
 
         /// <summary>
@@ -185,7 +185,7 @@ namespace Sellelio.DotNetSDK.Util
             // Inverse of the seconds overload: the offset is removed before counting, and the
             // division truncates toward zero. Results outside Int32 range make Convert.ToInt32
             // throw OverflowException.
-            return System.Convert.ToInt32((dateTime - new DateTime(1970, 1, 1, 0, 0, 0) - t).Ticks / 10000000);
+            return System.Convert.ToInt32((dateTime - new DateTime(1970, 1, 1, 0, 0, 0) - utcOffset).Ticks / TimeSpan.TicksPerSecond);
         }
 
         /// <summary>
@@ -195,9 +195,9 @@ namespace Sellelio.DotNetSDK.Util
         /// <returns>1970-1-1到现在的毫秒数</returns>
         public static long ConvertToMsSeconds(DateTime dateTime)
         {
-           // Ticks divided by 10000 give whole milliseconds and drop anything smaller. For
+           // Ticks divided by TicksPerMillisecond give whole milliseconds and drop anything smaller. For
            // example, 15,000 ticks past the epoch give 1.
-           return System.Convert.ToInt64((dateTime - new DateTime(1970, 1, 1, 0, 0, 0) - t).Ticks / 10000);
+           return System.Convert.ToInt64((dateTime - new DateTime(1970, 1, 1, 0, 0, 0) - utcOffset).Ticks / TimeSpan.TicksPerMillisecond);
         }
 
         /// <summary>
@@ -208,7 +208,7 @@ namespace Sellelio.DotNetSDK.Util
             // The argument type picks the unit. An int selects the seconds overload and a long
             // selects this milliseconds one, so a millisecond count held in an int is read as
             // seconds.
-            return new DateTime(1970, 1, 1, 0, 0, 0).AddMilliseconds(msSecond) + t;
+            return new DateTime(1970, 1, 1, 0, 0, 0).AddMilliseconds(msSecond) + utcOffset;
         }
 
         /// <summary>
@@ -223,7 +223,7 @@ namespace Sellelio.DotNetSDK.Util
 
             // Index fields are cast from int to uint, and MicroSecond and Mirror to byte. In an
             // unchecked context, -1 becomes 4294967295 and 256 becomes 0.
-            Sellelio_Point sellelio_Point = new Sellelio_Point()
+            return new Sellelio_Point()
             {
                 id = fullPoint.Id,
                 tag = fullPoint.Tag,
@@ -260,7 +260,6 @@ namespace Sellelio.DotNetSDK.Util
                 scanindex = (uint)fullPoint.ScanIndex,
                 table_dot_tag = fullPoint.TableDotTag
             };
-            return sellelio_Point;
         }
 
         /// <summary>
@@ -270,7 +269,7 @@ namespace Sellelio.DotNetSDK.Util
         {
             // The casts run the other way: uint indices above Int32.MaxValue come back negative,
             // and type becomes a DataType without any range check.
-            BasePoint basePoint = new BasePoint()
+            return new BasePoint()
             {
                 Id = point.id,
                 Tag = point.tag,
@@ -307,7 +306,6 @@ namespace Sellelio.DotNetSDK.Util
                 ScanIndex = (int)point.scanindex,
                 TableDotTag = point.table_dot_tag
             };
-            return basePoint;
         }
 
         /// <summary>
@@ -315,7 +313,7 @@ namespace Sellelio.DotNetSDK.Util
         /// </summary>
         internal static ScanPoint ConvertToScanPoint(Sellelio_ScanPoint point)
         {
-            ScanPoint scanPoint = new ScanPoint()
+            return new ScanPoint()
             {
                 Id = point.id,
                 Instrument = point.instrument,
@@ -326,7 +324,6 @@ namespace Sellelio.DotNetSDK.Util
                 UserInts = point.userints,
                 UserReals = point.userreals
             };
-            return scanPoint;
         }
 
         /// <summary>
@@ -337,7 +334,7 @@ namespace Sellelio.DotNetSDK.Util
             // A null model yields a default structure instead of an exception.
             if (point == null)
                 return new Sellelio_ScanPoint();
-            Sellelio_ScanPoint scanPoint = new Sellelio_ScanPoint()
+            return new Sellelio_ScanPoint()
             {
                 id = point.Id,
                 instrument = point.Instrument,
@@ -348,7 +345,6 @@ namespace Sellelio.DotNetSDK.Util
                 userints = point.UserInts,
                 userreals = point.UserReals
             };
-            return scanPoint;
         }
 
         /// <summary>
@@ -356,7 +352,7 @@ namespace Sellelio.DotNetSDK.Util
         /// </summary>
         internal static ClacPoint ConvertToCalcPoint(Sellelio_CalcPoint point)
         {
-            ClacPoint clacPoint = new ClacPoint()
+            return new ClacPoint()
             {
                 Id = point.id,
                 Equation = point.equation,
@@ -364,7 +360,6 @@ namespace Sellelio.DotNetSDK.Util
                 Timecopy = point.timecopy,
                 Trigger = point.trigger
             };
-            return clacPoint;
         }
 
         /// <summary>
@@ -376,7 +371,7 @@ namespace Sellelio.DotNetSDK.Util
             if (point == null)
                 return new Sellelio_CalcPoint();
 
-            Sellelio_CalcPoint clacPoint = new Sellelio_CalcPoint()
+            return new Sellelio_CalcPoint()
             {
                 id = point.Id,
                 equation = point.Equation,
@@ -384,7 +379,6 @@ namespace Sellelio.DotNetSDK.Util
                 timecopy = point.Timecopy,
                 trigger = point.Trigger
             };
-            return clacPoint;
         }
 
         /// <summary>
@@ -392,7 +386,7 @@ namespace Sellelio.DotNetSDK.Util
         /// </summary>
         internal static ClacPoint ConvertToCalcPoint(Sellelio_MaxCalcPoint point)
         {
-            ClacPoint clacPoint = new ClacPoint()
+            return new ClacPoint()
             {
                 Id = point.Id,
                 Equation = point.equation,
@@ -400,7 +394,6 @@ namespace Sellelio.DotNetSDK.Util
                 Timecopy = point.timecopy,
                 Trigger = point.trigger
             };
-            return clacPoint;
         }
 
         /// <summary>
@@ -412,7 +405,7 @@ namespace Sellelio.DotNetSDK.Util
             if (point == null)
                 return new Sellelio_MaxCalcPoint();
 
-            Sellelio_MaxCalcPoint clacPoint = new Sellelio_MaxCalcPoint()
+            return new Sellelio_MaxCalcPoint()
             {
                 Id = point.Id,
                 equation = point.Equation,
@@ -420,7 +413,6 @@ namespace Sellelio.DotNetSDK.Util
                 timecopy = point.Timecopy,
                 trigger = point.Trigger
             };
-            return clacPoint;
         }
 
 

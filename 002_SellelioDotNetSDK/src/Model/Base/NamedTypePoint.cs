@@ -19,14 +19,14 @@ namespace Sellelio.DotNetSDK.Model.Base
         /// Columns of the new type. The array is null until assigned, and its length is whatever
         /// the caller gives.
         /// </summary>
-        private NameDataTypeField[] __fileds;
+        private NameDataTypeField[] __fields;
         /// <summary>
         /// 列名
         /// </summary>
         public NameDataTypeField[] Fields
         {
-            get { return __fileds; }
-            set { __fileds = value; }
+            get { return __fields; }
+            set { __fields = value; }
         }
 
         private string __desc;

@@ -15,7 +15,7 @@ namespace Sellelio.DotNetSDK.Model.Data
         private float x;
         private float y;
         private Quality qualitie;
-        private uint erro;
+        private uint error;
 
         public int Id
         {
@@ -54,8 +54,8 @@ namespace Sellelio.DotNetSDK.Model.Data
 
         public uint Error
         {
-            get { return erro; }
-            set { erro = value; }
+            get { return error; }
+            set { error = value; }
         }
 
         /// <summary>
