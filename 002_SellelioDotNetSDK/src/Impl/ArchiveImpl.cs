@@ -39,7 +39,7 @@ namespace Sellelio.DotNetSDK.Impl
             uint result = ArchiveFunctions.GetArchivesCount(_connection.Handler, ref count);
             if (result != 0)
             {
-                throw new RTDBException(global::Sellelio.DotNetSDK.Common.RTDBError.GetError(result));
+                throw new RTDBException(RTDBError.GetError(result));
             }
             return count;
         }
@@ -49,7 +49,7 @@ namespace Sellelio.DotNetSDK.Impl
             uint result = ArchiveFunctions.CreateArchive(_connection.Handler, path, file, size);
             if (result != 0)
             {
-                throw new RTDBException(global::Sellelio.DotNetSDK.Common.RTDBError.GetError(result));
+                throw new RTDBException(RTDBError.GetError(result));
             }
             return true;
         }
@@ -58,11 +58,11 @@ namespace Sellelio.DotNetSDK.Impl
         {
             // Both bounds are converted to whole seconds by RTDBConvert before the call.
             Int32 beginTime = RTDBConvert.ConvertToSeconds(startTime);
-            Int32 endT = RTDBConvert.ConvertToSeconds(endTime);
-            uint result = ArchiveFunctions.CreateRangedArchive(_connection.Handler, path, file, beginTime, endT, size);
+            Int32 end = RTDBConvert.ConvertToSeconds(endTime);
+            uint result = ArchiveFunctions.CreateRangedArchive(_connection.Handler, path, file, beginTime, end, size);
             if (result != 0)
             {
-                throw new RTDBException(global::Sellelio.DotNetSDK.Common.RTDBError.GetError(result));
+                throw new RTDBException(RTDBError.GetError(result));
             }
             return true;
         }
@@ -75,7 +75,7 @@ namespace Sellelio.DotNetSDK.Impl
             uint result = ArchiveFunctions.AppendArchive(_connection.Handler, path, file, mode);
             if (result != 0)
             {
-                throw new RTDBException(global::Sellelio.DotNetSDK.Common.RTDBError.GetError(result));
+                throw new RTDBException(RTDBError.GetError(result));
             }
             return true;
         }
@@ -85,7 +85,7 @@ namespace Sellelio.DotNetSDK.Impl
             uint result = ArchiveFunctions.RemoveArchive(_connection.Handler, path, file);
             if (result != 0)
             {
-                throw new RTDBException(global::Sellelio.DotNetSDK.Common.RTDBError.GetError(result));
+                throw new RTDBException(RTDBError.GetError(result));
             }
             return true;
         }
@@ -95,7 +95,7 @@ namespace Sellelio.DotNetSDK.Impl
             uint result = ArchiveFunctions.ShiftActived(_connection.Handler);
             if (result != 0)
             {
-                throw new RTDBException(global::Sellelio.DotNetSDK.Common.RTDBError.GetError(result));
+                throw new RTDBException(RTDBError.GetError(result));
             }
             return true;
         }
@@ -106,7 +106,7 @@ namespace Sellelio.DotNetSDK.Impl
             uint result = ArchiveFunctions.ReactiveArchive(_connection.Handler, path, file);
             if (result != 0)
             {
-                throw new RTDBException(global::Sellelio.DotNetSDK.Common.RTDBError.GetError(result));
+                throw new RTDBException(RTDBError.GetError(result));
             }
             return true;
         }
@@ -119,7 +119,7 @@ namespace Sellelio.DotNetSDK.Impl
             uint result = ArchiveFunctions.GetFirstArchive(_connection.Handler, path, file, ref state);
             if (result != 0)
             {
-                throw new RTDBException(global::Sellelio.DotNetSDK.Common.RTDBError.GetError(result));
+                throw new RTDBException(RTDBError.GetError(result));
             }
 
             return new ArchiveEntity()
@@ -140,7 +140,7 @@ namespace Sellelio.DotNetSDK.Impl
             uint result = ArchiveFunctions.GetNextArchive(_connection.Handler, outPath, outFile, ref state);
             if (result != 0)
             {
-                throw new RTDBException(global::Sellelio.DotNetSDK.Common.RTDBError.GetError(result));
+                throw new RTDBException(RTDBError.GetError(result));
             }
             return new ArchiveEntity()
             {
@@ -160,7 +160,7 @@ namespace Sellelio.DotNetSDK.Impl
             uint result = ArchiveFunctions.GetArchiveInfo(_connection.Handler, path, file, identifying, ref info);
             if (result != 0)
             {
-                throw new RTDBException(global::Sellelio.DotNetSDK.Common.RTDBError.GetError(result));
+                throw new RTDBException(RTDBError.GetError(result));
             }
             return new HeaderPage()
             {
@@ -197,14 +197,14 @@ namespace Sellelio.DotNetSDK.Impl
         public bool UpdateArchive(String path, String file, Int32 ratedCapacity, Int32 exCapacity, Boolean autoMerge, Boolean autoArrange)
         {
             // The flags are sent as Int16 values, 1 for true and 0 for false.
-            Int16 auto_merge = 0;
-            Int16 auto_arrange = 0;
-            if (autoMerge == true) auto_merge = 1;
-            if (autoArrange == true) auto_arrange = 1;
-            uint result = ArchiveFunctions.UpdateArchive(_connection.Handler, path, file, ratedCapacity, exCapacity, auto_merge, auto_arrange);
+            Int16 autoMergeFlag = 0;
+            Int16 autoArrangeFlag = 0;
+            if (autoMerge == true) autoMergeFlag = 1;
+            if (autoArrange == true) autoArrangeFlag = 1;
+            uint result = ArchiveFunctions.UpdateArchive(_connection.Handler, path, file, ratedCapacity, exCapacity, autoMergeFlag, autoArrangeFlag);
             if (result != 0)
             {
-                throw new RTDBException(global::Sellelio.DotNetSDK.Common.RTDBError.GetError(result));
+                throw new RTDBException(RTDBError.GetError(result));
             }
             return true;
         }
@@ -214,7 +214,7 @@ namespace Sellelio.DotNetSDK.Impl
             uint result = ArchiveFunctions.MergeArchive(_connection.Handler, path, file);
             if (result != 0)
             {
-                throw new RTDBException(global::Sellelio.DotNetSDK.Common.RTDBError.GetError(result));
+                throw new RTDBException(RTDBError.GetError(result));
             }
             return true;
         }
@@ -224,7 +224,7 @@ namespace Sellelio.DotNetSDK.Impl
             uint result = ArchiveFunctions.ArrangeArchive(_connection.Handler, path, file);
             if (result != 0)
             {
-                throw new RTDBException(global::Sellelio.DotNetSDK.Common.RTDBError.GetError(result));
+                throw new RTDBException(RTDBError.GetError(result));
             }
             return true;
         }
@@ -234,7 +234,7 @@ namespace Sellelio.DotNetSDK.Impl
             uint result = ArchiveFunctions.ReindexArchive(_connection.Handler, path, file);
             if (result != 0)
             {
-                throw new RTDBException(global::Sellelio.DotNetSDK.Common.RTDBError.GetError(result));
+                throw new RTDBException(RTDBError.GetError(result));
             }
             return true;
         }
@@ -244,7 +244,7 @@ namespace Sellelio.DotNetSDK.Impl
             uint result = ArchiveFunctions.BackupArchive(_connection.Handler, path, file, dest);
             if (result != 0)
             {
-                throw new RTDBException(global::Sellelio.DotNetSDK.Common.RTDBError.GetError(result));
+                throw new RTDBException(RTDBError.GetError(result));
             }
             return true;
         }
@@ -257,29 +257,29 @@ namespace Sellelio.DotNetSDK.Impl
             Int32 mode = (int)process;
             Int16 job = 0;
             uint state = 0;
-            Int32 end_time = 0;
+            Int32 endTime = 0;
             float progress = 0;
-            uint result = ArchiveFunctions.QueryBigJob(_connection.Handler, mode, outPath, outFile, ref job, ref state, ref end_time, ref progress);
+            uint result = ArchiveFunctions.QueryBigJob(_connection.Handler, mode, outPath, outFile, ref job, ref state, ref endTime, ref progress);
             if (result != 0)
             {
-                throw new RTDBException(global::Sellelio.DotNetSDK.Common.RTDBError.GetError(result));
+                throw new RTDBException(RTDBError.GetError(result));
             }
-            Model.Archive.BigJob bigob = new Model.Archive.BigJob();
-            bigob.Process = process;
+            BigJob bigJob = new BigJob();
+            bigJob.Process = process;
             // Enum.ToObject does not validate, so a job number with no BigJobName member still
             // gives a value.
-            bigob.Job = (BigJobName)Enum.ToObject(typeof(BigJobName), job);
+            bigJob.Job = (BigJobName)Enum.ToObject(typeof(BigJobName), job);
             // The state defaults to done. Only the two status codes below map to in progress and
             // cancelled, so any other value reports done.
-            bigob.State = BigJobState.BIGJOBDONE;
-            if (state == (0xFFFF1028)) bigob.State = BigJobState.BIGJOBISDOING;
-            if (state == (0xFFFF1045)) bigob.State = BigJobState.BIGJOBCANCEL;
+            bigJob.State = BigJobState.BIGJOBDONE;
+            if (state == 0xFFFF1028) bigJob.State = BigJobState.BIGJOBISDOING;
+            if (state == 0xFFFF1045) bigJob.State = BigJobState.BIGJOBCANCEL;
 
-            bigob.End_time = RTDBConvert.ConvertToDateTime(end_time);
-            bigob.Progress = progress;
-            bigob.Path = outPath.ToString();
-            bigob.File = outFile.ToString();
-            return bigob;
+            bigJob.End_time = RTDBConvert.ConvertToDateTime(endTime);
+            bigJob.Progress = progress;
+            bigJob.Path = outPath.ToString();
+            bigJob.File = outFile.ToString();
+            return bigJob;
         }
     }
 }

@@ -14,10 +14,6 @@ using RTDB.Data.Client.Struct;
 using RTDB.Data.Client.Enum;
 using RTDB.Data.Client.Const;
 
-using bool32 = System.Int32;
-using SellelioID = System.Int32;
-using socketID = System.Int32;
-
 namespace Sellelio.DotNetSDK.Impl
 {
     /// <summary>
@@ -244,8 +240,7 @@ namespace Sellelio.DotNetSDK.Impl
         /// <returns></returns>
         public bool ChangePriv(string user, PrivGroup priv)
         {
-            int priv_ = (int)priv;
-            uint result = NetFunctions.ChangePriv(_connection.Handler, user, priv_);
+            uint result = NetFunctions.ChangePriv(_connection.Handler, user, (int)priv);
             GetErrorMessage(result);
             return true;
         }
@@ -260,8 +255,7 @@ namespace Sellelio.DotNetSDK.Impl
         /// <returns></returns>
         public bool AddUser(string user, string password, PrivGroup priv)
         {
-            int priv_ = (int)priv;
-            uint result = NetFunctions.AddUser(_connection.Handler, user, password, priv_);
+            uint result = NetFunctions.AddUser(_connection.Handler, user, password, (int)priv);
             GetErrorMessage(result);
             return true;
         }
@@ -291,8 +285,8 @@ namespace Sellelio.DotNetSDK.Impl
             // outcomes.
             if (count <= 0) return null;
 
-            int _count = count;
-            Int32[] privs = new Int32[_count];
+            int slotCount = count;
+            Int32[] privs = new Int32[slotCount];
             List<byte[]> bytes = new List<byte[]>();
             // Each slot gets its own 1024-byte unmanaged buffer for the native function to write a
             // C string into. A user name longer than that has no room in its slot.
@@ -308,7 +302,7 @@ namespace Sellelio.DotNetSDK.Impl
             // loop after that uses the returned value.
             uint result = NetFunctions.GetUsers(_connection.Handler, ref count, usernames, privs);
 
-            for (int i = 0; i < _count; i++)
+            for (int i = 0; i < slotCount; i++)
             {
                 // The whole 1024 bytes are copied and freed immediately. After this, only the
                 // managed copies in bytes are read.
@@ -329,14 +323,14 @@ namespace Sellelio.DotNetSDK.Impl
                 // of the name.
                 if (username.Contains("\n\0"))
                 {
-                    int indx = username.IndexOf('\n');
-                    username = username.Substring(0, indx);
+                    int index = username.IndexOf('\n');
+                    username = username.Substring(0, index);
                 }
 
                 if (username.Contains("\0"))
                 {
-                    int indx = username.IndexOf('\0');
-                    username = username.Substring(0, indx);
+                    int index = username.IndexOf('\0');
+                    username = username.Substring(0, index);
                 }
                 usersInfo.Data.Add(new UsersInfo() { User = username, Priv = (PrivGroup)privs[i] });
             }
@@ -352,8 +346,7 @@ namespace Sellelio.DotNetSDK.Impl
         /// <returns></returns>
         public bool AddAuthorization(string addr, string mask, PrivGroup priv, string desc)
         {
-            int priv_ = (int)priv;
-            uint result = NetFunctions.AddAuthorization(_connection.Handler, addr, mask, priv_, desc);
+            uint result = NetFunctions.AddAuthorization(_connection.Handler, addr, mask, (int)priv, desc);
             GetErrorMessage(result);
             return true;
         }
@@ -382,14 +375,14 @@ namespace Sellelio.DotNetSDK.Impl
             // A non-positive count returns null, not an empty Entity.
             if (count <= 0) return null;
 
-            int _count = count;
+            int slotCount = count;
             List<byte[]> ipaddrsBytes = new List<byte[]>();
             IntPtr[] ipaddrs = new IntPtr[count];
             List<byte[]> masksBytes = new List<byte[]>();
             IntPtr[] masks = new IntPtr[count];
             List<byte[]> descsBytes = new List<byte[]>();
             IntPtr[] descs = new IntPtr[count];
-            Int32[] privs = new Int32[_count];
+            Int32[] privs = new Int32[slotCount];
             // Three 1024-byte unmanaged buffers are allocated per slot: address, mask and
             // description. Each is a separate C string the native call fills.
             for (int i = 0; i < count; i++)
@@ -405,9 +398,9 @@ namespace Sellelio.DotNetSDK.Impl
             // count is updated by the server to the number of authorizations actually returned.
             uint result = NetFunctions.GetAuthorizations(_connection.Handler, ipaddrs, masks, privs, descs, ref count);
 
-            // This loop runs over _count, the allocated slot count, so every unmanaged buffer is
+            // This loop runs over slotCount, the allocated slot count, so every unmanaged buffer is
             // copied and freed, including slots the server left unused, before an error is thrown.
-            for (int i = 0; i < _count; i++)
+            for (int i = 0; i < slotCount; i++)
             {
                 Marshal.Copy(ipaddrs[i], ipaddrsBytes[i], 0, ipaddrsBytes[i].Length);
                 Marshal.FreeCoTaskMem(ipaddrs[i]);
@@ -418,7 +411,7 @@ namespace Sellelio.DotNetSDK.Impl
             }
             GetErrorMessage(result);
 
-            Entity<AuthorizationInfo> auInfo = new Entity<AuthorizationInfo>();
+            Entity<AuthorizationInfo> authorizations = new Entity<AuthorizationInfo>();
             // Only the first count slots, as reported by the server, are turned into records.
             for (int i = 0; i < count; i++)
             {
@@ -426,42 +419,42 @@ namespace Sellelio.DotNetSDK.Impl
                 string mask = Encoding.Default.GetString(masksBytes[i], 0, 1024);
                 string desc = Encoding.Default.GetString(descsBytes[i], 0, 1024);
 
-                int indx;
+                int index;
                 // Each string is first cut at "\n" when it ends in "\n\0", and then cut at the
                 // first "\0", to remove the padding of the 1024-byte buffer.
                 if (ipaddress.Contains("\n\0"))
                 {
-                    indx = ipaddress.IndexOf('\n');
-                    ipaddress = ipaddress.Substring(0, indx);
+                    index = ipaddress.IndexOf('\n');
+                    ipaddress = ipaddress.Substring(0, index);
                 }
                 if (ipaddress.Contains("\0"))
                 {
-                    indx = ipaddress.IndexOf('\0');
-                    ipaddress = ipaddress.Substring(0, indx);
+                    index = ipaddress.IndexOf('\0');
+                    ipaddress = ipaddress.Substring(0, index);
                 }
 
                 if (mask.Contains("\n\0"))
                 {
-                    indx = mask.IndexOf('\n');
-                    mask = mask.Substring(0, indx);
+                    index = mask.IndexOf('\n');
+                    mask = mask.Substring(0, index);
                 }
                 if (mask.Contains("\0"))
                 {
-                    indx = mask.IndexOf('\0');
-                    mask = mask.Substring(0, indx);
+                    index = mask.IndexOf('\0');
+                    mask = mask.Substring(0, index);
                 }
 
                 if (desc.Contains("\n\0"))
                 {
-                    indx = desc.IndexOf('\n');
-                    desc = desc.Substring(0, indx);
+                    index = desc.IndexOf('\n');
+                    desc = desc.Substring(0, index);
                 }
                 if (desc.Contains("\0"))
                 {
-                    indx = desc.IndexOf('\0');
-                    desc = desc.Substring(0, indx);
+                    index = desc.IndexOf('\0');
+                    desc = desc.Substring(0, index);
                 }
-                auInfo.Data.Add(new AuthorizationInfo
+                authorizations.Data.Add(new AuthorizationInfo
                 {
                     IpAddr = ipaddress,
                     Mask = mask,
@@ -470,8 +463,8 @@ namespace Sellelio.DotNetSDK.Impl
                 });
             }
 
-            auInfo.Count = count;
-            return auInfo;
+            authorizations.Count = count;
+            return authorizations;
         }
 
         /// <summary>
@@ -481,10 +474,10 @@ namespace Sellelio.DotNetSDK.Impl
         /// <returns></returns>
         public DateTime GetHostTime()
         {
-            int _time=0;
-            uint result = NetFunctions.GetHostTime(_connection.Handler, out _time);
+            int hostTime=0;
+            uint result = NetFunctions.GetHostTime(_connection.Handler, out hostTime);
             GetErrorMessage(result);
-            return RTDBConvert.ConvertToDateTime(_time);
+            return RTDBConvert.ConvertToDateTime(hostTime);
         }
 
         /// <summary>
@@ -553,11 +546,10 @@ namespace Sellelio.DotNetSDK.Impl
         /// <returns></returns>
         public string GetDbInfo1(DBParamIndex index, int size)
         {
-            int _index = (int)index;
             // size is both the builder's capacity and the buffer length sent to the server.
             StringBuilder str = new StringBuilder(size);
 
-            uint result = NetFunctions.GetDbInfo1(_connection.Handler, _index, str, size);
+            uint result = NetFunctions.GetDbInfo1(_connection.Handler, (int)index, str, size);
             GetErrorMessage(result);
 
             return str.ToString();
@@ -571,14 +563,14 @@ namespace Sellelio.DotNetSDK.Impl
         /// <returns></returns>
         public int GetDbInfo2(DBParamIndex index)
         {
-            uint _value = 0;
+            uint value = 0;
 
-            uint result = NetFunctions.GetDbInfo2(_connection.Handler, (int)index, out _value);
+            uint result = NetFunctions.GetDbInfo2(_connection.Handler, (int)index, out value);
             GetErrorMessage(result);
 
             // The native value is unsigned 32-bit. Values above int.MaxValue come back negative
             // after this cast.
-            return (int)_value;
+            return (int)value;
         }
 
         /// <summary>
@@ -590,9 +582,7 @@ namespace Sellelio.DotNetSDK.Impl
         /// <returns></returns>
         public bool SetDbInfo1(DBParamIndex index, string str)
         {
-            int _index = (int)index;
-
-            uint result = NetFunctions.SetDbInfo1(_connection.Handler, _index, str);
+            uint result = NetFunctions.SetDbInfo1(_connection.Handler, (int)index, str);
             GetErrorMessage(result);
 
             return true;
@@ -607,11 +597,9 @@ namespace Sellelio.DotNetSDK.Impl
         /// <returns></returns>
         public bool SetDbInfo2(DBParamIndex index, int value)
         {
-            int _index = (int)index;
-
             // Negative inputs are reinterpreted as large unsigned values by this cast. For
             // example, -1 becomes 4294967295.
-            uint result = NetFunctions.SetDbInfo2(_connection.Handler, _index, (uint)value);
+            uint result = NetFunctions.SetDbInfo2(_connection.Handler, (int)index, (uint)value);
             GetErrorMessage(result);
 
             return true;
@@ -658,24 +646,24 @@ namespace Sellelio.DotNetSDK.Impl
             // ReadPath returns one entry of the path opened by OpenPath. The expected order is
             // OpenPath, then repeated ReadPath calls, then ClosePath.
             StringBuilder pathname = new StringBuilder(Sellelio_SysConst.SELLELIO_PATH_SIZE);
-            Int16 _isdir = 0;
-            Int32 _lastaccess = 0;
-            Int32 _createtime = 0;
-            Int32 _modifytime = 0;
-            Int64 _size = 0;
+            Int16 isDir = 0;
+            Int32 lastAccess = 0;
+            Int32 createTime = 0;
+            Int32 modifyTime = 0;
+            Int64 size = 0;
 
-            uint result = NetFunctions.ReadPath(_connection.Handler, pathname, out _isdir, out _lastaccess,
-                out _createtime, out _modifytime, out _size);
+            uint result = NetFunctions.ReadPath(_connection.Handler, pathname, out isDir, out lastAccess,
+                out createTime, out modifyTime, out size);
 
             GetErrorMessage(result);
             RTDBFilePath filePath = new RTDBFilePath();
             filePath.Path = pathname.ToString();
             // IsDir keeps the raw Int16 flag returned by the server.
-            filePath.IsDir = _isdir;
-            filePath.Actiontime = RTDBConvert.ConvertToDateTime(_lastaccess);
-            filePath.Createtime = RTDBConvert.ConvertToDateTime(_createtime);
-            filePath.Modifytime = RTDBConvert.ConvertToDateTime(_modifytime);
-            filePath.Size = _size;
+            filePath.IsDir = isDir;
+            filePath.Actiontime = RTDBConvert.ConvertToDateTime(lastAccess);
+            filePath.Createtime = RTDBConvert.ConvertToDateTime(createTime);
+            filePath.Modifytime = RTDBConvert.ConvertToDateTime(modifyTime);
+            filePath.Size = size;
             return filePath;
         }
 
@@ -714,11 +702,11 @@ namespace Sellelio.DotNetSDK.Impl
         /// <returns></returns>
         public long GetFileSize(string file)
         {
-            Int64 _size = 0;
-            uint result = NetFunctions.GetFileSize(_connection.Handler,file, out _size);
+            Int64 size = 0;
+            uint result = NetFunctions.GetFileSize(_connection.Handler,file, out size);
             GetErrorMessage(result);
 
-            return _size;
+            return size;
         }
 
         /// <summary>
@@ -734,10 +722,9 @@ namespace Sellelio.DotNetSDK.Impl
             // size is used both as the buffer capacity and as the requested byte count. The byte
             // count the server actually read is not returned.
             StringBuilder data=new StringBuilder(size);
-            Int64 _size = size;
-            Int64 _pos = pos;
+            Int64 bytesRead = size;
 
-            uint result = NetFunctions.ReadFile(_connection.Handler, file, data,_pos, out _size);
+            uint result = NetFunctions.ReadFile(_connection.Handler, file, data,pos, out bytesRead);
             GetErrorMessage(result);
 
             return data.ToString();
@@ -802,7 +789,7 @@ namespace Sellelio.DotNetSDK.Impl
                 return null;
             }
 
-            int _count = count;
+            int slotCount = count;
             List<byte[]> ipaddrsBytes = new List<byte[]>();
             IntPtr[] ipaddrs = new IntPtr[count];
             List<byte[]> masksBytes = new List<byte[]>();
@@ -825,7 +812,7 @@ namespace Sellelio.DotNetSDK.Impl
             uint result = NetFunctions.GetBlacklists(_connection.Handler, ipaddrs, masks, descs, ref count);
 
             // Copying and freeing here runs over every allocated slot, before an error is thrown.
-            for (int i = 0; i < _count; i++)
+            for (int i = 0; i < slotCount; i++)
             {
                 Marshal.Copy(ipaddrs[i], ipaddrsBytes[i], 0, ipaddrsBytes[i].Length);
                 Marshal.FreeCoTaskMem(ipaddrs[i]);
@@ -844,39 +831,39 @@ namespace Sellelio.DotNetSDK.Impl
                 string mask = Encoding.Default.GetString(masksBytes[i], 0, 1024);
                 string desc = Encoding.Default.GetString(descsBytes[i], 0, 1024);
 
-                int indx;
+                int index;
                 // This applies the same "\n" then "\0" trimming as in GetAuthorizations.
                 if (ipaddress.Contains("\n\0"))
                 {
-                    indx = ipaddress.IndexOf('\n');
-                    ipaddress = ipaddress.Substring(0, indx);
+                    index = ipaddress.IndexOf('\n');
+                    ipaddress = ipaddress.Substring(0, index);
                 }
                 if (ipaddress.Contains("\0"))
                 {
-                    indx = ipaddress.IndexOf('\0');
-                    ipaddress = ipaddress.Substring(0, indx);
+                    index = ipaddress.IndexOf('\0');
+                    ipaddress = ipaddress.Substring(0, index);
                 }
 
                 if (mask.Contains("\n\0"))
                 {
-                    indx = mask.IndexOf('\n');
-                    mask = mask.Substring(0, indx);
+                    index = mask.IndexOf('\n');
+                    mask = mask.Substring(0, index);
                 }
                 if (mask.Contains("\0"))
                 {
-                    indx = mask.IndexOf('\0');
-                    mask = mask.Substring(0, indx);
+                    index = mask.IndexOf('\0');
+                    mask = mask.Substring(0, index);
                 }
 
                 if (desc.Contains("\n\0"))
                 {
-                    indx = desc.IndexOf('\n');
-                    desc = desc.Substring(0, indx);
+                    index = desc.IndexOf('\n');
+                    desc = desc.Substring(0, index);
                 }
                 if (desc.Contains("\0"))
                 {
-                    indx = desc.IndexOf('\0');
-                    desc = desc.Substring(0, indx);
+                    index = desc.IndexOf('\0');
+                    desc = desc.Substring(0, index);
                 }
 
                 blackInfo.Data.Add(new BlackListInfo
@@ -966,28 +953,28 @@ namespace Sellelio.DotNetSDK.Impl
             // len is passed by ref and comes back as the number of formatted qualities.
             int len = qualities.Length;
 
-            int strlen = 1024;
-            // Each message buffer is 1024 bytes. mlen tells the native call the capacity of each
+            int bufferSize = 1024;
+            // Each message buffer is 1024 bytes. lengths tells the native call the capacity of each
             // slot, and gives the byte count copied back below.
-            int[] mlen = new int[len];
-            IntPtr[] msg = new IntPtr[len];
+            int[] lengths = new int[len];
+            IntPtr[] buffers = new IntPtr[len];
             for (int i = 0; i < len; i++)
             {
-                mlen[i] = strlen;
+                lengths[i] = bufferSize;
             }
 
             for (int i = 0; i < len; i++)
             {
-                msg[i] = Marshal.AllocHGlobal((Marshal.SizeOf(typeof(Byte)) * strlen));
+                buffers[i] = Marshal.AllocHGlobal((Marshal.SizeOf(typeof(Byte)) * bufferSize));
             }
 
-            uint result = NetFunctions.FormatQuality(_connection.Handler, ref len, qualities, msg, mlen);
+            uint result = NetFunctions.FormatQuality(_connection.Handler, ref len, qualities, buffers, lengths);
 
             // Slots past the returned len are freed here, all of them when the call fails; the
             // others are freed in the loop below.
-            for (int i = result != 0 ? 0 : Math.Max(len, 0); i < msg.Length; i++)
+            for (int i = result != 0 ? 0 : Math.Max(len, 0); i < buffers.Length; i++)
             {
-                Marshal.FreeHGlobal(msg[i]);
+                Marshal.FreeHGlobal(buffers[i]);
             }
             if (result != 0)
             {
@@ -1003,26 +990,26 @@ namespace Sellelio.DotNetSDK.Impl
             byte[] bytes = null;
             for (int i = 0; i < len; i++)
             {
-                bytes = new byte[mlen[i]];
-                Marshal.Copy(msg[i], bytes, 0, mlen[i]);
-                Marshal.FreeHGlobal(msg[i]);
+                bytes = new byte[lengths[i]];
+                Marshal.Copy(buffers[i], bytes, 0, lengths[i]);
+                Marshal.FreeHGlobal(buffers[i]);
 
-                string strmsg = Encoding.Default.GetString(bytes, 0, mlen[i]);
+                string text = Encoding.Default.GetString(bytes, 0, lengths[i]);
                 // The newline and all NUL padding are removed with Replace rather than by cutting
                 // at the first NUL, so text after an embedded NUL is kept.
-                if (strmsg.Contains("\n\0"))
+                if (text.Contains("\n\0"))
                 {
-                    strmsg = strmsg.Replace("\n\0", "");
+                    text = text.Replace("\n\0", "");
                 }
-                if (strmsg.Contains("\0"))
+                if (text.Contains("\0"))
                 {
-                    strmsg = strmsg.Replace("\0", "");
+                    text = text.Replace("\0", "");
                 }
 
                 list.Add(new QualityFormat
                 {
                     Quality = qualities[i],
-                    FormatMsg = strmsg
+                    FormatMsg = text
                 });
             }
 
@@ -1078,11 +1065,11 @@ namespace Sellelio.DotNetSDK.Impl
             NamedTypeNameToFieldsCount typeNameCount = iBase.GetNamedTypeNamesProperty(new[] {tagId})[0];
             NamedType namedType = iBase.GetNamedType(typeNameCount.Name);
             Dictionary<string, NameDataTypeField> namedFieldList = new Dictionary<string, NameDataTypeField>(namedType.TypeFields.Count);
-            foreach (NameDataTypeField denf in namedType.TypeFields)
+            foreach (NameDataTypeField field in namedType.TypeFields)
             {
                 // Dictionary.Add throws if the type definition ever lists the same field name
                 // twice.
-                namedFieldList.Add(denf.FieldName, denf);
+                namedFieldList.Add(field.FieldName, field);
             }
 
             // The record buffer is sized as the sum of all declared field lengths. For example,
@@ -1219,7 +1206,7 @@ namespace Sellelio.DotNetSDK.Impl
                 len = result.Length;
                 for (; len < byteLength; len++)
                 {
-                    byteList.Add((byte)32);
+                    byteList.Add((byte)' ');
                 }
                 #endregion
             }
@@ -1266,7 +1253,7 @@ namespace Sellelio.DotNetSDK.Impl
             NamedTypeNameToFieldsCount typeNameCount = iBase.GetNamedTypeNamesProperty(new[] { tagId }).FirstOrDefault();
             NamedType namedType = iBase.GetNamedType(typeNameCount.Name);
 
-            List<NamedTypeFieldValue> objList = new List<NamedTypeFieldValue>(namedType.TypeFields.Count);
+            List<NamedTypeFieldValue> fieldValues = new List<NamedTypeFieldValue>(namedType.TypeFields.Count);
             // Fields are decoded in the order the type defines them, not in the order they sit in
             // the byte buffer. Each field gets a fresh buffer of its declared length.
             foreach (NameDataTypeField field in namedType.TypeFields)
@@ -1277,10 +1264,10 @@ namespace Sellelio.DotNetSDK.Impl
                 GetErrorMessage(result);
                 NamedTypeFieldValue value = new NamedTypeFieldValue { FieldLength = field.Length, FieldName = field.FieldName, 
                     FieldType = field.Type, Value = GetFieldValueFromByte(fieldBytes, field.Type) };
-                objList.Add(value);
+                fieldValues.Add(value);
             }
 
-            return objList;
+            return fieldValues;
         }
 
         /// <summary>

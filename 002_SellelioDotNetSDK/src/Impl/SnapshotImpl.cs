@@ -578,12 +578,12 @@ namespace Sellelio.DotNetSDK.Impl
         /// </summary>
         private NamedTypeDataByte ReadNamedType(int id, int length)
         {
-            byte[] objects = new byte[length];
+            byte[] buffer = new byte[length];
             int datetime;
             short ms, len, quality;
-            uint result = SnapshotFunctions.GetNamedTypeSnapshot(_connection.Handler, id, out datetime, out ms, objects, out len, out quality);
+            uint result = SnapshotFunctions.GetNamedTypeSnapshot(_connection.Handler, id, out datetime, out ms, buffer, out len, out quality);
             GetErrorMessage(result);
-            return new NamedTypeDataByte() { Id = id, Time = RTDBConvert.ConvertToDateTime(datetime), Ms = ms, Len = len, Value = objects.Take(len).ToArray(), Qualitie = (Quality)quality };
+            return new NamedTypeDataByte() { Id = id, Time = RTDBConvert.ConvertToDateTime(datetime), Ms = ms, Len = len, Value = buffer.Take(len).ToArray(), Qualitie = (Quality)quality };
         }
 
         /// <summary>
