@@ -139,8 +139,7 @@ namespace Sellelio.DotNetSDK.Impl
             uint _result = BaseFunctions.AppendTable(_connection.Handler, ref table );
             GetErrorMessage(_result);
 
-            int id = table.id;
-            return id;
+            return table.id;
         }
         /// <summary>
         /// 获得数据表数量
@@ -298,9 +297,9 @@ namespace Sellelio.DotNetSDK.Impl
             // returned from basePoint.
             Sellelio_Point basePoint = RTDBConvert.ConvertToBasePoint(namedTypePoint.BasePoint);
             Sellelio_ScanPoint scanPoint = RTDBConvert.ConvertToScanPoint(namedTypePoint.ScanPoint);
-            string TypeName = namedTypePoint.NamedTypeName;
+            string typeName = namedTypePoint.NamedTypeName;
             uint _result =RTDB.Data.Client.BaseFunctions.InsertNamedTypePoint(this._connection.Handler, ref basePoint,
-                ref scanPoint, TypeName);
+                ref scanPoint, typeName);
             GetErrorMessage(_result);
 
             return basePoint.id;
@@ -318,11 +317,11 @@ namespace Sellelio.DotNetSDK.Impl
             if (string.IsNullOrEmpty(namedTypeName) || fields == null || fields.Length <= 0)
                 return false;
            
-            List<Sellelio_DataTypeField> NamedFields = fields.Select(
+            List<Sellelio_DataTypeField> namedFields = fields.Select(
                 item => new Sellelio_DataTypeField { name = item.FieldName, desc = item.Desc, type = (int)item.Type, length = item.Length }).ToList();
-            if (NamedFields.Count <= 0)
+            if (namedFields.Count <= 0)
                 return false;
-            uint _result = RTDB.Data.Client.BaseFunctions.    CreateNamedType(_connection.Handler, namedTypeName, NamedFields.ToArray().Length, NamedFields.ToArray(), desc);
+            uint _result = RTDB.Data.Client.BaseFunctions.CreateNamedType(_connection.Handler, namedTypeName, namedFields.ToArray().Length, namedFields.ToArray(), desc);
             GetErrorMessage(_result);
 
             return true;
@@ -352,7 +351,7 @@ namespace Sellelio.DotNetSDK.Impl
             IntPtr[] names = new IntPtr[count];
             for (int i = 0; i < count; i++)
             {
-                names[i] = Marshal.AllocCoTaskMem(21);
+                names[i] = Marshal.AllocCoTaskMem(Sellelio_SysConst.SELLELIO_TYPE_NAME_SIZE);
             }
             uint _result = RTDB.Data.Client.BaseFunctions.GetAllNamedTypes(_connection.Handler, ref count, names, fcounts);
             GetErrorMessage(_result, names);
@@ -374,7 +373,7 @@ namespace Sellelio.DotNetSDK.Impl
             IntPtr[] names = new IntPtr[count];
             for (int i = 0; i < count; i++)
             {
-                names[i] = Marshal.AllocCoTaskMem(21);
+                names[i] = Marshal.AllocCoTaskMem(Sellelio_SysConst.SELLELIO_TYPE_NAME_SIZE);
             }
             uint _result = RTDB.Data.Client.BaseFunctions.GetAllNamedTypes(_connection.Handler, ref count, names, fcounts);
             GetErrorMessage(_result, names);
@@ -410,11 +409,11 @@ namespace Sellelio.DotNetSDK.Impl
                 }
             }
             if (fcount <= 0) return null;
-            int[] fdescs = new int[fcount];
+            int[] typeSizes = new int[fcount];
             StringBuilder typeDesc = new StringBuilder(Sellelio_SysConst.SELLELIO_DESC_SIZE);
             Sellelio_DataTypeField[] fields = new Sellelio_DataTypeField[fcount];
             // Fcount is passed by reference, and typeDesc receives the type's description.
-            uint _result = RTDB.Data.Client.BaseFunctions.GetNamedType(_connection.Handler, name, ref fcount, fields, fdescs, typeDesc);
+            uint _result = RTDB.Data.Client.BaseFunctions.GetNamedType(_connection.Handler, name, ref fcount, fields, typeSizes, typeDesc);
             GetErrorMessage(_result);
             //转换成c#通用的结构化类型结构
             List<NameDataTypeField> fieldResults = fields.Select(item => new NameDataTypeField()
@@ -459,34 +458,34 @@ namespace Sellelio.DotNetSDK.Impl
             if (ids == null || ids.Length <= 0)
                 return null;
             int count = ids.Length;
-            IntPtr[] pName = new IntPtr[count];
-            for (int i = 0; i < pName.Length; i++)
+            IntPtr[] names = new IntPtr[count];
+            for (int i = 0; i < names.Length; i++)
             {
-                pName[i] = Marshal.AllocCoTaskMem(21);
+                names[i] = Marshal.AllocCoTaskMem(Sellelio_SysConst.SELLELIO_TYPE_NAME_SIZE);
             }
             int[] fcounts = new int[count];
             uint[] errors = new uint[count];
             uint _result;
             if (isGetFromRecycle)
-                _result = RTDB.Data.Client.BaseFunctions.GetRecycledNamedTypeNamesProperty(_connection.Handler, ref count, ids, pName, fcounts, errors);
+                _result = RTDB.Data.Client.BaseFunctions.GetRecycledNamedTypeNamesProperty(_connection.Handler, ref count, ids, names, fcounts, errors);
             else
-                _result = RTDB.Data.Client.BaseFunctions.GetNamedTypeNamesProperty(_connection.Handler,ref count, ids, pName, fcounts, errors);
-            GetErrorMessage(_result, pName);
+                _result = RTDB.Data.Client.BaseFunctions.GetNamedTypeNamesProperty(_connection.Handler,ref count, ids, names, fcounts, errors);
+            GetErrorMessage(_result, names);
             List<NamedTypeNameToFieldsCount> results = new List<NamedTypeNameToFieldsCount>();
             for (int i = 0; i < ids.Length; i++)
             {
                 if (errors[i] != 0)
                 {
-                    Marshal.FreeCoTaskMem(pName[i]);
+                    Marshal.FreeCoTaskMem(names[i]);
                     continue;
                 }
                 results.Add(new NamedTypeNameToFieldsCount
                 {
                     ID = ids[i],
                     Count = fcounts[i],
-                    Name = Marshal.PtrToStringAnsi(pName[i])
+                    Name = Marshal.PtrToStringAnsi(names[i])
                 });
-                Marshal.FreeCoTaskMem(pName[i]);
+                Marshal.FreeCoTaskMem(names[i]);
             }
             return results;
         }
@@ -516,10 +515,10 @@ namespace Sellelio.DotNetSDK.Impl
         {
             if (string.IsNullOrEmpty(namedTypeName))
                 return false;
-            NamedType nt = GetNamedType(namedTypeName);
-            if (nt == null || nt.TypeFields == null || nt.TypeFields.Count <= 0)
+            NamedType namedType = GetNamedType(namedTypeName);
+            if (namedType == null || namedType.TypeFields == null || namedType.TypeFields.Count <= 0)
                 return false;
-            int count = nt.TypeFields.Count;
+            int count = namedType.TypeFields.Count;
             string newName = string.Empty;
             string newDesc = string.Empty;
             string[] fieldNames = null;
@@ -539,9 +538,9 @@ namespace Sellelio.DotNetSDK.Impl
             else
             {
                 fieldNames = new string[count];
-                for (int i = 0; i < nt.TypeFields.Count; i++)
+                for (int i = 0; i < namedType.TypeFields.Count; i++)
                 {
-                   fieldNames[i] = nt.TypeFields[i].FieldName;
+                   fieldNames[i] = namedType.TypeFields[i].FieldName;
                 }
             }
             if (modifyFieldDesc != null && modifyFieldDesc.Length > 0)
@@ -551,9 +550,9 @@ namespace Sellelio.DotNetSDK.Impl
             else
             {
                 fieldDescs = new string[count];
-                for (int i = 0; i < nt.TypeFields.Count; i++)
+                for (int i = 0; i < namedType.TypeFields.Count; i++)
                 {
-                    fieldDescs[i] = nt.TypeFields[i].Desc;
+                    fieldDescs[i] = namedType.TypeFields[i].Desc;
                 }
             }
             uint _result = RTDB.Data.Client.BaseFunctions.ModifyNamedType(_connection.Handler, namedTypeName, newName, newDesc, fieldNames, fieldDescs, count);
@@ -646,10 +645,10 @@ namespace Sellelio.DotNetSDK.Impl
                     // An id of 0 is left as a default struct, so the native call sees id 0 in that
                     // slot.
                     if (localid[j] == 0) continue;
-                    int xx = localid[j];
-                    localpoints[j].id = xx;
-                    localscanpoints[j].id = xx;
-                    localcalcpoints[j].id = xx;
+                    int id = localid[j];
+                    localpoints[j].id = id;
+                    localscanpoints[j].id = id;
+                    localcalcpoints[j].id = id;
                 }
                 uint _result = RTDB.Data.Client.BaseFunctions.GetPointsProperty(_connection.Handler, length, localpoints, localscanpoints, localcalcpoints,
                     localerrors);
@@ -678,20 +677,20 @@ namespace Sellelio.DotNetSDK.Impl
             {
                 return null;
             }
-            int leng = tableTags.Length;
-            int _num = leng;
-            int[] ids = new int[leng];
-            int[] types = new int[leng];
-            int[] clac = new int[leng];
-            short[] time = new short[leng];
-            IntPtr[] tags = new IntPtr[leng];
-            for (int i = 0; i < leng; i++)
+            int count = tableTags.Length;
+            int requestedCount = count;
+            int[] ids = new int[count];
+            int[] types = new int[count];
+            int[] classofs = new int[count];
+            short[] useMs = new short[count];
+            IntPtr[] tags = new IntPtr[count];
+            for (int i = 0; i < count; i++)
             {
                 // Each string is copied into unmanaged ANSI memory because the native call takes
                 // an array of char pointers.
                 tags[i] = Marshal.StringToHGlobalAnsi(tableTags[i]);
             }
-            uint _result = RTDB.Data.Client.BaseFunctions.FindPoints(_connection.Handler, ref leng, tags, ids, types, clac, time);
+            uint _result = RTDB.Data.Client.BaseFunctions.FindPoints(_connection.Handler, ref count, tags, ids, types, classofs, useMs);
             if (_result != 0)
             {
                 for (int j = 0; j < tags.Length; j++)
@@ -701,9 +700,9 @@ namespace Sellelio.DotNetSDK.Impl
                 throw new RTDBException(RTDBError.GetError(_result));
             }
             Entity<MinPoint> minPoints = new Entity<MinPoint>();
-            // Iterates over the original input length, since leng may have been changed by the
+            // Iterates over the original input length, since count may have been changed by the
             // call.
-            for (int j = 0; j < _num; j++)
+            for (int j = 0; j < requestedCount; j++)
             {
                 string data = Marshal.PtrToStringAnsi(tags[j]);
                 Marshal.FreeHGlobal(tags[j]);
@@ -716,7 +715,7 @@ namespace Sellelio.DotNetSDK.Impl
                 p.Type = (DataType)types[j];
                 minPoints.Data.Add(p);
             }
-            minPoints.Count = leng;
+            minPoints.Count = count;
            return minPoints;
         }
         /// <summary>
@@ -743,10 +742,10 @@ namespace Sellelio.DotNetSDK.Impl
                 {
                     throw new RTDBException(RTDBError.GetError(_result));
                 }
-                int[] msg = new int[count];
-                Array.Copy(ids, msg, count);
+                int[] found = new int[count];
+                Array.Copy(ids, found, count);
 
-                return msg;
+                return found;
             }
         }
         /// <summary>
@@ -771,10 +770,10 @@ namespace Sellelio.DotNetSDK.Impl
                 condition.SearchMaskValue, (int)sort, ids, ref count);
             GetErrorMessage(_result);
 
-            int[] msg = new int[count];
-            Array.Copy(ids, msg, count);
+            int[] found = new int[count];
+            Array.Copy(ids, found, count);
 
-            return msg;
+            return found;
         }
         public int SearchPointsCount(SearchConditionTotal condition)
         {
@@ -806,13 +805,13 @@ namespace Sellelio.DotNetSDK.Impl
                 condition.Table, condition.Source, condition.Unit, condition.Desc, condition.Instrument,
                 (int)sort, ids, ref count);
             GetErrorMessage(_result);
-            Entity<int> btach = new Entity<int>();
+            Entity<int> batch = new Entity<int>();
             for (int i = 0; i < count; i++)
             {
-                btach.Data.Add(ids[i]);
+                batch.Data.Add(ids[i]);
             }
-            btach.Count = count;
-            return btach;
+            batch.Count = count;
+            return batch;
         }
         public bool RemoveTableById(int id)
         {
@@ -849,17 +848,17 @@ namespace Sellelio.DotNetSDK.Impl
         public List<MinPoint> FindPoints(string[] tableTags)
         {
             if (tableTags == null || tableTags.Length <= 0) return null;
-            int leng = tableTags.Length;
-            int[] ids = new int[leng];
-            int[] types = new int[leng];
-            int[] clac = new int[leng];
-            short[] time = new short[leng];
-            IntPtr[] tags = new IntPtr[leng];
-            for (int i = 0; i < leng; i++)
+            int count = tableTags.Length;
+            int[] ids = new int[count];
+            int[] types = new int[count];
+            int[] classofs = new int[count];
+            short[] useMs = new short[count];
+            IntPtr[] tags = new IntPtr[count];
+            for (int i = 0; i < count; i++)
             {
                 tags[i] = Marshal.StringToHGlobalAnsi(tableTags[i]);
             }
-            uint _result = RTDB.Data.Client.BaseFunctions.FindPoints(_connection.Handler, ref leng, tags, ids, types, clac, time);
+            uint _result = RTDB.Data.Client.BaseFunctions.FindPoints(_connection.Handler, ref count, tags, ids, types, classofs, useMs);
             if (_result != 0)
             {
                 for (int j = 0; j < tags.Length; j++)
@@ -869,8 +868,8 @@ namespace Sellelio.DotNetSDK.Impl
                 throw new RTDBException(RTDBError.GetError(_result));
             }
             GetErrorMessage(_result);
-            int[] pointIds = new int[leng];
-            Array.Copy(ids, pointIds, leng);
+            int[] pointIds = new int[count];
+            Array.Copy(ids, pointIds, count);
             List<MinPoint> minPoints = new List<MinPoint>();
             for (int j = 0; j < ids.Length; j++)
             {
@@ -1130,7 +1129,7 @@ namespace Sellelio.DotNetSDK.Impl
             int count = ids.Length;
             int length = count;
             IntPtr[] names = new IntPtr[count];
-            uint[] errros = new uint[count];
+            uint[] errors = new uint[count];
             for (int i = 0; i < count; i++)
             {
                 // One ANSI buffer per id for the returned name, of two tag sizes for "table.tag".
@@ -1139,10 +1138,10 @@ namespace Sellelio.DotNetSDK.Impl
             uint _result = 0;
             if (isTableTagName)
                 _result = RTDB.Data.Client.BaseFunctions.GetTableTagNamesProperties(this._connection.Handler,
-                ref count, ids, names, errros);
+                ref count, ids, names, errors);
             else
                 _result = RTDB.Data.Client.BaseFunctions.GetTagNamesProperties(this._connection.Handler,
-                    ref count, ids, names, errros);
+                    ref count, ids, names, errors);
 
             // Buffers are freed before throwing. On success each is freed once it is read.
             if (_result != 0)
@@ -1164,7 +1163,7 @@ namespace Sellelio.DotNetSDK.Impl
                 else
                     d.TagName = name;
                 d.ID = ids[j];
-                d.Error = errros[j];
+                d.Error = errors[j];
                 data.Add(d);
             }
             return data;
@@ -1238,14 +1237,14 @@ namespace Sellelio.DotNetSDK.Impl
             GetErrorMessage(_result);
 
             List<PropertyLocations> data = new List<PropertyLocations>();
-            PropertyLocations location1 = null;
+            PropertyLocations property = null;
             for (int j = 0; j < ids.Length; j++)
             {
-                location1 = new PropertyLocations();
-                location1.ID = ids[j];
-                location1.Location = loc[j];
-                location1.Error = errors[j];
-                data.Add(location1);
+                property = new PropertyLocations();
+                property.ID = ids[j];
+                property.Location = loc[j];
+                property.Error = errors[j];
+                data.Add(property);
             }
             return data;
         }
@@ -1433,7 +1432,6 @@ namespace Sellelio.DotNetSDK.Impl
         {
             if (ids == null || ids.Length <= 0) return null;
             int count = ids.Length;
-            int length = count;
             uint[] errors = new uint[count];
             IntPtr[] values = new IntPtr[count];
             for (int i = 0; i < count; i++)
@@ -1846,11 +1844,11 @@ namespace Sellelio.DotNetSDK.Impl
         /// </summary>
         public long QueryNeedMemorySize(TagLoadMemoryFlag loadMemoryFlag)
         {
-            long MemorySize = 0;
+            long memorySize = 0;
             int flag = (int)loadMemoryFlag;
-            uint _result = RTDB.Data.Client.BaseFunctions.QueryNeedMemorySize(this._connection.Handler, ref flag,out MemorySize);
+            uint _result = RTDB.Data.Client.BaseFunctions.QueryNeedMemorySize(this._connection.Handler, ref flag,out memorySize);
             GetErrorMessage(_result);
-            return MemorySize;
+            return memorySize;
         }
         #endregion
 
@@ -1964,10 +1962,9 @@ namespace Sellelio.DotNetSDK.Impl
             {
                 return null;
             }
-            // The equation text is read into a 62 * 1024 = 63488-byte buffer. Every '?' in the
-            // result is replaced by a space and the string is trimmed.
-            IntPtr contentPtr = IntPtr.Zero;
-            contentPtr = System.Runtime.InteropServices.Marshal.AllocCoTaskMem(62 * 1024);
+            // The equation text is read into a SELLELIO_MAX_EQUATION_SIZE (63488-byte) buffer.
+            // Every '?' in the result is replaced by a space and the string is trimmed.
+            IntPtr contentPtr = System.Runtime.InteropServices.Marshal.AllocCoTaskMem(Sellelio_SysConst.SELLELIO_MAX_EQUATION_SIZE);
             uint _result = RTDB.Data.Client.BaseFunctions.GetEquationById(this._connection.Handler, id, contentPtr);
             GetErrorMessage(_result, contentPtr);
             string equation = Marshal.PtrToStringAnsi(contentPtr);
@@ -1988,7 +1985,7 @@ namespace Sellelio.DotNetSDK.Impl
             if (string.IsNullOrEmpty(fileName))
                 return null;
             // A failed call frees the buffer and throws before the text is read.
-            IntPtr contentPtr = System.Runtime.InteropServices.Marshal.AllocCoTaskMem(62 * 1024);
+            IntPtr contentPtr = System.Runtime.InteropServices.Marshal.AllocCoTaskMem(Sellelio_SysConst.SELLELIO_MAX_EQUATION_SIZE);
             uint _result = RTDB.Data.Client.BaseFunctions.GetEquationByFileName(this._connection.Handler, fileName, contentPtr);
             GetErrorMessage(_result, contentPtr);
             string equation = Marshal.PtrToStringAnsi(contentPtr);
@@ -2014,11 +2011,11 @@ namespace Sellelio.DotNetSDK.Impl
             // is freed on both the success and the error path.
             Sellelio_Point basePoint = RTDBConvert.ConvertToBasePoint(fullPoint.BasePoint);
             Sellelio_ScanPoint scanPoint = RTDBConvert.ConvertToScanPoint(fullPoint.ScanPoint);
-            Sellelio_MaxCalcPoint clacPoint = RTDBConvert.ConvertToMaxCalcPoint(fullPoint.ClacPoint);
+            Sellelio_MaxCalcPoint calcPoint = RTDBConvert.ConvertToMaxCalcPoint(fullPoint.ClacPoint);
             IntPtr intptr = IntPtr.Zero;
             int len = Marshal.SizeOf(typeof(Sellelio_MaxCalcPoint));
             intptr = Marshal.AllocHGlobal(len);
-            Marshal.StructureToPtr(clacPoint, intptr, true);
+            Marshal.StructureToPtr(calcPoint, intptr, true);
             uint _result = RTDB.Data.Client.BaseFunctions.InsertMaxPoint(this._connection.Handler, ref basePoint, ref scanPoint, intptr);
             Marshal.FreeHGlobal(intptr);
             GetErrorMessage(_result);
@@ -2035,24 +2032,23 @@ namespace Sellelio.DotNetSDK.Impl
             // with a non-zero error are left out, so the result can be shorter than ids.
             if (ids == null || ids.Length <= 0) return null;
             int count = ids.Length; 
-            int leng = ids.Length;
-            Sellelio_Point[] basePoints = new Sellelio_Point[leng];
-            Sellelio_ScanPoint[] scanPoints = new Sellelio_ScanPoint[leng];
-            Sellelio_MaxCalcPoint[] clacPoints = new Sellelio_MaxCalcPoint[leng];
-            uint[] errors = new uint[leng];
-            for (int i = 0; i < leng; i++)
+            Sellelio_Point[] basePoints = new Sellelio_Point[count];
+            Sellelio_ScanPoint[] scanPoints = new Sellelio_ScanPoint[count];
+            Sellelio_MaxCalcPoint[] calcPoints = new Sellelio_MaxCalcPoint[count];
+            uint[] errors = new uint[count];
+            for (int i = 0; i < count; i++)
             {
                 basePoints[i].id = ids[i];  //basePoints数组仅存储ID，其他属性均为空
             }
             List<FullPoint> list = new List<FullPoint>();
-            uint _result = RTDB.Data.Client.BaseFunctions.GetMaxPointsProperty(this._connection.Handler, leng, basePoints, scanPoints, clacPoints, errors);
+            uint _result = RTDB.Data.Client.BaseFunctions.GetMaxPointsProperty(this._connection.Handler, count, basePoints, scanPoints, calcPoints, errors);
             GetErrorMessage(_result);
             for (int i = 0; i < count; i++)
             {
                 if (errors[i] == 0)
                 {
                     FullPoint point = new FullPoint();
-                    point.ClacPoint =RTDBConvert.ConvertToCalcPoint(clacPoints[i]);
+                    point.ClacPoint =RTDBConvert.ConvertToCalcPoint(calcPoints[i]);
                     point.BasePoint = RTDBConvert.ConvertToBasePoint(basePoints[i]);
                     point.ScanPoint = RTDBConvert.ConvertToScanPoint(scanPoints[i]);
                     list.Add(point);
@@ -2073,22 +2069,22 @@ namespace Sellelio.DotNetSDK.Impl
             if (fullPoint == null) return new FullPoint();
             IntPtr basePointPtr = System.Runtime.InteropServices.Marshal.AllocHGlobal(Marshal.SizeOf(typeof(Sellelio_Point)));
             IntPtr scanPointPtr = System.Runtime.InteropServices.Marshal.AllocHGlobal(Marshal.SizeOf(typeof(Sellelio_ScanPoint)));
-            IntPtr clacPointPtr = System.Runtime.InteropServices.Marshal.AllocHGlobal(Marshal.SizeOf(typeof(Sellelio_MaxCalcPoint)));
+            IntPtr calcPointPtr = System.Runtime.InteropServices.Marshal.AllocHGlobal(Marshal.SizeOf(typeof(Sellelio_MaxCalcPoint)));
             Marshal.StructureToPtr(RTDBConvert.ConvertToBasePoint(fullPoint.BasePoint), basePointPtr, true);
             Marshal.StructureToPtr(RTDBConvert.ConvertToScanPoint( fullPoint.ScanPoint), scanPointPtr, true);
-            Marshal.StructureToPtr(RTDBConvert.ConvertToMaxCalcPoint(fullPoint.ClacPoint), clacPointPtr, true);
-            uint result = RTDB.Data.Client.BaseFunctions.GetRecycledMaxPointProperty(this._connection.Handler, basePointPtr, scanPointPtr, clacPointPtr);
+            Marshal.StructureToPtr(RTDBConvert.ConvertToMaxCalcPoint(fullPoint.ClacPoint), calcPointPtr, true);
+            uint result = RTDB.Data.Client.BaseFunctions.GetRecycledMaxPointProperty(this._connection.Handler, basePointPtr, scanPointPtr, calcPointPtr);
             FullPoint point = new FullPoint();
             Sellelio_Point baseStruct = (Sellelio_Point)Marshal.PtrToStructure(basePointPtr, typeof(Sellelio_Point));
             Sellelio_ScanPoint scanStruct = (Sellelio_ScanPoint)Marshal.PtrToStructure(scanPointPtr, typeof(Sellelio_ScanPoint));
-            Sellelio_MaxCalcPoint clacStruct = (Sellelio_MaxCalcPoint)Marshal.PtrToStructure(clacPointPtr, typeof(Sellelio_MaxCalcPoint));
+            Sellelio_MaxCalcPoint calcStruct = (Sellelio_MaxCalcPoint)Marshal.PtrToStructure(calcPointPtr, typeof(Sellelio_MaxCalcPoint));
             Marshal.FreeHGlobal(basePointPtr);
             Marshal.FreeHGlobal(scanPointPtr);
-            Marshal.FreeHGlobal(clacPointPtr);
+            Marshal.FreeHGlobal(calcPointPtr);
             GetErrorMessage(result);
             point.BasePoint =RTDBConvert.ConvertToBasePoint(baseStruct);
             point.ScanPoint =RTDBConvert.ConvertToScanPoint( scanStruct);
-            point.ClacPoint =RTDBConvert.ConvertToCalcPoint(clacStruct);
+            point.ClacPoint =RTDBConvert.ConvertToCalcPoint(calcStruct);
             return point;
         }
         /// <summary>
@@ -2103,14 +2099,14 @@ namespace Sellelio.DotNetSDK.Impl
             if (fullPoint == null) return false;
             IntPtr basePointPtr = System.Runtime.InteropServices.Marshal.AllocHGlobal(Marshal.SizeOf(typeof(Sellelio_Point)));
             IntPtr scanPointPtr = System.Runtime.InteropServices.Marshal.AllocHGlobal(Marshal.SizeOf(typeof(Sellelio_ScanPoint)));
-            IntPtr clacPointPtr = System.Runtime.InteropServices.Marshal.AllocHGlobal(Marshal.SizeOf(typeof(Sellelio_MaxCalcPoint)));
+            IntPtr calcPointPtr = System.Runtime.InteropServices.Marshal.AllocHGlobal(Marshal.SizeOf(typeof(Sellelio_MaxCalcPoint)));
             Marshal.StructureToPtr(RTDBConvert.ConvertToBasePoint(fullPoint.BasePoint), basePointPtr, true);
             Marshal.StructureToPtr(RTDBConvert.ConvertToScanPoint(fullPoint.ScanPoint), scanPointPtr, true);
-            Marshal.StructureToPtr(RTDBConvert.ConvertToMaxCalcPoint(fullPoint.ClacPoint), clacPointPtr, true);
-            uint result = RTDB.Data.Client.BaseFunctions.UpdateMaxPointProperty(this._connection.Handler, basePointPtr, scanPointPtr, clacPointPtr);
+            Marshal.StructureToPtr(RTDBConvert.ConvertToMaxCalcPoint(fullPoint.ClacPoint), calcPointPtr, true);
+            uint result = RTDB.Data.Client.BaseFunctions.UpdateMaxPointProperty(this._connection.Handler, basePointPtr, scanPointPtr, calcPointPtr);
             Marshal.FreeHGlobal(basePointPtr);
             Marshal.FreeHGlobal(scanPointPtr);
-            Marshal.FreeHGlobal(clacPointPtr);
+            Marshal.FreeHGlobal(calcPointPtr);
             GetErrorMessage(result);
             return true;        
         }
