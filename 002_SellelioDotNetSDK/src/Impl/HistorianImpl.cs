@@ -57,8 +57,8 @@ namespace Sellelio.DotNetSDK.Impl
             // PutBlobSingleValue, PutDatetimeSingleValues, the named-type single writes and
             // PutDateTimeArchivedValues, so any change should be made in all of those places
             // together.
-            uint resultError =  (uint)4294909959  ;
-            if (_result != 0 && _result !=  resultError && _result != (uint)HistorianError.HISTORIAN_C_RESULT_NO_DATA_FOUND )
+            uint queuedResult =  4294909959  ;
+            if (_result != 0 && _result !=  queuedResult && _result != (uint)HistorianError.HISTORIAN_C_RESULT_NO_DATA_FOUND )
             {
                 throw new RTDBException(RTDBError.GetError(_result));
             }
@@ -101,9 +101,7 @@ namespace Sellelio.DotNetSDK.Impl
         {
             if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND));
 
-            // c is kept but never read. After the call, count holds the number of values actually
-            // returned.
-            int c = count;  
+            // After the call, count holds the number of values actually returned.
             int[] datetimes = new int[count];
             short[] milliseconds = new short[count];
             double[] doubleValues = new double[count];
@@ -155,7 +153,6 @@ namespace Sellelio.DotNetSDK.Impl
             // allocated.
             if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND));
 
-            int c = count;
             int[] datetimes = new int[count];
             short[] milliseconds = new short[count];
             double[] doubleValues = new double[count];
@@ -196,7 +193,6 @@ namespace Sellelio.DotNetSDK.Impl
         {
             if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND));
 
-            int c = count;
             int[] datetimes = new int[count];
             short[] milliseconds = new short[count];
             float[] xCoors = new float[count];
@@ -346,17 +342,17 @@ namespace Sellelio.DotNetSDK.Impl
             
                 int start = RTDBConvert.ConvertToSeconds(startTime);
                 int end = RTDBConvert.ConvertToSeconds(endTime);
-                // startCol is an out value that this wrapper discards. Only idespected is returned
+                // count is an out value that this wrapper discards. Only batchCount is returned
                 // to the caller.
-                int startCol = 0;
-                int idespected  = 0; 
-                // With "no data", idespected is returned as the native call left it.
-                uint result = HistorianFunctions.GetArchivedValuesInBatches(_connection.Handler, id, start, 0, end, 0, out startCol, out idespected);
+                int count = 0;
+                int batchCount  = 0; 
+                // With "no data", batchCount is returned as the native call left it.
+                uint result = HistorianFunctions.GetArchivedValuesInBatches(_connection.Handler, id, start, 0, end, 0, out count, out batchCount);
                 if (result != 0 && result != (uint)HistorianError.HISTORIAN_C_RESULT_NO_DATA_FOUND)
                 {
                     throw new RTDBException(RTDBError.GetError(result));
                 }
-                return idespected; 
+                return batchCount; 
             }
 
         /// <summary>
@@ -370,23 +366,23 @@ namespace Sellelio.DotNetSDK.Impl
             if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND));
 
             
-            int i = batchCount;
-            int[] datetimes = new int[i];
-            short[] milliseconds = new short[i];
-            double[] doubleValues = new double[i];
-            long[] integerValues = new long[i];
-            short[] qualities = new short[i];
-            uint result = HistorianFunctions.GetNextArchivedValues(_connection.Handler, id, out i, datetimes, milliseconds, doubleValues, integerValues, qualities);
+            int count = batchCount;
+            int[] datetimes = new int[count];
+            short[] milliseconds = new short[count];
+            double[] doubleValues = new double[count];
+            long[] integerValues = new long[count];
+            short[] qualities = new short[count];
+            uint result = HistorianFunctions.GetNextArchivedValues(_connection.Handler, id, out count, datetimes, milliseconds, doubleValues, integerValues, qualities);
             if (result != 0 && result != (uint)HistorianError.HISTORIAN_C_RESULT_NO_DATA_FOUND)
             {
                 throw new RTDBException(RTDBError.GetError(result));
             }
             Entity<IntData> entity = new Entity<IntData>();
-            for (int j1 = 0;j1 <  i; j1++)
+            for (int i = 0;i <  count; i++)
             {
-                entity.Data.Add(new IntData { Id = id, Time = RTDBConvert.ConvertToDateTime(datetimes[j1]), Value = integerValues[j1], Ms = milliseconds[j1], Qualitie = (Quality)qualities[j1] });
+                entity.Data.Add(new IntData { Id = id, Time = RTDBConvert.ConvertToDateTime(datetimes[i]), Value = integerValues[i], Ms = milliseconds[i], Qualitie = (Quality)qualities[i] });
             }
-            entity.Count = i;
+            entity.Count = count;
             return entity;
         }
 
@@ -401,23 +397,23 @@ namespace Sellelio.DotNetSDK.Impl
             if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND));
 
 
-            int i = batchCount;
-            int[] datetimes = new int[i];
-            short[] milliseconds = new short[i];
-            double[] doubleValues = new double[i];
-            long[] integerValues = new long[i];
-            short[] qualities = new short[i];
-            uint result = HistorianFunctions.GetNextArchivedValues(_connection.Handler, id, out i, datetimes, milliseconds, doubleValues, integerValues, qualities);
+            int count = batchCount;
+            int[] datetimes = new int[count];
+            short[] milliseconds = new short[count];
+            double[] doubleValues = new double[count];
+            long[] integerValues = new long[count];
+            short[] qualities = new short[count];
+            uint result = HistorianFunctions.GetNextArchivedValues(_connection.Handler, id, out count, datetimes, milliseconds, doubleValues, integerValues, qualities);
             if (result != 0 && result != (uint)HistorianError.HISTORIAN_C_RESULT_NO_DATA_FOUND)
             {
                 throw new RTDBException(RTDBError.GetError(result));
             }
             Entity<FloatData> entity = new Entity<FloatData>();
-            for (int j1 = 0; j1 < i; j1++)
+            for (int i = 0; i < count; i++)
             {
-                entity.Data.Add(new FloatData { Id = id, Time = RTDBConvert.ConvertToDateTime(datetimes[j1]), Value = doubleValues[j1], Ms = milliseconds[j1], Qualitie = (Quality)qualities[j1] });
+                entity.Data.Add(new FloatData { Id = id, Time = RTDBConvert.ConvertToDateTime(datetimes[i]), Value = doubleValues[i], Ms = milliseconds[i], Qualitie = (Quality)qualities[i] });
             }
-            entity.Count = i;
+            entity.Count = count;
             return entity;
         }
 
@@ -436,21 +432,20 @@ namespace Sellelio.DotNetSDK.Impl
             // Throws NullReferenceException on a null array. An empty array leads to a native call
             // with count 0.
             int count = datetimes.Length;
-            int[] dtimes = new int[count];
+            int[] seconds = new int[count];
             short[] milliseconds = new short[count];
             double[] doubleValues = new double[count];
             long[] integerValues = new long[count];
             short[] qualities = new short[count];
-            int btime = count;
             for (int i = 0; i < datetimes.Length; i++)
             {
-                dtimes[i] = RTDBConvert.ConvertToSeconds(datetimes[i]);
+                seconds[i] = RTDBConvert.ConvertToSeconds(datetimes[i]);
                 milliseconds[i] = (short)datetimes[i].Millisecond;
             }
             Entity<IntData> entity = new Entity<IntData>();
             // Unlike most readers, count is passed by value here, because the number of results
             // always equals the number of moments given.
-            uint result = HistorianFunctions.GetTimedValues(_connection.Handler, id, count, dtimes, milliseconds, doubleValues, integerValues, qualities);
+            uint result = HistorianFunctions.GetTimedValues(_connection.Handler, id, count, seconds, milliseconds, doubleValues, integerValues, qualities);
             if (result != 0 && result != (uint)HistorianError.HISTORIAN_C_RESULT_NO_DATA_FOUND)
             {
                 // This branch can never be taken, since the outer condition already excludes this
@@ -459,11 +454,11 @@ namespace Sellelio.DotNetSDK.Impl
                     return entity;
                 throw new RTDBException(RTDBError.GetError(result));
             }
-            // btime equals datetimes.Length, so every requested moment produces a row, whether or
+            // count equals datetimes.Length, so every requested moment produces a row, whether or
             // not the server filled it.
-            for (int i = 0; i < btime; i++)
+            for (int i = 0; i < count; i++)
             {
-                entity.Data.Add(new IntData() { Id = id, Time = RTDBConvert.ConvertToDateTime(dtimes[i]), Value = integerValues[i], Ms = milliseconds[i], Qualitie = (Quality)qualities[i] });
+                entity.Data.Add(new IntData() { Id = id, Time = RTDBConvert.ConvertToDateTime(seconds[i]), Value = integerValues[i], Ms = milliseconds[i], Qualitie = (Quality)qualities[i] });
             }
             entity.Count = entity.Data.Count;
             return entity;
@@ -481,28 +476,27 @@ namespace Sellelio.DotNetSDK.Impl
             if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND));
 
             int count = datetimes.Length;
-            int[] dtimes = new int[count];
+            int[] seconds = new int[count];
             short[] milliseconds = new short[count];
             double[] doubleValues = new double[count];
             long[] integerValues = new long[count];
             short[] qualities = new short[count];
-            int btime = count;
             for (int i = 0; i < datetimes.Length; i++)
             {
-                dtimes[i] = RTDBConvert.ConvertToSeconds(datetimes[i]);
+                seconds[i] = RTDBConvert.ConvertToSeconds(datetimes[i]);
                 milliseconds[i] = (short)datetimes[i].Millisecond;
             }
             Entity<FloatData> entity = new Entity<FloatData>();
-            uint result = HistorianFunctions.GetTimedValues(_connection.Handler, id, count, dtimes, milliseconds, doubleValues, integerValues, qualities);
+            uint result = HistorianFunctions.GetTimedValues(_connection.Handler, id, count, seconds, milliseconds, doubleValues, integerValues, qualities);
             if (result != 0 && result != (uint)HistorianError.HISTORIAN_C_RESULT_NO_DATA_FOUND)
             {
                 if (result == (uint)HistorianError.HISTORIAN_C_RESULT_NO_DATA_FOUND)
                     return entity;
                 throw new RTDBException(RTDBError.GetError(result));
             }
-            for (int i = 0; i < btime; i++)
+            for (int i = 0; i < count; i++)
             {
-                entity.Data.Add(new FloatData() { Id = id, Time = RTDBConvert.ConvertToDateTime(dtimes[i]), Value = doubleValues[i], Ms = milliseconds[i], Qualitie = (Quality)qualities[i] });
+                entity.Data.Add(new FloatData() { Id = id, Time = RTDBConvert.ConvertToDateTime(seconds[i]), Value = doubleValues[i], Ms = milliseconds[i], Qualitie = (Quality)qualities[i] });
             }
             entity.Count = entity.Data.Count;
             return entity;
@@ -520,27 +514,26 @@ namespace Sellelio.DotNetSDK.Impl
             if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND));
 
             int count = datetimes.Length;
-            int[] dtimes = new int[count];
+            int[] seconds = new int[count];
             short[] milliseconds = new short[count];
             float[] xCoors = new float[count];
             float[] yCoors = new float[count];
             short[] qualities = new short[count];
 
-            int btime = count;
             for (int i = 0; i < datetimes.Length; i++)
             {
-                dtimes[i] = RTDBConvert.ConvertToSeconds(datetimes[i]);
+                seconds[i] = RTDBConvert.ConvertToSeconds(datetimes[i]);
                 milliseconds[i] = (short)datetimes[i].Millisecond;
             }
-            uint result = HistorianFunctions.GetTimedCoorValues(_connection.Handler, id, count, dtimes, milliseconds, xCoors, yCoors, qualities);
+            uint result = HistorianFunctions.GetTimedCoorValues(_connection.Handler, id, count, seconds, milliseconds, xCoors, yCoors, qualities);
             if (result != 0 && result != (uint)HistorianError.HISTORIAN_C_RESULT_NO_DATA_FOUND)
             {
                 throw new RTDBException(RTDBError.GetError(result));
             }
             Entity<CoorData> entity = new Entity<CoorData>();
-            for (int i = 0; i < btime; i++)
+            for (int i = 0; i < count; i++)
             {
-                entity.Data.Add(new CoorData() { Id = id, Time = RTDBConvert.ConvertToDateTime(dtimes[i]),  X = xCoors[i], Y = yCoors[i], Ms = milliseconds[i], Qualitie = (Quality)qualities[i] });
+                entity.Data.Add(new CoorData() { Id = id, Time = RTDBConvert.ConvertToDateTime(seconds[i]),  X = xCoors[i], Y = yCoors[i], Ms = milliseconds[i], Qualitie = (Quality)qualities[i] });
             }
             entity.Count = entity.Data.Count;
             return entity;
@@ -560,7 +553,7 @@ namespace Sellelio.DotNetSDK.Impl
         {
             if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND));
 
-            int c = count;
+            int requestedCount = count;
             int[] datetimes = new int[count];
             short[] milliseconds = new short[count];
             double[] doubleValues = new double[count];
@@ -575,9 +568,9 @@ namespace Sellelio.DotNetSDK.Impl
                 throw new RTDBException(RTDBError.GetError(result));
             }
             Entity<IntData> entity = new Entity<IntData>();
-            // Adds c rows, the requested size. entity.Count is then set from Data.Count, so it
-            // equals c rather than the returned count.
-            for (int i = 0; i < c; i++)
+            // Adds requestedCount rows. entity.Count is then set from Data.Count, so it equals
+            // requestedCount rather than the returned count.
+            for (int i = 0; i < requestedCount; i++)
             {
                 entity.Data.Add(new IntData { Id = id, Time = RTDBConvert.ConvertToDateTime(datetimes[i]), Value = integerValues[i], Ms = milliseconds[i], Qualitie = (Quality)qualities[i] });
             }
@@ -596,7 +589,6 @@ namespace Sellelio.DotNetSDK.Impl
         {
             if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND));
 
-            int c = count;
             int[] datetimes = new int[count];
             short[] milliseconds = new short[count];
             double[] doubleValues = new double[count];
@@ -653,7 +645,7 @@ namespace Sellelio.DotNetSDK.Impl
         {
             if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND));
 
-            int c = count;
+            int requestedCount = count;
             int[] datetimes = new int[count];
             short[] milliseconds = new short[count];
             double[] doubleValues = new double[count];
@@ -668,7 +660,7 @@ namespace Sellelio.DotNetSDK.Impl
                 throw new RTDBException(RTDBError.GetError(result));
             }
             Entity<FloatData> entity = new Entity<FloatData>();
-            for (int i = 0; i < c; i++)
+            for (int i = 0; i < requestedCount; i++)
             {
                 entity.Data.Add(new FloatData { Id = id, Time = RTDBConvert.ConvertToDateTime(datetimes[i]), Value = doubleValues[i], Ms = milliseconds[i], Qualitie = (Quality)qualities[i] });
             }
@@ -690,7 +682,7 @@ namespace Sellelio.DotNetSDK.Impl
         {
             if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND));
 
-            int c = count;
+            int requestedCount = count;
             int[] datetimes = new int[count];
             short[] milliseconds = new short[count];
             double[] doubleValues = new double[count];
@@ -705,7 +697,7 @@ namespace Sellelio.DotNetSDK.Impl
                 throw new RTDBException(RTDBError.GetError(result));
             }
             Entity<IntData> entity = new Entity<IntData>();
-            for (int i = 0; i < c; i++)
+            for (int i = 0; i < requestedCount; i++)
             {
                 entity.Data.Add(new IntData { Id = id, Time = RTDBConvert.ConvertToDateTime(datetimes[i]), Value = integerValues[i], Ms = milliseconds[i], Qualitie = (Quality)qualities[i] });
             }
@@ -725,7 +717,7 @@ namespace Sellelio.DotNetSDK.Impl
         {
             if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND));
 
-            int c = count;
+            int requestedCount = count;
             int[] datetimes = new int[count];
             short[] milliseconds = new short[count];
             double[] doubleValues = new double[count];
@@ -740,7 +732,7 @@ namespace Sellelio.DotNetSDK.Impl
                 throw new RTDBException(RTDBError.GetError(result));
             }
             Entity<FloatData> entity = new Entity<FloatData>();
-            for (int i = 0; i < c; i++)
+            for (int i = 0; i < requestedCount; i++)
             {
                 entity.Data.Add(new FloatData { Id = id, Time = RTDBConvert.ConvertToDateTime(datetimes[i]), Value = doubleValues[i], Ms = milliseconds[i], Qualitie = (Quality)qualities[i] });
             }
@@ -759,7 +751,7 @@ namespace Sellelio.DotNetSDK.Impl
         /// <returns></returns>
         public IntData GetIntSingleValue(int id, DateTime dateTime, HistorianMode mode)
         {
-            if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND)); ;
+            if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND));
             // datetime is both the input moment and, as an out parameter, the moment of the value
             // actually found. The milliseconds of dateTime are not sent.
             int datetime = RTDBConvert.ConvertToSeconds(dateTime);
@@ -778,8 +770,7 @@ namespace Sellelio.DotNetSDK.Impl
                 throw new RTDBException(RTDBError.GetError(result));
             }
             // Time is the found second, and Ms holds the found millisecond separately.
-            IntData data = new IntData() { Id = id, Time = RTDBConvert.ConvertToDateTime(datetime), Value = integerValue, Ms = millisecond, Qualitie = (Quality)quality };
-            return data;
+            return new IntData() { Id = id, Time = RTDBConvert.ConvertToDateTime(datetime), Value = integerValue, Ms = millisecond, Qualitie = (Quality)quality };
         }
         /// <summary>
         /// get a time based archived value
@@ -790,7 +781,7 @@ namespace Sellelio.DotNetSDK.Impl
         /// <returns></returns>
         public FloatData GetFloatSingleValue(int id, DateTime dateTime, HistorianMode mode)
         {
-            if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND)); ;
+            if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND));
             int datetime = RTDBConvert.ConvertToSeconds(dateTime);
             short millisecond = 0;
             double doubleValue = 0;
@@ -806,8 +797,7 @@ namespace Sellelio.DotNetSDK.Impl
                 }
                 throw new RTDBException(RTDBError.GetError(result));
             }
-            FloatData data = new FloatData() { Id = id, Time = RTDBConvert.ConvertToDateTime(datetime), Value = doubleValue, Ms = millisecond, Qualitie = (Quality)quality };
-            return data;
+            return new FloatData() { Id = id, Time = RTDBConvert.ConvertToDateTime(datetime), Value = doubleValue, Ms = millisecond, Qualitie = (Quality)quality };
         }
         /// <summary>
         /// get a time based archived value
@@ -818,7 +808,7 @@ namespace Sellelio.DotNetSDK.Impl
         /// <returns></returns>
         public StringData GetStringSingleValue(int id, DateTime dateTime, HistorianMode mode)
         {
-            if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND)); ;
+            if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND));
             int datetime = RTDBConvert.ConvertToSeconds(dateTime);
             short millisecond = 0;
 
@@ -846,16 +836,15 @@ namespace Sellelio.DotNetSDK.Impl
             var value = Encoding.Default.GetString(stringByte, 0 , stringLength);
             // Strips the "\n\0" pair first, then any remaining NUL characters. For example,
             // "ab\n\0\0" becomes "ab", and "a\0b" becomes "ab".
-            if (value.Contains($"\n\0"))
+            if (value.Contains("\n\0"))
             {
-                value = value.Replace($"\n\0", "");
+                value = value.Replace("\n\0", "");
             }
-            if (value.Contains($"\0"))
+            if (value.Contains("\0"))
             {
-                value = value.Replace($"\0", "");
+                value = value.Replace("\0", "");
             }
-            StringData data = new StringData() { Id = id, Time = RTDBConvert.ConvertToDateTime(datetime), Value = value, Ms = millisecond, Qualitie = (Quality)quality };
-            return data;
+            return new StringData() { Id = id, Time = RTDBConvert.ConvertToDateTime(datetime), Value = value, Ms = millisecond, Qualitie = (Quality)quality };
         }
         /// <summary>
         /// get a time based archived value
@@ -866,7 +855,7 @@ namespace Sellelio.DotNetSDK.Impl
         /// <returns></returns>
         public BlobData GetBlobSingleValue(int id, DateTime dateTime, HistorianMode mode)
         {
-            if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND)); ;
+            if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND));
             int datetime = RTDBConvert.ConvertToSeconds(dateTime);
             short millisecond = 0;
 
@@ -886,8 +875,7 @@ namespace Sellelio.DotNetSDK.Impl
             byte[] bytes = new byte[blobLength];
             Marshal.Copy(pValue, bytes, 0, bytes.Length);
             Marshal.FreeCoTaskMem(pValue);
-            BlobData data = new BlobData() { Id = id, Time = RTDBConvert.ConvertToDateTime(datetime), Value = bytes, Ms = millisecond, Qualitie = (Quality)quality };
-            return data;
+            return new BlobData() { Id = id, Time = RTDBConvert.ConvertToDateTime(datetime), Value = bytes, Ms = millisecond, Qualitie = (Quality)quality };
         }
         /// <summary>
         /// get a time based archived value
@@ -898,7 +886,7 @@ namespace Sellelio.DotNetSDK.Impl
         /// <returns></returns>
         public CoorData GetCoorSingleValue(int id, DateTime dateTime, HistorianMode mode)
         {
-            if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND)); ;
+            if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND));
             int datetime = RTDBConvert.ConvertToSeconds(dateTime);
             short millisecond = 0;
             float xCoor = 0.0f;
@@ -914,8 +902,7 @@ namespace Sellelio.DotNetSDK.Impl
                 }
                 throw new RTDBException(RTDBError.GetError(result));
             }
-            CoorData data = new CoorData() { Id = id, Time = RTDBConvert.ConvertToDateTime(datetime), X = xCoor, Y = yCoor, Ms = millisecond, Qualitie = (Quality)quality };
-            return data;
+            return new CoorData() { Id = id, Time = RTDBConvert.ConvertToDateTime(datetime), X = xCoor, Y = yCoor, Ms = millisecond, Qualitie = (Quality)quality };
         }
         #endregion
         #region 数据总结
@@ -943,21 +930,20 @@ namespace Sellelio.DotNetSDK.Impl
             // "No data" and the extra code accepted by GetErrorMessage fall through. The zero-time
             // check below then maps them to DateTime.MinValue.
             GetErrorMessage(result);
-            DateTime startime, endtime;
+            DateTime rangeStart, rangeEnd;
             // A zero second on either side means no bounds were returned. Both times are then set
             // to MinValue together, so callers can test just one of them.
             if (start == 0 || end == 0)
             {
-                startime = DateTime.MinValue;
-                endtime = DateTime.MinValue;
+                rangeStart = DateTime.MinValue;
+                rangeEnd = DateTime.MinValue;
             }
             else
             {
-                startime = RTDBConvert.ConvertToDateTime(start).AddMilliseconds(startMillisecond);
-                endtime = RTDBConvert.ConvertToDateTime(end).AddMilliseconds(endMillisecond);
+                rangeStart = RTDBConvert.ConvertToDateTime(start).AddMilliseconds(startMillisecond);
+                rangeEnd = RTDBConvert.ConvertToDateTime(end).AddMilliseconds(endMillisecond);
             }
-            SummaryEntity entity = new SummaryEntity { StartTime = startime, EndTime = endtime, Max = max, Min = min, Total = total, CalcAvg = calcAvg, PowerAvg = powerAvg };
-            return entity;
+            return new SummaryEntity { StartTime = rangeStart, EndTime = rangeEnd, Max = max, Min = min, Total = total, CalcAvg = calcAvg, PowerAvg = powerAvg };
         }
         /// <summary>
         /// 获取数据总结
@@ -983,19 +969,18 @@ namespace Sellelio.DotNetSDK.Impl
 
             uint result = HistorianFunctions.SummaryEx(_connection.Handler, id, out start, out startMillisecond, out end, out endMillisecond, out max, out min, out total, out calcAvg, out powerAvg, out count);
             GetErrorMessage(result);
-            DateTime startime, endtime;
+            DateTime rangeStart, rangeEnd;
             if (start == 0 || end == 0)
             {
-                startime = DateTime.MinValue;
-                endtime = DateTime.MinValue;
+                rangeStart = DateTime.MinValue;
+                rangeEnd = DateTime.MinValue;
             }
             else
             {
-                startime = RTDBConvert.ConvertToDateTime(start).AddMilliseconds(startMillisecond);
-                endtime = RTDBConvert.ConvertToDateTime(end).AddMilliseconds(endMillisecond);
+                rangeStart = RTDBConvert.ConvertToDateTime(start).AddMilliseconds(startMillisecond);
+                rangeEnd = RTDBConvert.ConvertToDateTime(end).AddMilliseconds(endMillisecond);
             }
-            SummaryEntity entity = new SummaryEntity { StartTime = startime, EndTime = endtime, Max = max, Min = min, Total = total, CalcAvg = calcAvg, PowerAvg = powerAvg, Count = count };
-            return entity;
+            return new SummaryEntity { StartTime = rangeStart, EndTime = rangeEnd, Max = max, Min = min, Total = total, CalcAvg = calcAvg, PowerAvg = powerAvg, Count = count };
         }
 
         /// <summary>
@@ -1022,19 +1007,18 @@ namespace Sellelio.DotNetSDK.Impl
 
             uint result = HistorianFunctions.SummaryFiltEx(_connection.Handler, id, filter, out start, out startMillisecond, out end, out endMillisecond, out max, out min, out total, out calcAvg, out powerAvg, out count);
             GetErrorMessage(result);
-            DateTime startime, endtime;
+            DateTime rangeStart, rangeEnd;
             if (start == 0 || end == 0)
             {
-                startime = DateTime.MinValue;
-                endtime = DateTime.MinValue;
+                rangeStart = DateTime.MinValue;
+                rangeEnd = DateTime.MinValue;
             }
             else
             {
-                startime = RTDBConvert.ConvertToDateTime(start).AddMilliseconds(startMillisecond);
-                endtime = RTDBConvert.ConvertToDateTime(end).AddMilliseconds(endMillisecond);
+                rangeStart = RTDBConvert.ConvertToDateTime(start).AddMilliseconds(startMillisecond);
+                rangeEnd = RTDBConvert.ConvertToDateTime(end).AddMilliseconds(endMillisecond);
             }
-            SummaryEntity entity = new SummaryEntity { StartTime = startime, EndTime = endtime, Max = max, Min = min, Total = total, CalcAvg = calcAvg, PowerAvg = powerAvg, Count = count };
-            return entity;
+            return new SummaryEntity { StartTime = rangeStart, EndTime = rangeEnd, Max = max, Min = min, Total = total, CalcAvg = calcAvg, PowerAvg = powerAvg, Count = count };
         }
         #endregion
         /// <summary>
@@ -1059,10 +1043,10 @@ namespace Sellelio.DotNetSDK.Impl
             double[] calcAvgs = new double[count];
             double[] powerAvgs = new double[count];
             // Per-batch error codes from the server are copied into each row's Error field.
-            uint[] error = new uint[count];
+            uint[] errors = new uint[count];
             startTimes[0] = RTDBConvert.ConvertToSeconds(startTime);
             endTimes[0] = RTDBConvert.ConvertToSeconds(endTime);
-            uint result = HistorianFunctions.SummaryInBatches(_connection.Handler, id, out count,interval, startTimes, startMilliseconds, endTimes, endMilliseconds, maxs, mins, totals, calcAvgs, powerAvgs, error);
+            uint result = HistorianFunctions.SummaryInBatches(_connection.Handler, id, out count,interval, startTimes, startMilliseconds, endTimes, endMilliseconds, maxs, mins, totals, calcAvgs, powerAvgs, errors);
             if (result != 0 && result != (uint)HistorianError.HISTORIAN_C_RESULT_NO_DATA_FOUND)
             {
                 throw new RTDBException(RTDBError.GetError(result));
@@ -1070,30 +1054,30 @@ namespace Sellelio.DotNetSDK.Impl
             Entity<SummaryEntity> entity = new Entity<SummaryEntity>();
             for (int i = 0; i < count; i++)
             {
-                DateTime startime, endtime;
+                DateTime rangeStart, rangeEnd;
 
                 // When the server returns a reversed pair, the seconds are swapped so that
                 // StartTime is not after EndTime. The millisecond parts keep their original start
                 // and end slots.
                 if (startTimes[i] > endTimes[i])
                 {
-                    startime = RTDBConvert.ConvertToDateTime(endTimes[i]).AddMilliseconds(startMilliseconds[i]);
-                    endtime = RTDBConvert.ConvertToDateTime(startTimes[i]).AddMilliseconds(endMilliseconds[i]);
+                    rangeStart = RTDBConvert.ConvertToDateTime(endTimes[i]).AddMilliseconds(startMilliseconds[i]);
+                    rangeEnd = RTDBConvert.ConvertToDateTime(startTimes[i]).AddMilliseconds(endMilliseconds[i]);
                 }
                 else
                 {
-                    startime = RTDBConvert.ConvertToDateTime(startTimes[i]).AddMilliseconds(startMilliseconds[i]);
-                    endtime = RTDBConvert.ConvertToDateTime(endTimes[i]).AddMilliseconds(endMilliseconds[i]);
+                    rangeStart = RTDBConvert.ConvertToDateTime(startTimes[i]).AddMilliseconds(startMilliseconds[i]);
+                    rangeEnd = RTDBConvert.ConvertToDateTime(endTimes[i]).AddMilliseconds(endMilliseconds[i]);
                 }
 
                 // A zero second on either side marks an empty batch. This check overrides the swap
                 // above and sets both times to MinValue.
                 if (startTimes[i] == 0 || endTimes[i] == 0)
                 {
-                    startime = DateTime.MinValue;
-                    endtime = DateTime.MinValue;
+                    rangeStart = DateTime.MinValue;
+                    rangeEnd = DateTime.MinValue;
                 }
-                entity.Data.Add(new SummaryEntity { StartTime = startime, EndTime = endtime, Max = maxs[i], Min = mins[i], Total = totals[i], CalcAvg = calcAvgs[i], PowerAvg = powerAvgs[i], Error = error[i] });
+                entity.Data.Add(new SummaryEntity { StartTime = rangeStart, EndTime = rangeEnd, Max = maxs[i], Min = mins[i], Total = totals[i], CalcAvg = calcAvgs[i], PowerAvg = powerAvgs[i], Error = errors[i] });
             }
             entity.Count = count;
             return entity;
@@ -1113,7 +1097,6 @@ namespace Sellelio.DotNetSDK.Impl
         {
             if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND));
 
-            int c = count;
             int[] datetimes = new int[count];
             short[] milliseconds = new short[count];
             double[] doubleValues = new double[count];
@@ -1159,7 +1142,6 @@ namespace Sellelio.DotNetSDK.Impl
         {
             if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND));
 
-            int c = count;
             int[] datetimes = new int[count];
             short[] milliseconds = new short[count];
             double[] doubleValues = new double[count];
@@ -1288,16 +1270,16 @@ Entity<IntData> entity = new Entity<IntData>();
 
             int start = RTDBConvert.ConvertToSeconds(startTime);
             int end = RTDBConvert.ConvertToSeconds(endTime);
-            // c goes in as the number of ids and comes back through out. ers receives per-point
-            // codes but is not inspected.
-            int c = ids.Length;
+            // count goes in as the number of ids and comes back through out. errors receives
+            // per-point codes but is not inspected.
+            int count = ids.Length;
 
-            uint[] ers = new uint[c];
+            uint[] errors = new uint[count];
 
 
             // callback must stay reachable for as long as playback runs, or the native side would
             // call into a collected delegate.
-            uint result = HistorianFunctions.SubscribePlayback(_connection.Handler, out c, ids, start,end, interval,callback, ers);
+            uint result = HistorianFunctions.SubscribePlayback(_connection.Handler, out count, ids, start,end, interval,callback, errors);
             if (result != 0)
             {
                 throw new RTDBException(RTDBError.GetError(result));
@@ -1332,7 +1314,6 @@ Entity<IntData> entity = new Entity<IntData>();
         {
             if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND));
 
-            int c = count;
             int[] datetimes = new int[count];
             short[] milliseconds = new short[count];
             double[] doubleValues = new double[count];
@@ -1370,7 +1351,6 @@ Entity<IntData> entity = new Entity<IntData>();
         {
             if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND));
 
-            int c = count;
             int[] datetimes = new int[count];
             short[] milliseconds = new short[count];
             double[] doubleValues = new double[count];
@@ -1405,7 +1385,6 @@ Entity<IntData> entity = new Entity<IntData>();
         {
             if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND));
 
-            int c = count;
             int[] datetimes = new int[count];
             short[] milliseconds = new short[count];
             double[] doubleValues = new double[count];
@@ -1474,7 +1453,6 @@ Entity<IntData> entity = new Entity<IntData>();
         {
             if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND));
 
-            int c = count;
             int[] datetimes = new int[count];
             short[] milliseconds = new short[count];
             double[] doubleValues = new double[count];
@@ -1553,19 +1531,18 @@ Entity<IntData> entity = new Entity<IntData>();
             double powerAvg = 0;
             uint result = HistorianFunctions.SummaryFilt(_connection.Handler, id, filter, out start, out startMillisecond, out end, out endMillisecond, out max, out min, out total, out calcAvg, out powerAvg);
             GetErrorMessage(result);
-            DateTime startime, endtime;
+            DateTime rangeStart, rangeEnd;
             if (start == 0 || end == 0)
             {
-                startime = DateTime.MinValue;
-                endtime = DateTime.MinValue;
+                rangeStart = DateTime.MinValue;
+                rangeEnd = DateTime.MinValue;
             }
             else
             {
-                startime = RTDBConvert.ConvertToDateTime(start).AddMilliseconds(startMillisecond);
-                endtime = RTDBConvert.ConvertToDateTime(end).AddMilliseconds(endMillisecond);
+                rangeStart = RTDBConvert.ConvertToDateTime(start).AddMilliseconds(startMillisecond);
+                rangeEnd = RTDBConvert.ConvertToDateTime(end).AddMilliseconds(endMillisecond);
             }
-            SummaryEntity entity = new SummaryEntity { StartTime = startime, EndTime = endtime, Max = max, Min = min, Total = total, CalcAvg = calcAvg, PowerAvg = powerAvg };
-            return entity;
+            return new SummaryEntity { StartTime = rangeStart, EndTime = rangeEnd, Max = max, Min = min, Total = total, CalcAvg = calcAvg, PowerAvg = powerAvg };
         }
         /// <summary>
         /// Get Archived values summary in batches based on a  constant interval while applying a filter
@@ -1592,36 +1569,36 @@ Entity<IntData> entity = new Entity<IntData>();
             double[] totals = new double[count];
             double[] calcAvgs = new double[count];
             double[] powerAvgs = new double[count];
-            uint[] error = new uint[count];
+            uint[] errors = new uint[count];
             startTimes[0] = start;
             endTimes[0] = end;
-            uint result = HistorianFunctions.SummaryFiltInBatches(_connection.Handler, id, filter, out count, interval, startTimes, startMilliseconds, endTimes, endMilliseconds, maxs, mins, totals, calcAvgs, powerAvgs, error);
+            uint result = HistorianFunctions.SummaryFiltInBatches(_connection.Handler, id, filter, out count, interval, startTimes, startMilliseconds, endTimes, endMilliseconds, maxs, mins, totals, calcAvgs, powerAvgs, errors);
 
             Entity<SummaryEntity> entity = new Entity<SummaryEntity>();
             GetErrorMessage(result);
             for (int i = 0; i < count; i++)
             {
-                DateTime startime, endtime;
+                DateTime rangeStart, rangeEnd;
 
                 // Reversed pairs are swapped the same way as in GetNumberSummaryInBatches, and
                 // zero bounds become MinValue.
                 if (startTimes[i] > endTimes[i])
                 {
-                    startime = RTDBConvert.ConvertToDateTime(endTimes[i]).AddMilliseconds(startMilliseconds[i]);
-                    endtime = RTDBConvert.ConvertToDateTime(startTimes[i]).AddMilliseconds(endMilliseconds[i]);
+                    rangeStart = RTDBConvert.ConvertToDateTime(endTimes[i]).AddMilliseconds(startMilliseconds[i]);
+                    rangeEnd = RTDBConvert.ConvertToDateTime(startTimes[i]).AddMilliseconds(endMilliseconds[i]);
                 }
                 else
                 {
-                    startime = RTDBConvert.ConvertToDateTime(startTimes[i]).AddMilliseconds(startMilliseconds[i]);
-                    endtime = RTDBConvert.ConvertToDateTime(endTimes[i]).AddMilliseconds(endMilliseconds[i]);
+                    rangeStart = RTDBConvert.ConvertToDateTime(startTimes[i]).AddMilliseconds(startMilliseconds[i]);
+                    rangeEnd = RTDBConvert.ConvertToDateTime(endTimes[i]).AddMilliseconds(endMilliseconds[i]);
                 }
 
                 if (startTimes[i] == 0 || endTimes[i] == 0)
                 {
-                    startime = DateTime.MinValue;
-                    endtime = DateTime.MinValue;
+                    rangeStart = DateTime.MinValue;
+                    rangeEnd = DateTime.MinValue;
                 }
-                entity.Data.Add(new SummaryEntity { StartTime = startime, EndTime = endtime, Max = maxs[i], Min = mins[i], Total = totals[i], CalcAvg = calcAvgs[i], PowerAvg = powerAvgs[i], Error = error[i] });
+                entity.Data.Add(new SummaryEntity { StartTime = rangeStart, EndTime = rangeEnd, Max = maxs[i], Min = mins[i], Total = totals[i], CalcAvg = calcAvgs[i], PowerAvg = powerAvgs[i], Error = errors[i] });
             }
             entity.Count = count;
             return entity;
@@ -1637,7 +1614,7 @@ Entity<IntData> entity = new Entity<IntData>();
         /// <returns></returns>
         public bool UpdateIntValue(IntData entity)
         {
-            uint result = HistorianFunctions.UpdateValue(_connection.Handler, entity.Id, RTDBConvert.ConvertToSeconds(entity.Time), entity.Ms, (double)0, entity.Value, (short)entity.Qualitie);
+            uint result = HistorianFunctions.UpdateValue(_connection.Handler, entity.Id, RTDBConvert.ConvertToSeconds(entity.Time), entity.Ms, 0, entity.Value, (short)entity.Qualitie);
             if (result != 0)
             {
                 throw new RTDBException(RTDBError.GetError(result));
@@ -1651,7 +1628,7 @@ Entity<IntData> entity = new Entity<IntData>();
         /// <returns></returns>
         public bool UpdateFloatValue(FloatData entity)
         {
-            uint result = HistorianFunctions.UpdateValue(_connection.Handler, entity.Id, RTDBConvert.ConvertToSeconds(entity.Time), entity.Ms, entity.Value, (long)0, (short)entity.Qualitie);
+            uint result = HistorianFunctions.UpdateValue(_connection.Handler, entity.Id, RTDBConvert.ConvertToSeconds(entity.Time), entity.Ms, entity.Value, 0, (short)entity.Qualitie);
             if (result != 0)
             {
                 throw new RTDBException(RTDBError.GetError(result));
@@ -1758,7 +1735,7 @@ Entity<IntData> entity = new Entity<IntData>();
             if (entity == null) return false;
             byte[] byteValues = Encoding.Default.GetBytes(entity.Value);
             uint result = HistorianFunctions.PutSingleBlobValue(_connection.Handler, entity.Id, RTDBConvert.ConvertToSeconds(entity.Time), entity.Ms, byteValues, (short)byteValues.Length, (short)entity.Qualitie);
-            if (result != 0 && result != (uint)4294909959)
+            if (result != 0 && result != 4294909959)
             {
                 throw new RTDBException(RTDBError.GetError(result));
             }
@@ -1773,9 +1750,8 @@ Entity<IntData> entity = new Entity<IntData>();
             if (entity == null) return false;
 
 
-                byte[] byteValues = entity.Value;
-                uint result = HistorianFunctions.PutSingleBlobValue(_connection.Handler, entity.Id, RTDBConvert.ConvertToSeconds(entity.Time), entity.Ms, byteValues, (short)entity.Value.Length, (short)entity.Qualitie);
-                if (result != 0 && result != (uint)4294909959)
+                uint result = HistorianFunctions.PutSingleBlobValue(_connection.Handler, entity.Id, RTDBConvert.ConvertToSeconds(entity.Time), entity.Ms, entity.Value, (short)entity.Value.Length, (short)entity.Qualitie);
+                if (result != 0 && result != 4294909959)
                 {
                     throw new RTDBException(RTDBError.GetError(result));
                 }
@@ -1922,14 +1898,14 @@ Entity<IntData> entity = new Entity<IntData>();
 
             for (int i = 0; i < count; i++)
             {
-                CoorData floatData = data[i];
-                ids[i] = floatData.Id;
-                datetimes[i] = RTDBConvert.ConvertToSeconds(floatData.Time);
-                xCoors[i] = floatData.X;
-                yCoors[i] = floatData.Y;
-                qualities[i] = (short)floatData.Qualitie;
-                milliseconds[i] = (short)floatData.Time.Millisecond;
-                errors[i] = floatData.Error;
+                CoorData coorData = data[i];
+                ids[i] = coorData.Id;
+                datetimes[i] = RTDBConvert.ConvertToSeconds(coorData.Time);
+                xCoors[i] = coorData.X;
+                yCoors[i] = coorData.Y;
+                qualities[i] = (short)coorData.Qualitie;
+                milliseconds[i] = (short)coorData.Time.Millisecond;
+                errors[i] = coorData.Error;
             }
 
             uint result = HistorianFunctions.PutArchivedCoorValues(_connection.Handler, out count, ids, datetimes, milliseconds, xCoors, yCoors, qualities, errors);
@@ -1967,7 +1943,6 @@ Entity<IntData> entity = new Entity<IntData>();
             var ids = new int[count];
             var datetimes = new int[count];
             var milliseconds = new short[count];
-            var endMilliseconds = new short[count];
             var blobs = new IntPtr[count];
             var blobLens = new short[count];
             var qualities = new short[count];
@@ -2159,35 +2134,33 @@ Entity<IntData> entity = new Entity<IntData>();
             if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND));
 
             short reserveSize = 1024;
-            int maxCount = count;
             int[] dateTimes = new int[count];
             short[] milliseconds = new short[count];
             short startMillisecond = 0;
             short endMillisecond = 0;
-            short[] values = new short[count];
             short[] qualities = new short[count];
             short[] lens = new short[count];
             for (int i = 0; i < count; i++)
             {
                 lens[i] = reserveSize;
             }
-            IntPtr[] valuess = new IntPtr[count];
+            IntPtr[] buffers = new IntPtr[count];
             for (int i = 0; i < count; i++)
             {
-                valuess[i] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(byte)) * reserveSize);
+                buffers[i] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(byte)) * reserveSize);
             }
 
             int startDatetime = RTDBConvert.ConvertToSeconds(startTime);
             int endDatetime = RTDBConvert.ConvertToSeconds(endTime);
             startMillisecond = (short)startTime.Millisecond;
             endMillisecond = (short)endTime.Millisecond;
-            uint result = HistorianFunctions.GetArchivedBlobValues(_connection.Handler, id, out count, startDatetime, startMillisecond, endDatetime, endMillisecond, dateTimes, milliseconds, lens, valuess, qualities);
+            uint result = HistorianFunctions.GetArchivedBlobValues(_connection.Handler, id, out count, startDatetime, startMillisecond, endDatetime, endMillisecond, dateTimes, milliseconds, lens, buffers, qualities);
             Entity<StringData> entity = new Entity<StringData>();
             // Buffers that hold no row are freed first, all of them when the call fails. A failure
             // other than "no data" then throws; "no data" or no rows give an empty entity.
-            for (int i = result != 0 ? 0 : count; i < valuess.Length; i++)
+            for (int i = result != 0 ? 0 : count; i < buffers.Length; i++)
             {
-                Marshal.FreeHGlobal(valuess[i]);
+                Marshal.FreeHGlobal(buffers[i]);
             }
             if (result != 0)
             {
@@ -2206,18 +2179,18 @@ Entity<IntData> entity = new Entity<IntData>();
             {
                 // lens[i] now holds the byte length the server wrote for row i, not the capacity.
                 stringBytes = new byte[lens[i]];
-                Marshal.Copy(valuess[i], stringBytes, 0, lens[i]);
-                Marshal.FreeHGlobal(valuess[i]);
+                Marshal.Copy(buffers[i], stringBytes, 0, lens[i]);
+                Marshal.FreeHGlobal(buffers[i]);
 
                 var value = Encoding.Default.GetString(stringBytes, 0, lens[i]);
-                if (value.Contains($"\n\0"))
+                if (value.Contains("\n\0"))
                 {
-                    value = value.Replace($"\n\0", "");
+                    value = value.Replace("\n\0", "");
                 }
 
-                if (value.Contains($"\0"))
+                if (value.Contains("\0"))
                 {
-                    value = value.Replace($"\0", "");
+                    value = value.Replace("\0", "");
                 }
                 
                 entity.Data.Add(new StringData()
@@ -2247,34 +2220,32 @@ Entity<IntData> entity = new Entity<IntData>();
             if (id == 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND));
 
             short reserveSize = 1024;
-            int maxCount = count;
             int[] dateTimes = new int[count];
             short[] milliseconds = new short[count];
             short startMillisecond = 0;
             short endMillisecond = 0;
-            short[] values = new short[count];
             short[] qualities = new short[count];
             short[] lens = new short[count];
             for (int i = 0; i < count; i++)
             {
                 lens[i] = reserveSize;
             }
-            IntPtr[] valuess = new IntPtr[count];
+            IntPtr[] buffers = new IntPtr[count];
             for (int i = 0; i < count; i++)
             {
-                valuess[i] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(byte)) * reserveSize);
+                buffers[i] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(byte)) * reserveSize);
             }
 
             int startDatetime = RTDBConvert.ConvertToSeconds(startTime);
             int endDatetime = RTDBConvert.ConvertToSeconds(endTime);
             startMillisecond = (short)startTime.Millisecond;
             endMillisecond = (short)endTime.Millisecond;
-            uint result = HistorianFunctions.GetArchivedBlobValues(_connection.Handler, id, out count, startDatetime, startMillisecond, endDatetime, endMillisecond, dateTimes, milliseconds, lens, valuess, qualities);
+            uint result = HistorianFunctions.GetArchivedBlobValues(_connection.Handler, id, out count, startDatetime, startMillisecond, endDatetime, endMillisecond, dateTimes, milliseconds, lens, buffers, qualities);
             Entity<BlobData> entity = new Entity<BlobData>();
             // As for strings: unused buffers are freed, and a failure other than "no data" throws.
-            for (int i = result != 0 ? 0 : count; i < valuess.Length; i++)
+            for (int i = result != 0 ? 0 : count; i < buffers.Length; i++)
             {
-                Marshal.FreeHGlobal(valuess[i]);
+                Marshal.FreeHGlobal(buffers[i]);
             }
             if (result != 0)
             {
@@ -2293,8 +2264,8 @@ Entity<IntData> entity = new Entity<IntData>();
                 // A fresh array is allocated for each row, because the entity keeps a reference to
                 // it as Value.
                 bytes = new byte[lens[i]];
-                Marshal.Copy(valuess[i], bytes, 0, lens[i]);
-                Marshal.FreeHGlobal(valuess[i]);
+                Marshal.Copy(buffers[i], bytes, 0, lens[i]);
+                Marshal.FreeHGlobal(buffers[i]);
                 entity.Data.Add(new BlobData()
                 {
                     Id = id,
@@ -2323,11 +2294,11 @@ Entity<IntData> entity = new Entity<IntData>();
             // maxCount must stay 1, because a single 30-byte buffer is passed.
             short maxCount = 1;//这个地方只能设置为1
             int dateTime = RTDBConvert.ConvertToSeconds(time);
-            short millisSeconds = (short)time.Millisecond;
+            short millisecond = (short)time.Millisecond;
             short valueLen = 30;//这个值允许修改
             var pValue = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(byte)) * valueLen);
             short quality;
-            uint result = HistorianFunctions.GetSingleDateTimeValue(_connection.Handler, id, (int)mode, out dateTime, out millisSeconds, pValue, out valueLen,out quality, maxCount);
+            uint result = HistorianFunctions.GetSingleDateTimeValue(_connection.Handler, id, (int)mode, out dateTime, out millisecond, pValue, out valueLen,out quality, maxCount);
             if (result != 0)
             {
                 Marshal.FreeCoTaskMem(pValue);
@@ -2347,7 +2318,7 @@ Entity<IntData> entity = new Entity<IntData>();
             return new DateTimeData()
             {
                 Id = id,
-                Time = RTDBConvert.ConvertToDateTime(dateTime).AddMilliseconds(millisSeconds),
+                Time = RTDBConvert.ConvertToDateTime(dateTime).AddMilliseconds(millisecond),
                 Value = Convert.ToDateTime(value),
                 Qualitie = (Quality)quality
             };
@@ -2367,14 +2338,14 @@ Entity<IntData> entity = new Entity<IntData>();
             if (id <= 0 || count <= 0) return null;
             short maxValueLen = 50;//这个值允许修改
             short maxCount = 1;
-            // responseCount keeps the allocated size, so every buffer can be freed on the error
+            // allocatedCount keeps the number of buffers, so every buffer can be freed on the error
             // path after count is overwritten.
-            int responseCount = count;
+            int allocatedCount = count;
             //返回数据
             int[] dateTimes = new int[count];
             short[] milliseconds = new short[count];
-            short startMilliseconds = 0;
-            short endMilliseconds = 0;
+            short startMillisecond = 0;
+            short endMillisecond = 0;
             short[] valueLens = new short[count];
             short[] qualities = new short[count];
             var pValues = new IntPtr[count];
@@ -2386,12 +2357,12 @@ Entity<IntData> entity = new Entity<IntData>();
             
             int startDatetime = RTDBConvert.ConvertToSeconds(startTime);
             int endDatetime = RTDBConvert.ConvertToSeconds(endTime);
-            startMilliseconds = (short)startTime.Millisecond;
-            endMilliseconds = (short)endTime.Millisecond;
-            uint result = HistorianFunctions.GetArchivedDateTimeValues(_connection.Handler, id, out count, startDatetime, startMilliseconds, endDatetime, endMilliseconds, dateTimes, milliseconds, valueLens, pValues, qualities, maxCount);
+            startMillisecond = (short)startTime.Millisecond;
+            endMillisecond = (short)endTime.Millisecond;
+            uint result = HistorianFunctions.GetArchivedDateTimeValues(_connection.Handler, id, out count, startDatetime, startMillisecond, endDatetime, endMillisecond, dateTimes, milliseconds, valueLens, pValues, qualities, maxCount);
             if (result != 0)
             {
-                for (int i = 0; i < responseCount; i++)
+                for (int i = 0; i < allocatedCount; i++)
                 {
                     Marshal.FreeHGlobal(pValues[i]);
                 }
@@ -2399,7 +2370,7 @@ Entity<IntData> entity = new Entity<IntData>();
             }
             Entity<DateTimeData> entity = new Entity<DateTimeData>();
             // Buffers past the returned count are freed here, the others in the loop below.
-            for (int i = Math.Max(count, 0); i < responseCount; i++)
+            for (int i = Math.Max(count, 0); i < allocatedCount; i++)
             {
                 Marshal.FreeHGlobal(pValues[i]);
             }
@@ -2436,7 +2407,7 @@ Entity<IntData> entity = new Entity<IntData>();
             var pValue = Marshal.StringToHGlobalAnsi(entity.Value.ToString());
             uint result = HistorianFunctions.PutSingleDatetimeValue(_connection.Handler, entity.Id, RTDBConvert.ConvertToSeconds(entity.Time), (short)entity.Time.Millisecond, pValue, (short)entity.Value.ToString().Length, (short)entity.Qualitie);
             Marshal.FreeHGlobal(pValue);
-            if (result != 0 && result != (uint)4294909959)
+            if (result != 0 && result != 4294909959)
             {
                 throw new RTDBException(RTDBError.GetError(result));
             }
@@ -2462,18 +2433,18 @@ Entity<IntData> entity = new Entity<IntData>();
 
             int[] ids = new int[] { id };
             int dateTime = RTDBConvert.ConvertToSeconds(dt);//开始时间
-            short milliseconds = (short)dt.Millisecond;//开始毫秒
-            short qualities = 0;//质量
+            short millisecond = (short)dt.Millisecond;//开始毫秒
+            short quality = 0;//质量
             // Throws NullReferenceException when the point has no named-type entry.
-            var names = ibase.GetNamedTypeNamesProperty(ids).FirstOrDefault();
-            var namedType = ibase.GetNamedType(names.Name);
+            var typeNameEntry = ibase.GetNamedTypeNamesProperty(ids).FirstOrDefault();
+            var namedType = ibase.GetNamedType(typeNameEntry.Name);
             // For example, fields of lengths 4, 8 and 2 give a 14-byte buffer. The sum is cast to
             // short.
             short valueLen = (short)namedType.TypeFields.Sum(item => item.Length);//值长度
             var pValue = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(byte)) * valueLen);
             // The ref parameters carry the request in and the found time, milliseconds, written
             // length and quality out.
-            uint result = HistorianFunctions.GetSingleNamedTypeValue(_connection.Handler, id, (int)mode, ref dateTime, ref milliseconds, pValue, ref valueLen, ref qualities);
+            uint result = HistorianFunctions.GetSingleNamedTypeValue(_connection.Handler, id, (int)mode, ref dateTime, ref millisecond, pValue, ref valueLen, ref quality);
             if (result != 0)
             {
                 Marshal.FreeCoTaskMem(pValue);
@@ -2493,8 +2464,8 @@ Entity<IntData> entity = new Entity<IntData>();
                 Id = id,
                 Len = valueLen,
                 Time = RTDBConvert.ConvertToDateTime(dateTime),
-                Qualitie = (Quality)qualities,
-                Ms = milliseconds,
+                Qualitie = (Quality)quality,
+                Ms = millisecond,
                 Value = values
             };
             Marshal.FreeCoTaskMem(pValue);
@@ -2521,12 +2492,12 @@ Entity<IntData> entity = new Entity<IntData>();
             int startDateTime = RTDBConvert.ConvertToSeconds(startTime);//开始时间
             int endDateTime = RTDBConvert.ConvertToSeconds(endTime);//结束时间            
             var dateTimes = new int[count];//数组的开始时间
-            short milliseconds = (short)startTime.Millisecond;//开始毫秒
-            short endMilliseconds = (short)endTime.Millisecond;//结束毫秒
+            short startMillisecond = (short)startTime.Millisecond;//开始毫秒
+            short endMillisecond = (short)endTime.Millisecond;//结束毫秒
             short[] valueLens = new short[count];
             short[] qualities = new short[count];
-            var names = ibase.GetNamedTypeNamesProperty(ids).FirstOrDefault();
-            var namedType = ibase.GetNamedType(names.Name);
+            var typeNameEntry = ibase.GetNamedTypeNamesProperty(ids).FirstOrDefault();
+            var namedType = ibase.GetNamedType(typeNameEntry.Name);
             short valueLen = (short)namedType.TypeFields.Sum(item => item.Length);//值长度
 
             //存储值
@@ -2536,7 +2507,7 @@ Entity<IntData> entity = new Entity<IntData>();
                 pValues[i] = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(byte)) * valueLen);
             }
 
-            uint result = HistorianFunctions.GetArchivedNamedTypeValue(_connection.Handler, id, startDateTime, milliseconds, endDateTime, endMilliseconds, valueLen, out count, dateTimes, valueLens, pValues, qualities);
+            uint result = HistorianFunctions.GetArchivedNamedTypeValue(_connection.Handler, id, startDateTime, startMillisecond, endDateTime, endMillisecond, valueLen, out count, dateTimes, valueLens, pValues, qualities);
             // Buffers that hold no row are freed first, all of them on "no data" or an error.
             for (int i = result != 0 ? 0 : count; i < pValues.Length; i++)
             {
@@ -2554,9 +2525,7 @@ Entity<IntData> entity = new Entity<IntData>();
             //循环提取
             for (int i = 0; i < count; i++)
             {
-                // valueString is read but never used. Decoding works on the full valueLen bytes of
-                // the buffer.
-                var valueString = Marshal.PtrToStringAnsi(pValues[i]);
+                // Decoding works on the full valueLen bytes of the buffer.
                 var bytes = new byte[valueLen];
                 Marshal.Copy(pValues[i], bytes, 0, bytes.Length);
                 var values = this.iserver.ReadNamedTypeFieldByName(id, bytes);
@@ -2591,7 +2560,7 @@ Entity<IntData> entity = new Entity<IntData>();
             var bytes = iserver.WriteNamedTypeFieldByName(entity);
             short typeLen = (short)this.iserver.WriteNamedTypeFieldByName(entity).Length;
             uint result = HistorianFunctions.PutSingleNamedTypeValue(_connection.Handler, entity.Id, RTDBConvert.ConvertToSeconds(entity.Time), entity.Ms, bytes, typeLen, (short)entity.Qualitie);
-            if (result != 0 && result != (uint)4294909959)
+            if (result != 0 && result != 4294909959)
             {
                 throw new RTDBException(RTDBError.GetError(result));
             }
@@ -2607,7 +2576,7 @@ Entity<IntData> entity = new Entity<IntData>();
         {
             if (entity == null) return false;
             uint result = HistorianFunctions.PutSingleNamedTypeValue(_connection.Handler, entity.Id, RTDBConvert.ConvertToSeconds(entity.Time), entity.Ms, entity.Value, (short)entity.Value.Length, (short)entity.Qualitie);
-            if (result != 0 && result != (uint)4294909959)
+            if (result != 0 && result != 4294909959)
             {
                 throw new RTDBException(RTDBError.GetError(result));
             }
@@ -2623,7 +2592,7 @@ Entity<IntData> entity = new Entity<IntData>();
             errorList = new List<NamedTypeDataModel>();
             if (entities == null || entities.Count <= 0) return 0;
             int count = entities.Count;//数据的总数，这里应该设置为数据总数
-            int c5 = count;
+            int total = count;
             //写入数据
             int[] ids = new int[count];//点的ID
             int[] dateTimes = new int[count];//时间
@@ -2641,13 +2610,13 @@ Entity<IntData> entity = new Entity<IntData>();
                 // Both results must agree.
                 valueLens[i] = (short)iserver.WriteNamedTypeFieldByName(entities[i]).Length;
                 qualities[i] = (short)entities[i].Qualitie;
-                var dd = iserver.WriteNamedTypeFieldByName(entities[i]);
-                pValues[i] = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(byte)) * dd.Length);
-                Marshal.Copy(dd, 0, pValues[i], dd.Length);
+                var bytes = iserver.WriteNamedTypeFieldByName(entities[i]);
+                pValues[i] = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(byte)) * bytes.Length);
+                Marshal.Copy(bytes, 0, pValues[i], bytes.Length);
             }
             uint result = HistorianFunctions.PutArchivedNamedTypeValue(_connection.Handler, out count, ids, dateTimes, milliseconds, pValues, valueLens, qualities, errors);
             // The CoTaskMem blocks are freed before a non-zero result throws.
-            for (int i = 0; i < c5; i++)
+            for (int i = 0; i < total; i++)
             {
                 Marshal.FreeCoTaskMem(pValues[i]);
             }
@@ -2656,17 +2625,17 @@ Entity<IntData> entity = new Entity<IntData>();
                 throw new RTDBException(RTDBError.GetError(result));
             }
             // When every item is written, the per-item scan is skipped.
-            if (count == c5) return count;
-            for (int i = 0; i < c5; i++)
+            if (count == total) return count;
+            for (int i = 0; i < total; i++)
             {
                 if (errors[i] == 0) continue;
-                var mm = entities[i];
+                var item = entities[i];
                 errorList.Add(new NamedTypeDataModel()
                 {
-                    Id = mm.Id,
-                    Time = mm.Time,
-                    Value = mm.Value,
-                    Qualitie = mm.Qualitie,
+                    Id = item.Id,
+                    Time = item.Time,
+                    Value = item.Value,
+                    Qualitie = item.Qualitie,
                     Error = errors[i]
                 });
             }
@@ -2691,21 +2660,21 @@ Entity<IntData> entity = new Entity<IntData>();
             short[] valueLens = new short[count];//buffer中值的长度
             short[] qualities = new short[count];//质量
             uint[] errors = new uint[count];
-            int c4 = count;
+            int total = count;
 
-            for (int i = 0; i < c4; i++)
+            for (int i = 0; i < total; i++)
             {
                 ids[i] = entities[i].Id;
                 dateTimes[i] = RTDBConvert.ConvertToSeconds(entities[i].Time);
                 milliseconds[i] = entities[i].Ms;
                 valueLens[i] = (short)entities[i].Value.Length;
                 qualities[i] = (short)entities[i].Qualitie;
-                var namelenBytes = entities[i].Value;
-                pValues[i] = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(byte)) * namelenBytes.Length);
-                Marshal.Copy(namelenBytes, 0, pValues[i], namelenBytes.Length);
+                var valueBytes = entities[i].Value;
+                pValues[i] = Marshal.AllocCoTaskMem(Marshal.SizeOf(typeof(byte)) * valueBytes.Length);
+                Marshal.Copy(valueBytes, 0, pValues[i], valueBytes.Length);
             }
             uint result = HistorianFunctions.PutArchivedNamedTypeValue(_connection.Handler, out count, ids, dateTimes, milliseconds, pValues, valueLens, qualities, errors);
-            for (int i = 0; i < c4; i++)
+            for (int i = 0; i < total; i++)
             {
                 Marshal.FreeCoTaskMem(pValues[i]);
             }
@@ -2713,17 +2682,17 @@ Entity<IntData> entity = new Entity<IntData>();
             {
                 throw new RTDBException(RTDBError.GetError(result));
             }
-            if (count == c4) return count;
-            for (int i = 0; i < c4; i++)
+            if (count == total) return count;
+            for (int i = 0; i < total; i++)
             {
                 if (errors[i] == 0) continue;
-                var mm = entities[i];
+                var item = entities[i];
                 errorList.Add(new NamedTypeDataByte()
                 {
-                    Id = mm.Id,
-                    Time = mm.Time,
-                    Value = mm.Value,
-                    Qualitie = mm.Qualitie,
+                    Id = item.Id,
+                    Time = item.Time,
+                    Value = item.Value,
+                    Qualitie = item.Qualitie,
                     Error = errors[i]
                 });
             }
@@ -2744,7 +2713,7 @@ Entity<IntData> entity = new Entity<IntData>();
         {
             if (entity.Count == 0 || entity.Data.Count == 0 || entity.Count != entity.Data.Count)
             {
-                throw new RTDBException(RTDBError.GetError((uint)4294901800));
+                throw new RTDBException(RTDBError.GetError(4294901800));
             }
             int count = entity.Count;
 
@@ -2776,7 +2745,7 @@ Entity<IntData> entity = new Entity<IntData>();
         {
             if (entity.Count == 0 || entity.Data.Count == 0 || entity.Count != entity.Data.Count)
             {
-                throw new RTDBException(RTDBError.GetError((uint)4294901800));
+                throw new RTDBException(RTDBError.GetError(4294901800));
             }
             int count = entity.Count;
 
@@ -2809,7 +2778,7 @@ Entity<IntData> entity = new Entity<IntData>();
         {
             if (entity.Count == 0 || entity.Data.Count == 0 || entity.Count != entity.Data.Count)
             {
-                throw new RTDBException(RTDBError.GetError((uint)4294901800));
+                throw new RTDBException(RTDBError.GetError(4294901800));
             }
             int count = entity.Count;
             int[] ids = new int[entity.Count];
@@ -2952,7 +2921,7 @@ Entity<IntData> entity = new Entity<IntData>();
                 Marshal.FreeHGlobal(dateTimeValues[i]);
             }
 
-            if (result != 0 && result != (uint)4294909959)
+            if (result != 0 && result != 4294909959)
             {
                 throw new RTDBException(RTDBError.GetError(result));
             }
@@ -2960,13 +2929,13 @@ Entity<IntData> entity = new Entity<IntData>();
             for (int i = 0; i < total; i++)
             {
                 if (errors[i] == 0) continue;
-                var m = entities[i];
+                var item = entities[i];
                 errorList.Add(new DateTimeData()
                 {
-                    Id = m.Id,
-                    Time = m.Time,
-                    Value = m.Value,
-                    Qualitie = m.Qualitie,
+                    Id = item.Id,
+                    Time = item.Time,
+                    Value = item.Value,
+                    Qualitie = item.Qualitie,
                     Error = errors[i]
                 });
             }
