@@ -1176,9 +1176,9 @@ namespace Sellelio.DotNetSDK.Impl
         /// </summary>
         /// <param name="ids"></param>
         /// <param name="mode"></param>
-        /// <param name="dateTimes"></param>
+        /// <param name="dateTime"></param>
         /// <returns></returns>
-        public Entity<IntData> GetIntCrossSectionValues(int[] ids, HistorianMode mode, DateTime dateTimes)
+        public Entity<IntData> GetIntCrossSectionValues(int[] ids, HistorianMode mode, DateTime dateTime)
         {
             // Throws NullReferenceException if ids is null. An empty array is reported as
             // point-not-found.
@@ -1194,8 +1194,8 @@ namespace Sellelio.DotNetSDK.Impl
             uint[] errors = new uint[c];
             for (int i = 0; i < count; i++)
             {
-                // Every slot gets the same second. The milliseconds of dateTimes are not sent.
-                datetimes[i] = RTDBConvert.ConvertToSeconds(dateTimes);
+                // Every slot gets the same second. The milliseconds of dateTime are not sent.
+                datetimes[i] = RTDBConvert.ConvertToSeconds(dateTime);
             }
             uint result = HistorianFunctions.GetCrossSectionValues(_connection.Handler, ids,(int)mode, count, datetimes, milliseconds, doubleValues, integerValues, qualities, errors);
             if (result != 0 && result != (uint)HistorianError.HISTORIAN_C_RESULT_NO_DATA_FOUND)
@@ -1221,9 +1221,9 @@ Entity<IntData> entity = new Entity<IntData>();
         /// </summary>
         /// <param name="ids"></param>
         /// <param name="mode"></param>
-        /// <param name="dateTimes"></param>
+        /// <param name="dateTime"></param>
         /// <returns></returns>
-        public Entity<FloatData> GetFloatCrossSectionValues(int[] ids, HistorianMode mode, DateTime dateTimes)
+        public Entity<FloatData> GetFloatCrossSectionValues(int[] ids, HistorianMode mode, DateTime dateTime)
         {
             if (ids.Length <= 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND));
 
@@ -1237,7 +1237,7 @@ Entity<IntData> entity = new Entity<IntData>();
             uint[] errors = new uint[c];
             for (int i = 0; i < count; i++)
             {
-                datetimes[i] = RTDBConvert.ConvertToSeconds(dateTimes);
+                datetimes[i] = RTDBConvert.ConvertToSeconds(dateTime);
             }
             uint result = HistorianFunctions.GetCrossSectionValues(_connection.Handler, ids, (int)mode, count, datetimes, milliseconds, doubleValues, integerValues, qualities, errors);
             if (result != 0 && result != (uint)HistorianError.HISTORIAN_C_RESULT_NO_DATA_FOUND)
