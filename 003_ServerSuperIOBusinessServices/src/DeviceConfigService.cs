@@ -7,7 +7,6 @@ namespace ServerSuperIO.Business.Services
     using System.Collections.Generic;
     using System.Data.SqlClient;
     using System.Linq;
-    using System.Runtime.CompilerServices;
 
     /// <summary>
     /// Service over the DeviceConfig table. A null entity is ignored without error, and with a null
@@ -110,7 +109,7 @@ namespace ServerSuperIO.Business.Services
         /// </summary>
         public IList<DeviceConfig> GetDeviceConfigOfServer(string serverId)
         {
-            return ISugarISugarQueryableExtensions.ToList<DeviceConfig>(ISugarISugarQueryableExtensions.Where<DeviceConfig>(this._deviceConfigRepository.Queryable, d => d.ServerId == serverId));
+            return this._deviceConfigRepository.Queryable.Where(d => d.ServerId == serverId).ToList();
         }
 
         public IList<DeviceConfig> GetAllDeviceConfig()

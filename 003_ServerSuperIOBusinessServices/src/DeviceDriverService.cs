@@ -12,7 +12,7 @@ namespace ServerSuperIO.Business.Services
     /// </summary>
     public class DeviceDriverService : IBaseService, IDisposable
     {
-        private Repository<ServerSuperIO.Business.Model.DeviceDriver> _driverConfigRepository;
+        private Repository<DeviceDriver> _driverConfigRepository;
 
         /// <summary>
         /// Builds a new service and repository on each read, over the shared DbContext.Context; the
@@ -22,11 +22,11 @@ namespace ServerSuperIO.Business.Services
         {
             get
             {
-                return new DeviceDriverService(new Repository<ServerSuperIO.Business.Model.DeviceDriver>(DbContext.Context));
+                return new DeviceDriverService(new Repository<DeviceDriver>(DbContext.Context));
             }
         }
 
-        public DeviceDriverService(Repository<ServerSuperIO.Business.Model.DeviceDriver> driverConfigRepository)
+        public DeviceDriverService(Repository<DeviceDriver> driverConfigRepository)
         {
             this._driverConfigRepository = driverConfigRepository;
         }
@@ -39,7 +39,7 @@ namespace ServerSuperIO.Business.Services
             this.Dispose();
         }
 
-        public void AddDriverConfig(ServerSuperIO.Business.Model.DeviceDriver dc)
+        public void AddDriverConfig(DeviceDriver dc)
         {
             if (dc == null)
             {
@@ -51,7 +51,7 @@ namespace ServerSuperIO.Business.Services
             }
         }
 
-        public void DeleteDriverConfig(ServerSuperIO.Business.Model.DeviceDriver dc)
+        public void DeleteDriverConfig(DeviceDriver dc)
         {
             if (dc == null)
             {
@@ -79,7 +79,7 @@ namespace ServerSuperIO.Business.Services
             }
         }
 
-        public void UpdateDriverConfig(ServerSuperIO.Business.Model.DeviceDriver dc)
+        public void UpdateDriverConfig(DeviceDriver dc)
         {
             if (dc == null)
             {
@@ -91,7 +91,7 @@ namespace ServerSuperIO.Business.Services
             }
         }
 
-        public ServerSuperIO.Business.Model.DeviceDriver GetDriverConfig(string id)
+        public DeviceDriver GetDriverConfig(string id)
         {
             if (this._driverConfigRepository != null)
             {
@@ -100,7 +100,7 @@ namespace ServerSuperIO.Business.Services
             return null;
         }
 
-        public IList<ServerSuperIO.Business.Model.DeviceDriver> GetAllDriverConfig()
+        public IList<DeviceDriver> GetAllDriverConfig()
         {
             if (this._driverConfigRepository != null)
             {

@@ -32,7 +32,7 @@ namespace ServerSuperIO.Business.Services
         /// </summary>
         public OPCClientConfig GetOPCClientConfig()
         {
-            return this._opcConfigRepository.Table.FirstOrDefault<OPCClientConfig>();
+            return this._opcConfigRepository.Table.FirstOrDefault();
         }
 
         /// <summary>

@@ -7,14 +7,13 @@ namespace ServerSuperIO.Business.Services
     using System.Collections.Generic;
     using System.Data.SqlClient;
     using System.Linq;
-    using System.Runtime.CompilerServices;
 
     /// <summary>
     /// Service over OPC group settings, each linked to a server by ServerId.
     /// </summary>
     public class OPCGroupConfigService : IBaseService, IDisposable
     {
-        private Repository<ServerSuperIO.Business.Model.OPCGroupConfig> _opcgroupConfigRepository;
+        private Repository<OPCGroupConfig> _opcgroupConfigRepository;
 
         /// <summary>
         /// Each read builds a new service and repository over the shared DbContext.Context. Keep
@@ -24,11 +23,11 @@ namespace ServerSuperIO.Business.Services
         {
             get
             {
-                return new OPCGroupConfigService(new Repository<ServerSuperIO.Business.Model.OPCGroupConfig>(DbContext.Context));
+                return new OPCGroupConfigService(new Repository<OPCGroupConfig>(DbContext.Context));
             }
         }
 
-        public OPCGroupConfigService(Repository<ServerSuperIO.Business.Model.OPCGroupConfig> opcgroupConfigRepository)
+        public OPCGroupConfigService(Repository<OPCGroupConfig> opcgroupConfigRepository)
         {
             this._opcgroupConfigRepository = opcgroupConfigRepository;
         }
@@ -45,7 +44,7 @@ namespace ServerSuperIO.Business.Services
         /// Hands out the same repository object this service disposes. Callers must not use it
         /// after the service is disposed or finalized.
         /// </summary>
-        public Repository<ServerSuperIO.Business.Model.OPCGroupConfig> Repository
+        public Repository<OPCGroupConfig> Repository
         {
             get
             {
@@ -56,7 +55,7 @@ namespace ServerSuperIO.Business.Services
         /// <summary>
         /// A null entity is ignored without error, as in the other write methods.
         /// </summary>
-        public void AddOPCGroupConfig(ServerSuperIO.Business.Model.OPCGroupConfig entity)
+        public void AddOPCGroupConfig(OPCGroupConfig entity)
         {
             if (entity == null)
             {
@@ -68,7 +67,7 @@ namespace ServerSuperIO.Business.Services
             }
         }
 
-        public void DeleteOPCGroupConfig(ServerSuperIO.Business.Model.OPCGroupConfig entity)
+        public void DeleteOPCGroupConfig(OPCGroupConfig entity)
         {
             if (entity == null)
             {
@@ -96,7 +95,7 @@ namespace ServerSuperIO.Business.Services
             }
         }
 
-        public void UpdateOPCGroupConfig(ServerSuperIO.Business.Model.OPCGroupConfig entity)
+        public void UpdateOPCGroupConfig(OPCGroupConfig entity)
         {
             if (entity == null)
             {
@@ -108,7 +107,7 @@ namespace ServerSuperIO.Business.Services
             }
         }
 
-        public ServerSuperIO.Business.Model.OPCGroupConfig GetOPCGroupConfig(string id)
+        public OPCGroupConfig GetOPCGroupConfig(string id)
         {
             if (this._opcgroupConfigRepository != null)
             {
@@ -121,12 +120,12 @@ namespace ServerSuperIO.Business.Services
         /// Reads through the repository without a null check, so a null repository throws here. The
         /// other getters return null instead.
         /// </summary>
-        public IList<ServerSuperIO.Business.Model.OPCGroupConfig> GetOPCGroupConfigOfServer(string serverId)
+        public IList<OPCGroupConfig> GetOPCGroupConfigOfServer(string serverId)
         {
-            return ISugarISugarQueryableExtensions.ToList<ServerSuperIO.Business.Model.OPCGroupConfig>(ISugarISugarQueryableExtensions.Where<ServerSuperIO.Business.Model.OPCGroupConfig>(this._opcgroupConfigRepository.Queryable, d => d.ServerId == serverId));
+            return this._opcgroupConfigRepository.Queryable.Where(d => d.ServerId == serverId).ToList();
         }
 
-        public IList<ServerSuperIO.Business.Model.OPCGroupConfig> GetAllOPCGroupConfig()
+        public IList<OPCGroupConfig> GetAllOPCGroupConfig()
         {
             if (this._opcgroupConfigRepository != null)
             {

@@ -12,7 +12,7 @@ namespace ServerSuperIO.Business.Services
     /// </summary>
     public class OPCServerConfigService : IBaseService, IDisposable
     {
-        private Repository<ServerSuperIO.Business.Model.OPCServerConfig> _opcserverConfigRepository;
+        private Repository<OPCServerConfig> _opcserverConfigRepository;
 
         /// <summary>
         /// Builds a new service and repository on every read, over the shared DbContext.Context, so
@@ -22,11 +22,11 @@ namespace ServerSuperIO.Business.Services
         {
             get
             {
-                return new OPCServerConfigService(new Repository<ServerSuperIO.Business.Model.OPCServerConfig>(DbContext.Context));
+                return new OPCServerConfigService(new Repository<OPCServerConfig>(DbContext.Context));
             }
         }
 
-        public OPCServerConfigService(Repository<ServerSuperIO.Business.Model.OPCServerConfig> opcserverConfigRepository)
+        public OPCServerConfigService(Repository<OPCServerConfig> opcserverConfigRepository)
         {
             this._opcserverConfigRepository = opcserverConfigRepository;
         }
@@ -44,7 +44,7 @@ namespace ServerSuperIO.Business.Services
         /// The same repository object the service disposes. Callers must not use it after the
         /// service is disposed.
         /// </summary>
-        public Repository<ServerSuperIO.Business.Model.OPCServerConfig> Repository
+        public Repository<OPCServerConfig> Repository
         {
             get
             {
@@ -52,7 +52,7 @@ namespace ServerSuperIO.Business.Services
             }
         }
 
-        public void AddOPCServerConfig(ServerSuperIO.Business.Model.OPCServerConfig osc)
+        public void AddOPCServerConfig(OPCServerConfig osc)
         {
             if (osc == null)
             {
@@ -64,7 +64,7 @@ namespace ServerSuperIO.Business.Services
             }
         }
 
-        public void DeleteOPCServerConfig(ServerSuperIO.Business.Model.OPCServerConfig osc)
+        public void DeleteOPCServerConfig(OPCServerConfig osc)
         {
             if (osc == null)
             {
@@ -92,7 +92,7 @@ namespace ServerSuperIO.Business.Services
             }
         }
 
-        public void UpdateOPCServerConfig(ServerSuperIO.Business.Model.OPCServerConfig osc)
+        public void UpdateOPCServerConfig(OPCServerConfig osc)
         {
             if (osc == null)
             {
@@ -104,7 +104,7 @@ namespace ServerSuperIO.Business.Services
             }
         }
 
-        public ServerSuperIO.Business.Model.OPCServerConfig GetOPCServerConfig(string id)
+        public OPCServerConfig GetOPCServerConfig(string id)
         {
             if (this._opcserverConfigRepository != null)
             {
@@ -113,7 +113,7 @@ namespace ServerSuperIO.Business.Services
             return null;
         }
 
-        public IList<ServerSuperIO.Business.Model.OPCServerConfig> GetAllOPCServerConfig()
+        public IList<OPCServerConfig> GetAllOPCServerConfig()
         {
             if (this._opcserverConfigRepository != null)
             {

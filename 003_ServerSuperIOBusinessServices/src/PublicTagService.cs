@@ -7,7 +7,6 @@ namespace ServerSuperIO.Business.Services
     using System.Collections.Generic;
     using System.Data.SqlClient;
     using System.Linq;
-    using System.Runtime.CompilerServices;
 
     public class PublicTagService : IBaseService, IDisposable
     {
@@ -55,9 +54,9 @@ namespace ServerSuperIO.Business.Services
             this._publicTagRepository.Insert(tags);
         }
 
-        public void DeletePublicTag(string Id)
+        public void DeletePublicTag(string id)
         {
-            this._publicTagRepository.Delete(Id);
+            this._publicTagRepository.Delete(id);
         }
 
         public void DeletePublicTag(PublicTag entity)

@@ -7,7 +7,6 @@ namespace ServerSuperIO.Business.Services
     using System.Collections.Generic;
     using System.Data.SqlClient;
     using System.Linq;
-    using System.Runtime.CompilerServices;
 
     /// <summary>
     /// Service over ServiceDriver records. The links between servers and drivers live in the
@@ -121,7 +120,7 @@ namespace ServerSuperIO.Business.Services
 
         public IList<ServiceDriver> GetServiceConfigOfLoad(string loadType)
         {
-            return ISugarISugarQueryableExtensions.ToList<ServiceDriver>(ISugarISugarQueryableExtensions.Where<ServiceDriver>(this._repository.Queryable, t => t.LoadType == loadType));
+            return this._repository.Queryable.Where(t => t.LoadType == loadType).ToList();
         }
 
         public IList<ServiceDriver> GetAllServiceConfig()
@@ -143,7 +142,7 @@ namespace ServerSuperIO.Business.Services
             List<ServiceDriver> list = new List<ServiceDriver>();
             using (Repository<ServiceConfig> repository = new Repository<ServiceConfig>(new DbContext()))
             {
-                foreach (ServiceConfig entity in ISugarISugarQueryableExtensions.ToList<ServiceConfig>(ISugarISugarQueryableExtensions.Where<ServiceConfig>(repository.Queryable, t => t.ServerId == serverId)))
+                foreach (ServiceConfig entity in repository.Queryable.Where(t => t.ServerId == serverId).ToList())
                 {
                     ServiceDriver serviceConfig = this.GetServiceConfig(entity.ServiceId);
                     if (serviceConfig != null)

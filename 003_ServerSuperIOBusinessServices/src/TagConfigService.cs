@@ -7,7 +7,6 @@ namespace ServerSuperIO.Business.Services
     using System.Collections.Generic;
     using System.Data.SqlClient;
     using System.Linq;
-    using System.Runtime.CompilerServices;
 
     /// <summary>
     /// Service over tag settings. A tag belongs to a device or to a group through DeviceOrGroupId.
@@ -28,9 +27,9 @@ namespace ServerSuperIO.Business.Services
             }
         }
 
-        public TagConfigService(Repository<TagConfig> deviceConfigRepository)
+        public TagConfigService(Repository<TagConfig> tagConfigRepository)
         {
-            this._tagConfigRepository = deviceConfigRepository;
+            this._tagConfigRepository = tagConfigRepository;
         }
 
         /// <summary>
@@ -91,9 +90,9 @@ namespace ServerSuperIO.Business.Services
         /// that point at removed tags stay in place, but they drop out of the inner join in
         /// GetPublicTagsOfService.
         /// </summary>
-        public void DeleteTagConfigOfDevice(string deviceIdOrgroupId)
+        public void DeleteTagConfigOfDevice(string deviceOrGroupId)
         {
-            this._tagConfigRepository.ExecuteCommand("delete from tagconfig where DeviceOrGroupId=@DeviceOrGroupId", new SqlParameter[] { new SqlParameter("@DeviceOrGroupId", deviceIdOrgroupId ?? string.Empty) });
+            this._tagConfigRepository.ExecuteCommand("delete from tagconfig where DeviceOrGroupId=@DeviceOrGroupId", new SqlParameter[] { new SqlParameter("@DeviceOrGroupId", deviceOrGroupId ?? string.Empty) });
         }
 
         public void UpdateTagConfig(TagConfig tc)
@@ -123,7 +122,7 @@ namespace ServerSuperIO.Business.Services
         /// </summary>
         public IList<TagConfig> GetTagConfigOfDevice(string deviceId)
         {
-            return ISugarISugarQueryableExtensions.ToList<TagConfig>(ISugarISugarQueryableExtensions.Where<TagConfig>(this._tagConfigRepository.Queryable, d => d.DeviceOrGroupId == deviceId));
+            return this._tagConfigRepository.Queryable.Where(d => d.DeviceOrGroupId == deviceId).ToList();
         }
 
         public IList<TagConfig> GetAllTagConfig()

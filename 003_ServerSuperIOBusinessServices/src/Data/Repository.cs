@@ -33,7 +33,7 @@ namespace ServerSuperIO.Business.Data
         }
 
         /// <summary>
-        /// The rows of the table, to filter with ISugarISugarQueryableExtensions.Where. They are read
+        /// The rows of the table, to filter with SugarQueryableExtensions.Where. They are read
         /// when ToList is called.
         /// </summary>
         public SugarQueryable<T> Queryable

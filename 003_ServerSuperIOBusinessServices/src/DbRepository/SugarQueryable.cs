@@ -4,7 +4,7 @@ namespace ServerSuperIO.DbRepository
     using System.Collections.Generic;
 
     /// <summary>
-    /// The rows of one table, with the filters added by ISugarISugarQueryableExtensions.Where. The
+    /// The rows of one table, with the filters added by SugarQueryableExtensions.Where. The
     /// rows are read when ToList is called.
     /// </summary>
     public class SugarQueryable<T>

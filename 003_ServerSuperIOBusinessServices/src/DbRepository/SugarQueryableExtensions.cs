@@ -9,7 +9,7 @@ namespace ServerSuperIO.DbRepository
     /// Filtering of a SugarQueryable. The condition is compiled and applied to the rows read from
     /// the table.
     /// </summary>
-    public static class ISugarISugarQueryableExtensions
+    public static class SugarQueryableExtensions
     {
         /// <summary>
         /// Keeps the rows for which expression is true.
