@@ -10,7 +10,7 @@ using ServerSuperIO.Business.Data;
 using ServerSuperIO.Business.Model;
 using ServerSuperIO.Business.Services;
 
-// Shows the SDK's calls against the stand-in (stubs/), then part 003's services on SQLite.
+// Shows the SDK's calls against the stand-in (stubs/), then the ServerSuperIO services on SQLite.
 // Usage: dotnet run --project example [connection string]
 string connStr = args.Length > 0 ? args[0] : "server=localhost;port=6327;username=admin;password=admin";
 using (RTDBConnection conn = new RTDBConnection(connStr))
@@ -52,7 +52,7 @@ using (RTDBConnection conn = new RTDBConnection(connStr))
     conn.Close();
 }
 
-// Part 003 reads its SQLite connection string from SERVERSUPERIO_DB; here a file in a temporary folder.
+// The ServerSuperIO services read their SQLite connection string from SERVERSUPERIO_DB; here a file in a temporary folder.
 string folder = Path.Combine(Path.GetTempPath(), "backend-example-" + Guid.NewGuid().ToString("N"));
 Directory.CreateDirectory(folder);
 Environment.SetEnvironmentVariable(DbContext.ConnectionStringSetting, "Data Source=" + Path.Combine(folder, "config.db"));

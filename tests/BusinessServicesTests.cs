@@ -11,14 +11,14 @@ using Xunit;
 namespace Backend.Tests
 {
     /// <summary>
-    /// The part-003 services over a SQLite file that this class makes fresh for the test process.
+    /// The ServerSuperIO services over a SQLite file that this class makes fresh for the test process.
     /// DbContext.Context is built on first use, after the static constructor has set the setting.
     /// </summary>
-    public class Part003Tests
+    public class BusinessServicesTests
     {
-        static Part003Tests()
+        static BusinessServicesTests()
         {
-            string file = Path.Combine(AppContext.BaseDirectory, "part003-tests.db");
+            string file = Path.Combine(AppContext.BaseDirectory, "business-services-tests.db");
             File.Delete(file);
             Environment.SetEnvironmentVariable(DbContext.ConnectionStringSetting, "Data Source=" + file);
         }
