@@ -1185,13 +1185,12 @@ namespace Sellelio.DotNetSDK.Impl
             if (ids.Length <= 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND));
             int count = ids.Length;
 
-            int c = ids.Length;
-            int[] datetimes = new int[c];
-            short[] milliseconds = new short[c];
-            double[] doubleValues = new double[c];
-            long[] integerValues = new long[c];
-            short[] qualities = new short[c];
-            uint[] errors = new uint[c];
+            int[] datetimes = new int[count];
+            short[] milliseconds = new short[count];
+            double[] doubleValues = new double[count];
+            long[] integerValues = new long[count];
+            short[] qualities = new short[count];
+            uint[] errors = new uint[count];
             for (int i = 0; i < count; i++)
             {
                 // Every slot gets the same second. The milliseconds of dateTime are not sent.
@@ -1204,7 +1203,7 @@ namespace Sellelio.DotNetSDK.Impl
             }
 
 Entity<IntData> entity = new Entity<IntData>();
-            for (int i = 0; i < c; i++)
+            for (int i = 0; i < count; i++)
             {
                 // Points with a non-zero quality or a per-point error are left out silently. The
                 // result can therefore be shorter than ids and is not aligned with it by position.
@@ -1228,13 +1227,12 @@ Entity<IntData> entity = new Entity<IntData>();
             if (ids.Length <= 0) throw new RTDBException(RTDBError.GetError((uint)HistorianError.HISTORIAN_C_RESULT_POINT_NOT_FOUND));
 
             int count = ids.Length;
-            int c = ids.Length;
-            int[] datetimes = new int[c];
-            short[] milliseconds = new short[c];
-            double[] doubleValues = new double[c];
-            long[] integerValues = new long[c];
-            short[] qualities = new short[c];
-            uint[] errors = new uint[c];
+            int[] datetimes = new int[count];
+            short[] milliseconds = new short[count];
+            double[] doubleValues = new double[count];
+            long[] integerValues = new long[count];
+            short[] qualities = new short[count];
+            uint[] errors = new uint[count];
             for (int i = 0; i < count; i++)
             {
                 datetimes[i] = RTDBConvert.ConvertToSeconds(dateTime);
